@@ -1,0 +1,89 @@
+using System;
+
+namespace NewMath.Algebra
+{
+    public class PrimeFactorization
+    {
+        public struct Factor
+        {
+            public double Base;
+            public double Power;
+        }
+
+        public static bool IsPrime(long number)
+        {
+            bool flag;
+            var found = false;
+            // The only even number treated as prime is 2.
+            if ((number & 1) == 0)
+            {
+                flag = number == 2;
+            }
+            else
+            {
+                var sqrt = (int)Math.Sqrt(number);
+                // Trial division by odd divisors from 3 up to the square root; the loop stops at
+                // the first exact divisor.
+                for (double t = 3; (t <= sqrt) && !found; t += 2)
+                {
+                    var q = number/t;
+                    if (q == (int)q)
+                        found = true;
+                }
+                flag = !found;
+            }
+            return flag;
+        }
+        public static Factor[] Factorize(int number)
+        {
+            int flag_counter = 0;
+            int f = 0;
+            int divisor = 2;
+            double q = 0;
+            Factor[] lst = new Factor[number+1];//this is as large as when number is prime
+            double counted = 0;
+            f = number;
+            // Divides out the smallest divisors until the remainder is prime. The divisor runs 2,
+            // 3, 5, 7, 9 and so on; odd composite divisors never divide, because their prime
+            // factors are already gone.
+            while (!IsPrime(f))
+            {
+                q = ((double)f / divisor);
+                if (q == (int)q)
+                {
+                    // Repeats of the same divisor raise its power instead of adding a new entry.
+                    if (divisor == counted)
+                        lst[flag_counter].Power += 1;
+                    else
+                    {
+                        counted = divisor;
+                        flag_counter++;
+                        lst[flag_counter].Base = divisor;
+                        lst[flag_counter].Power = 1;
+                    }
+                    f /= divisor;
+                }
+                else
+                {
+                    divisor = divisor != 2 ? divisor + 2 : 3;
+                }
+            }
+            if (f > 1)
+            {
+                // For 18: 2 is divided out, then 3 leaves f = 3, which equals the last base, so 3
+                // gets power 2.
+                if (f == counted)
+                    lst[flag_counter].Power += 1;
+                else
+                {
+                    flag_counter++;
+                    lst[flag_counter].Base = f;
+                    lst[flag_counter].Power = 1;
+                }
+            }
+            // Trims the array down to the entries that were used.
+            Array.Resize(ref lst, flag_counter + 1);
+            return lst;
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+
+namespace NewMath.Geometry.Solids
+{
+    /// <summary>
+    /// L1 runs along X from 0. L2 (Z) and L3 (Y) are centred on the axis.
+    /// </summary>
+    public class Box : Body
+	{
+		public override string ToString()
+		{
+			List<string> list = new List<string>();
+			double num = Helper.ToDouble(L1.NumericValue);
+			double num2 = Helper.ToDouble(L2.NumericValue);
+			double num3 = Helper.ToDouble(L3.NumericValue);
+			list.Add("glPushMatrix()");
+			// The matrix is written row by row from column-major storage (indices 0, 4, 8, 12
+			// first), in the form glMultMatrixd expects, rounded to 4 places.
+			list.Add("glMultMatrixd({" + Math.Round(TransformationMatrix[0], 4).ToString() + "," + Math.Round(TransformationMatrix[4], 4).ToString() + "," + Math.Round(TransformationMatrix[8], 4).ToString() + "," + Math.Round(TransformationMatrix[12], 4).ToString() + "}{" + Math.Round(TransformationMatrix[1], 4).ToString() + "," + Math.Round(TransformationMatrix[5], 4).ToString() + "," + Math.Round(TransformationMatrix[9], 4).ToString() + "," + Math.Round(TransformationMatrix[13], 4).ToString() + "}{" + Math.Round(TransformationMatrix[2], 4).ToString() + "," + Math.Round(TransformationMatrix[6], 4).ToString() + "," + Math.Round(TransformationMatrix[10], 4).ToString() + "," + Math.Round(TransformationMatrix[14], 4).ToString() + "}{" + Math.Round(TransformationMatrix[3], 4).ToString() + "," + Math.Round(TransformationMatrix[7], 4).ToString() + "," + Math.Round(TransformationMatrix[11], 4).ToString() + "," + Math.Round(TransformationMatrix[15], 4).ToString() + "})");
+			// These are byte divisions by the integer 255, so each channel prints as 1 only at 255
+			// and as 0 otherwise.
+			list.Add("glColor4d(" + (Color.r / 255).ToString() + "," + (Color.g / 255).ToString() + "," + (Color.b / 255).ToString() + "," + (Color.a / 255).ToString() + ")");
+			// Mode 5 is GL_TRIANGLE_STRIP. This strip covers the bottom, the +X end and the top
+			// faces in turn.
+			list.Add("glBegin(5)");
+			list.Add("glVertex3f(" + 0.ToString() + "," + (-num3 / 2.0).ToString() + "," + (num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + 0.ToString() + "," + (-num3 / 2.0).ToString() + "," + (-num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + num.ToString() + "," + (-num3 / 2.0).ToString() + "," + (num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + num.ToString() + "," + (-num3 / 2.0).ToString() + "," + (-num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + num.ToString() + "," + (num3 / 2.0).ToString() + "," + (num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + num.ToString() + "," + (num3 / 2.0).ToString() + "," + (-num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + 0.ToString() + "," + (num3 / 2.0).ToString() + "," + (num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + 0.ToString() + "," + (num3 / 2.0).ToString() + "," + (-num2 / 2.0).ToString() + ")");
+			list.Add("glEnd()");
+			// A second strip covers the +Z side, then the back of the X = 0 end, then the -Z side.
+			list.Add("glBegin(5)");
+			list.Add("glVertex3f(" + num.ToString() + "," + (-num3 / 2.0).ToString() + "," + (num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + num.ToString() + "," + (num3 / 2.0).ToString() + "," + (num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + 0.ToString() + "," + (-num3 / 2.0).ToString() + "," + (num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + 0.ToString() + "," + (num3 / 2.0).ToString() + "," + (num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + 0.ToString() + "," + (-num3 / 2.0).ToString() + "," + (-num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + 0.ToString() + "," + (num3 / 2.0).ToString() + "," + (-num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + num.ToString() + "," + (-num3 / 2.0).ToString() + "," + (-num2 / 2.0).ToString() + ")");
+			list.Add("glVertex3f(" + num.ToString() + "," + (num3 / 2.0).ToString() + "," + (-num2 / 2.0).ToString() + ")");
+			list.Add("glEnd()");
+			list.Add("glPopMatrix()");
+			return string.Join("\n", list.ToArray());
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using NewMath.Algebra;
+using NewMath.Geometry.Mesh;
+using NewMath.Geometry.Solids;
+using NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders;
+using UnityEngine;
+
+namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
+{
+	/// <summary>
+	/// Marker shape drawn as a small sphere. Only mesh generation is supported; the other geometry
+	/// queries throw, so callers must check the Supports flags first.
+	/// </summary>
+	public class CentreOfGravityShapeDefinition : ShapeDefinition
+	{
+		public readonly double GlobalScale;
+
+		public override Vector3D Rotation { get; set; }
+		public override Vector3D Translation { get; set; }
+
+		public CentreOfGravityShapeDefinition(Body body)
+		{
+			Name = body.Name;
+			Path = body.Path;
+			// Only the scale is kept from the body's dimensions; GetMesh derives the sphere size
+			// from it.
+			GlobalScale = body.GlobalScale;
+			Aspect = body.Aspect;
+			Color = body.Color;
+			Rotation = body.Rotation;
+			Translation = body.Translation;
+		}
+
+		public override Collider GetCollider()
+		{
+			return new CentreOfGravityCollider();
+		}
+
+		public override Dimension Dimension => Dimension.ThreeD;
+		public override ShapeType ShapeType => ShapeType.CentreOfGravity;
+		public override bool SupportsCircles => false;
+		public override bool SupportsEdges => false;
+		public override bool SupportsHandles => false;
+		public override bool SupportsCornerPoints => false;
+		public override bool SupportsMidPoints => false;
+		/// <summary>
+		/// Must stay true while GetMesh is implemented, since it is the only geometry this marker
+		/// offers.
+		/// </summary>
+		public override bool SupportsMeshGeneration => true;
+		public override bool SupportsBounds => false;
+		public override bool SupportsCenter => false;
+
+		public override IEnumerable<string> CommandString()
+		{
+			throw new NotImplementedException();
+		}
+
+		public override IEnumerable<Circle3D> GetCircles()
+		{
+			throw new NotImplementedException();
+		}
+
+		public override IEnumerable<Polygon3D> GetEdges()
+		{
+			throw new NotImplementedException();
+		}
+
+		public override IEnumerable<AngularHandleShapeDefinition> GetAngularHandles()
+		{
+			throw new NotSupportedException();
+		}
+
+		public override IEnumerable<LinearHandleShapeDefinition> GetLinearHandles()
+		{
+			throw new NotSupportedException();
+		}
+
+		public override IEnumerable<Vector3D> GetCornerPoints()
+		{
+			throw new NotImplementedException();
+		}
+
+		public override IEnumerable<Vector3D> GetMidPoints()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// The sphere is a tenth of the global scale and always uses 4 edges, so its size ignores
+		/// quality. For example, a scale of 50 gives a sphere scale of 5.
+		/// </summary>
+		public override PseudoMesh GetMesh(int quality)
+		{
+			return SphereShapeDefinition.PlaceSphere(
+				globalScale: this.GlobalScale / 10.0,
+				rx: this.Rotation.X,
+				ry: this.Rotation.Y,
+				rz: this.Rotation.Z,
+				tx: this.Translation.X,
+				ty: this.Translation.Y,
+				tz: this.Translation.Z,
+				edges: 4,
+				color: this.Color);
+		}
+
+		public override IEnumerable<Vector2D> GetPath(int quality)
+		{
+			throw new NotImplementedException();
+		}
+
+		public override Vector3D GetCenter()
+		{
+			throw new NotImplementedException();
+		}
+
+		public override int TriangleCount(int quality)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

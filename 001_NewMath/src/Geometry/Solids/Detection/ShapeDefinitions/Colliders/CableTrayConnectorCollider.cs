@@ -1,0 +1,26 @@
+using System;
+using NewMath.Algebra;
+using NewMath.Geometry.Solids.Detection.ShapeDefinitions;
+using NewMath.Geometry.Solids.Extensions;
+
+namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
+{
+    public class CableTrayConnectorCollider : Collider
+    {
+
+        #region Constructors
+
+        public CableTrayConnectorCollider()
+        {
+            
+        }
+
+        #endregion
+
+
+        public override bool Contains( Vector3D vector3D, double offset)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

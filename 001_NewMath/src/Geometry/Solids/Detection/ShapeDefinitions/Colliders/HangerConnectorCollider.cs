@@ -1,0 +1,32 @@
+using System;
+using NewMath.Algebra;
+using NewMath.Geometry.Solids.Detection.ShapeDefinitions;
+using NewMath.Geometry.Solids.Extensions;
+
+namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
+{
+    /// <summary>
+    /// Collider for hanger connectors. It has no shape data to test points against.
+    /// </summary>
+    public class HangerConnectorCollider : Collider
+    {
+
+        #region Constructors
+
+        public HangerConnectorCollider()
+        {
+            
+        }
+
+        #endregion
+
+        
+        /// <summary>
+        /// Throws NotImplementedException for every point and offset passed in.
+        /// </summary>
+        public override bool Contains( Vector3D vector3D, double offset)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

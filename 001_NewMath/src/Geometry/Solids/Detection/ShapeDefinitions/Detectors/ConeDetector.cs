@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NewMath.Algebra;
+using NewMath.Geometry.Mesh;
+
+namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
+{
+    internal class ConeDetector : Detector
+    {
+        /// <summary>
+        /// Treats points[0] as the apex and the rest as the base ring; the base must be planar, and
+        /// the ring points must spread over distinct angular sectors.
+        /// </summary>
+        private static bool IsOnCone(IList<Vector3D> points, double deviation, ref Vector3D topPoint,
+            ref Vector3D centerPoint, ref double diameter)
+        {
+            // At least 15 points are required.
+            if (points.Count < 15) return false;
+            var eP = new List<Vector3D>();
+            topPoint = points[0];
+            for (var i = 1; i < points.Count; i++) eP.Add(points[i]);
+
+            Vector3D plane = default;
+            if (!Plane.AreOnPlane(eP, 0.001, ref plane)) return false;
+            centerPoint = Helper.GetCoG(eP);
+            // An apex closer than 0.005 to the base centre cannot form a cone.
+            if (centerPoint.DistanceTo(topPoint) < 5 * 0.001) return false;
+            var dL = new List<double>();
+            var start = true;
+            var v1 = new Vector3D();
+            var pL = new List<Vector3D>();
+            // Drops points at the centre and near-duplicates within deviation, so each ring point
+            // is counted once.
+            foreach (var v in eP)
+            {
+                var contains = Math.Abs(centerPoint.DistanceTo(v)) < deviation;
+                if (!contains)
+                    if (pL.Any(vn => Math.Abs(vn.DistanceTo(v)) < deviation))
+                        contains = true;
+                if (!contains) pL.Add(v);
+            }
+
+            var bH = new Vector3D();
+            var reset = false;
+            // Scales angles so a full turn maps onto about pL.Count sectors, e.g. 20 points give
+            // about 3.18 sectors per radian.
+            var sum = pL.Count / (2 * Math.PI);
+            foreach (var v in pL)
+            {
+                if (reset)
+                {
+                    var tv = v - centerPoint;
+                    bH = v1 * tv;
+                    reset = false;
+                }
+
+                if (start)
+                {
+                    v1 = v - centerPoint;
+                    diameter = 2 * v1.Magnitude;
+                    start = false;
+                    reset = true;
+                }
+
+                var v2 = v - centerPoint;
+                var angle = v1.AngleTo(v2);
+                var tmp = v1 * v2;
+                // Angles past half a turn are mirrored to 2π minus the angle by comparing the
+                // cross product with the reference normal bH, so sectors cover the whole circle.
+                var ssg = bH.AngleTo(tmp) < 1 ? Math.Round(angle * sum) : Math.Round((2 * Math.PI - angle) * sum);
+                if (!dL.Contains(ssg)) dL.Add(ssg);
+            }
+
+            // Requires nearly every ring point to fall in its own sector, which holds for points
+            // spread evenly round the circle.
+            return dL.Count > pL.Count - 2;
+        }
+
+        public static bool DetectCone(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
+        {
+            Vector3D cone = default, tip = default, plane = default;
+            var diameter = 0.0;
+            IList<Vector3D> vertices = mesh.GetVertices();
+            // A fully planar mesh is rejected before the cone test.
+            if (Plane.AreOnPlane(vertices, 0.005f, ref plane)) return false;
+            if (!IsOnCone(vertices, 0.005f, ref cone, ref tip, ref diameter)) return false;
+            var tipToCone = cone - tip;
+            // Pitch comes from the Z component of the axis and yaw from its XY direction; roll
+            // stays 0.
+            var rotation = new Vector3D(0,
+                Math.Round(-Math.Asin(tipToCone.Normalized.Z), 4),
+                Helper.SaveAtan2(tipToCone.Y, tipToCone.X));
+            // Diameters of 0.5 or more are rejected.
+            if (!(diameter < 0.5)) return false;
+
+            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
+            export.Add(new ConeShapeDefinition(1, diameter, 0.001f, cone.DistanceTo(tip), rotation, tip));
+            return true;
+        }
+    }
+}

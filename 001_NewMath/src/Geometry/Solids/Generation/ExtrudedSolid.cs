@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+
+using NewMath.Algebra;
+using NewMath.Geometry.Solids.Detection.ShapeDefinitions;
+
+namespace NewMath.Geometry.Solids.Generation
+{
+    /// <summary>
+    /// Extrudes a flat profile along the local x axis from x = 0 to x = Length. Only the side walls
+    /// are triangulated; no cap faces are produced.
+    /// </summary>
+    internal class ExtrudedSolid : IShapeGenerator
+    {
+        public IEnumerable<ShapeType> SupportedShapes
+        {
+            get
+            {
+                yield return ShapeType.ExtrudedSolid;
+            }
+        }
+
+        public void GenerateMeshData(ShapeDefinition shapeDefinition, ref IList<Vector3D> outVertices, ref IList<int> outTriangleIndices)
+        {
+            ExtrudedSolidShapeDefinition shapeDefinition1 = (ExtrudedSolidShapeDefinition)shapeDefinition;
+            outVertices = new List<Vector3D>();
+            outTriangleIndices = new List<int>();
+            // Profile X maps to world Y and profile Y to world Z. Each profile point yields two
+            // vertices, 2k at x = 0 and 2k + 1 at x = Length.
+            foreach (Vector2D vertex1 in shapeDefinition1.Vertices)
+            {
+                Vector3D vertex2 = (Vector3D)vertex1;
+                outVertices.Add(new Vector3D(0.0, vertex2.X, vertex2.Y));
+                outVertices.Add(new Vector3D(shapeDefinition1.Length, vertex2.X, vertex2.Y));
+            }
+            // The upper bound uses Vertices.Count / 2, while the closing quad below uses
+            // Vertices.Count - 2 and Vertices.Count - 1 as vertex indices.
+            for (int index = 0; index <= shapeDefinition1.Vertices.Count / 2 - 2; ++index)
+            {
+                outTriangleIndices.Add(index * 2);
+                outTriangleIndices.Add(index * 2 + 1);
+                outTriangleIndices.Add(index * 2 + 2);
+                outTriangleIndices.Add(index * 2 + 2);
+                outTriangleIndices.Add(index * 2 + 1);
+                outTriangleIndices.Add(index * 2 + 2 + 1);
+            }
+            // Closes the wall by joining the pair at Vertices.Count - 2 and Vertices.Count - 1
+            // back to the first pair, 0 and 1.
+            outTriangleIndices.Add(shapeDefinition1.Vertices.Count - 2);
+            outTriangleIndices.Add(shapeDefinition1.Vertices.Count - 1);
+            outTriangleIndices.Add(0);
+            outTriangleIndices.Add(0);
+            outTriangleIndices.Add(shapeDefinition1.Vertices.Count - 1);
+            outTriangleIndices.Add(1);
+            Matrix4D m = new Matrix4D(shapeDefinition1.Rotation, new Vector3D());
+            for (int index = 0; index <= outVertices.Count - 1; ++index)
+                outVertices[index] = m.Transform(outVertices[index]);
+            for (int index = 0; index <= outVertices.Count - 1; ++index)
+                outVertices[index] = outVertices[index] + shapeDefinition1.Translation;
+        }
+    }
+}

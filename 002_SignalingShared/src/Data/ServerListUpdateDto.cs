@@ -1,0 +1,7 @@
+namespace Signaling.Shared.Data
+{
+    public class ServerListUpdateDto
+    {
+        public bool Added;
+    }
+}
