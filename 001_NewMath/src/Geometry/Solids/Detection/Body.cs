@@ -182,13 +182,15 @@ namespace NewMath.Geometry.Solids.Detection
 
         /// <summary>
         /// Uses the caps of meshes named "revitpipe" or "revittorus". Any exception during
-        /// detection makes it return false.
+        /// detection, or a failed bounds check, makes it return false and removes the entries it
+        /// appended.
         /// </summary>
         private bool RevitDetection(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen, string name, double allowedRelativeDeviation = 0.1f)
         {
             if (string.IsNullOrEmpty(name))
                 return false;
             bool flag = false;
+            int count = export.Count;
             try
             {
                 switch (name.ToLower())
@@ -220,9 +222,9 @@ namespace NewMath.Geometry.Solids.Detection
                             double num3 = Math.Abs(bounds3.Size.Z) * allowedRelativeDeviation;
                             BoundsD bounds4 = export[export.Count - 1].GetMesh(9).GetBounds(false);
                             // A bend may be exported as several entries, so the bounds of every
-                            // non-colour entry in the list are merged before comparing them with
-                            // the mesh.
-                            for (int index = 0; index < export.Count - 1; ++index)
+                            // non-colour entry this detection appended are merged before comparing
+                            // them with the mesh.
+                            for (int index = count; index < export.Count - 1; ++index)
                             {
                                 if (!(export[index] is ColorShapeDefinition))
                                 {
@@ -244,6 +246,8 @@ namespace NewMath.Geometry.Solids.Detection
                 flag = false;
             }
 
+            if (!flag)
+                export.RemoveRange(count, export.Count - count);
             return flag;
         }
     }

@@ -210,11 +210,12 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
           
           if (circle != null)
           {
-            // A zero radius is retried with tighter tolerances, 0.01 and then 0.0025.
+            // A zero radius is retried with tighter tolerances, 0.01 and then 0.0025; a retry
+            // that finds no fit drops the group.
             if (circle.Radius == 0)
             {
               circle = Circle3D.FromPoints(points, 0.01, !lastReturn);
-              if (circle.Radius == 0)
+              if (circle != null && circle.Radius == 0)
               {
                 circle = Circle3D.FromPoints(points, 0.0025, !lastReturn);
               }

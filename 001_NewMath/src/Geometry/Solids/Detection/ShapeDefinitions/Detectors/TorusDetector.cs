@@ -1,0 +1,417 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NewMath.Algebra;
+using NewMath.Geometry.Mesh;
+
+namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
+{
+    /// <summary>
+    /// Fits tori (pipe bends) in the convention of TorusShapeDefinition.PlaceTorus: the sweep
+    /// starts at the local origin heading +X and bends toward +Y around (0, Radius, 0).
+    /// </summary>
+    internal class TorusDetector : Detector
+    {
+        public static bool DetectTorus(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
+        {
+            var torus = FitTorus(mesh, false, false);
+            if (torus == null) return false;
+
+            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
+            export.Add(torus);
+            return true;
+        }
+
+        /// <summary>
+        /// A torus whose tube section is an ellipse (PlaceTorus's aspect ratio); with roundSection
+        /// the ellipse is exported as a round tube of its mean diameter.
+        /// </summary>
+        public static bool DetectSpecialTorus(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen, bool roundSection)
+        {
+            var torus = FitTorus(mesh, true, roundSection);
+            if (torus == null) return false;
+
+            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
+            export.Add(torus);
+            return true;
+        }
+
+        /// <summary>
+        /// A 90° bend ending in two sockets: the cap circles lie on two perpendicular legs, each
+        /// holding a socket end (farthest from the corner) and a shoulder where the bend starts.
+        /// Exports both sockets as cylinders, then the bend.
+        /// </summary>
+        public static bool DetectPvcTorus90FromCaps(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
+        {
+            var circles = GetCaps(mesh);
+            if (circles.Count < 4) return false;
+
+            var leg1 = circles.Where(c => IsOnAxis(circles[0], c)).ToList();
+            var others = circles.Except(leg1).ToList();
+            if (leg1.Count < 2 || others.Count < 2) return false;
+            var leg2 = others.Where(c => IsOnAxis(others[0], c)).ToList();
+            if (leg2.Count < 2) return false;
+
+            // The legs must meet in a corner.
+            var n1 = circles[0].Normal.Normalized;
+            var n2 = others[0].Normal.Normalized;
+            var corner = circles[0].Translation + n1 * Vector3D.Dot(others[0].Translation - circles[0].Translation, n1);
+            var corner2 = others[0].Translation + n2 * Vector3D.Dot(corner - others[0].Translation, n2);
+            if (corner.DistanceTo(corner2) > 0.02) return false;
+
+            var end1 = leg1.OrderByDescending(c => c.Translation.DistanceTo(corner)).First();
+            var shoulder1 = leg1.OrderBy(c => c.Translation.DistanceTo(corner)).First();
+            var end2 = leg2.OrderByDescending(c => c.Translation.DistanceTo(corner)).First();
+            var shoulder2 = leg2.OrderBy(c => c.Translation.DistanceTo(corner)).First();
+            if (end1.Translation.DistanceTo(shoulder1.Translation) < 0.001 ||
+                end2.Translation.DistanceTo(shoulder2.Translation) < 0.001)
+                return false;
+
+            // The tube of the bend is measured on the vertices between the shoulders; the
+            // circles there may belong to the sockets.
+            var bendCentre = shoulder1.Translation + shoulder2.Translation - corner;
+            var tube = TubeRadius(mesh.GetVertices(), shoulder1.Translation, shoulder2.Translation, bendCentre);
+            if (tube <= 0) return false;
+            var torus = CreateTorus90(shoulder1.Translation, n1, shoulder2.Translation, n2, 2 * tube);
+            if (torus == null) return false;
+
+            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
+            export.Add(CreateSocket(end1, shoulder1));
+            export.Add(CreateSocket(end2, shoulder2));
+            export.Add(torus);
+            return true;
+        }
+
+        /// <summary>
+        /// Pairs the two largest cap circles as for a cylinder: radii within 0.02, normals at 90°
+        /// within 0.03 rad; the bend starts at the larger one.
+        /// </summary>
+        public static bool DetectTorus90FromCaps(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
+        {
+            var circles = GetCaps(mesh);
+            if (circles.Count < 2) return false;
+            if (Math.Abs(circles[0].Radius - circles[1].Radius) > 0.02) return false;
+
+            var torus = CreateTorus90(circles[0].Translation, circles[0].Normal, circles[1].Translation, circles[1].Normal, 2 * circles[0].Radius);
+            if (torus == null) return false;
+
+            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
+            export.Add(torus);
+            return true;
+        }
+
+        private static List<Circle3D> GetCaps(PseudoMesh mesh)
+        {
+            // Largest circles first, as for cylinders.
+            return CylinderDetector.GetCirclesFromMesh(mesh)
+                .Where(c => c != null && c.Radius > 0)
+                .OrderByDescending(d => d.Radius)
+                .ToList();
+        }
+
+        /// <summary>
+        /// True when circle lies on the axis of reference: parallel normals within 0.03 rad and
+        /// its centre within 0.02 of the axis line.
+        /// </summary>
+        private static bool IsOnAxis(Circle3D reference, Circle3D circle)
+        {
+            var n = reference.Normal.Normalized;
+            var d = n.AngleTo(circle.Normal);
+            if (Math.Abs(d) > 0.03 && Math.Abs(Math.Abs(d) - Math.PI) > 0.03) return false;
+            var offset = circle.Translation - reference.Translation;
+            return (offset - n * Vector3D.Dot(offset, n)).Magnitude < 0.02;
+        }
+
+        private static ShapeDefinition CreateSocket(Circle3D end, Circle3D shoulder)
+        {
+            var direction = shoulder.Translation - end.Translation;
+            var rot = new Vector3D(0, Math.Round(-Math.Asin(direction.Normalized.Z), 4), Helper.SaveAtan2(direction.Y, direction.X));
+            return new CylinderShapeDefinition(1, 2 * end.Radius, direction.Magnitude, rot, end.Translation);
+        }
+
+        /// <summary>
+        /// A quarter bend from start to end whose cap normals are perpendicular within 0.03 rad;
+        /// it reaches the end cap after Radius along the start normal and Radius along the end
+        /// normal (within 0.02), so Radius is the centre distance / √2.
+        /// </summary>
+        private static TorusShapeDefinition CreateTorus90(Vector3D start, Vector3D startNormal, Vector3D end, Vector3D endNormal, double diameter)
+        {
+            var chord = end - start;
+            var x = startNormal.Normalized;
+            var y = endNormal.Normalized;
+            if (Math.Abs(x.AngleTo(y) - Math.PI / 2) > 0.03) return null;
+            if (Vector3D.Dot(chord, x) < 0) x = -x;
+            if (Vector3D.Dot(chord, y) < 0) y = -y;
+
+            var radius = chord.Magnitude / Math.Sqrt(2);
+            if (radius < 0.001 ||
+                Math.Abs(Vector3D.Dot(chord, x) - radius) > 0.02 || Math.Abs(Vector3D.Dot(chord, y) - radius) > 0.02)
+                return null;
+
+            y = (y - x * Vector3D.Dot(x, y)).Normalized;
+            return new TorusShapeDefinition(1, Math.PI / 2, diameter, 1, radius, GetRotation(x, y), start);
+        }
+
+        /// <summary>
+        /// Largest distance from the bend's centre line of the vertices strictly inside the sweep
+        /// from start to end around centre; 0 when there are none.
+        /// </summary>
+        private static double TubeRadius(IList<Vector3D> vertices, Vector3D start, Vector3D end, Vector3D centre)
+        {
+            var u1 = start - centre;
+            var u2 = end - centre;
+            var radius = u1.Magnitude;
+            var normal = (u1 * u2).Normalized;
+            var tube = 0.0;
+            foreach (var v in vertices)
+            {
+                var w = v - centre;
+                var h = Vector3D.Dot(w, normal);
+                var inPlane = w - normal * h;
+                var limit = 0.01 * inPlane.Magnitude * radius;
+                if (Vector3D.Dot(inPlane, u1) <= limit || Vector3D.Dot(inPlane, u2) <= limit) continue;
+                tube = Math.Max(tube, Math.Sqrt(Math.Pow(inPlane.Magnitude - radius, 2) + h * h));
+            }
+
+            return tube;
+        }
+
+        /// <summary>
+        /// Fits a torus to the vertices. Every normal line of a surface of revolution meets its
+        /// axis, so the axis is fitted to the vertex normals of the curved faces first; then the
+        /// tube section (an ellipse, or a circle unless elliptic) to the vertices in the plane
+        /// through the axis, and the sweep from the vertices' angles around the axis. Returns null
+        /// unless every tube vertex lies on the section within 2%, all other vertices (cap
+        /// centres) lie inside the tube and the tube vertices go all round the section.
+        /// </summary>
+        private static TorusShapeDefinition FitTorus(PseudoMesh mesh, bool elliptic, bool roundSection)
+        {
+            var vertices = mesh.GetVertices();
+            var triangles = mesh.Triangles;
+            if (vertices.Count < 12) return null;
+
+            // Faces sharing their normal with more than one other face are flat caps; a curved
+            // tube has at most two per normal (the halves of a planar quad).
+            var faceNormals = new List<Vector3D>();
+            for (var i = 0; i + 2 < triangles.Count; i += 3)
+                faceNormals.Add(CylinderDetector.CalculateSurfaceNormal(vertices[triangles[i]], vertices[triangles[i + 1]], vertices[triangles[i + 2]]));
+            var normalCounts = faceNormals.GroupBy(CylinderDetector.GetVectorKey).ToDictionary(g => g.Key, g => g.Count());
+
+            // Vertex normals weighted by the face angle at the vertex.
+            var normals = new Vector3D[vertices.Count];
+            for (var f = 0; f < faceNormals.Count; f++)
+            {
+                var n = faceNormals[f];
+                if (n.Magnitude < 0.5 || normalCounts[CylinderDetector.GetVectorKey(n)] > 2) continue;
+                for (var k = 0; k < 3; k++)
+                {
+                    var a = triangles[3 * f + k];
+                    var angle = (vertices[triangles[3 * f + (k + 1) % 3]] - vertices[a]).AngleTo(vertices[triangles[3 * f + (k + 2) % 3]] - vertices[a]);
+                    if (!double.IsNaN(angle)) normals[a] += n * angle;
+                }
+            }
+
+            var onTube = normals.Select(n => n.Magnitude > 0).ToArray();
+            var tube = Enumerable.Range(0, vertices.Count).Where(i => onTube[i]).ToList();
+            if (tube.Count < 12) return null;
+
+            // With Plücker coordinates (p × n, n) of a normal line and (a, m) of the axis, the two
+            // meet when (p × n)·a + n·m = 0. Least squares with |a| = 1: m = -C⁻¹Bᵀa, and a is
+            // the eigenvector of the smallest eigenvalue of A - BC⁻¹Bᵀ.
+            var centre = Helper.GetCoG(tube.Select(i => vertices[i]));
+            var sumA = new double[3, 3];
+            var sumB = new double[3, 3];
+            var sumC = new double[3, 3];
+            foreach (var i in tube)
+            {
+                var n = normals[i].Normalized;
+                var pn = (vertices[i] - centre) * n;
+                for (var r = 0; r < 3; r++)
+                {
+                    for (var c = 0; c < 3; c++)
+                    {
+                        sumA[r, c] += Get(pn, r) * Get(pn, c);
+                        sumB[r, c] += Get(pn, r) * Get(n, c);
+                        sumC[r, c] += Get(n, r) * Get(n, c);
+                    }
+                }
+            }
+
+            Eigen(sumC, out var cValues, out var cVectors);
+            // Normals that span no volume (a plane, a cylinder) leave the axis open.
+            if (cValues[0] < 1e-9 * cValues[2]) return null;
+            var cInverse = new double[3, 3];
+            for (var r = 0; r < 3; r++)
+                for (var c = 0; c < 3; c++)
+                    for (var k = 0; k < 3; k++)
+                        cInverse[r, c] += Get(cVectors[k], r) * Get(cVectors[k], c) / cValues[k];
+
+            var schur = new double[3, 3];
+            for (var r = 0; r < 3; r++)
+            {
+                for (var c = 0; c < 3; c++)
+                {
+                    schur[r, c] = sumA[r, c];
+                    for (var i = 0; i < 3; i++)
+                        for (var j = 0; j < 3; j++)
+                            schur[r, c] -= sumB[r, i] * cInverse[i, j] * sumB[c, j];
+                }
+            }
+
+            Eigen(schur, out _, out var sVectors);
+            var axis = sVectors[0].Normalized;
+            var moment = new double[3];
+            for (var r = 0; r < 3; r++)
+                for (var i = 0; i < 3; i++)
+                    for (var j = 0; j < 3; j++)
+                        moment[r] -= cInverse[r, i] * sumB[j, i] * Get(axis, j);
+            var origin = centre + axis * new Vector3D(moment[0], moment[1], moment[2]);
+
+            // Distance from the axis, height along it and angle around it of every vertex.
+            var e1 = (axis * (Math.Abs(axis.X) < 0.9 ? new Vector3D(1, 0, 0) : new Vector3D(0, 1, 0))).Normalized;
+            var e2 = axis * e1;
+            var rho = new double[vertices.Count];
+            var height = new double[vertices.Count];
+            var theta = new double[vertices.Count];
+            for (var i = 0; i < vertices.Count; i++)
+            {
+                var w = vertices[i] - origin;
+                height[i] = Vector3D.Dot(w, axis);
+                var radial = w - axis * height[i];
+                rho[i] = radial.Magnitude;
+                theta[i] = Math.Atan2(Vector3D.Dot(radial, e2), Vector3D.Dot(radial, e1));
+            }
+
+            // Section ellipse A·rho² + B·h² + C·rho + D·h = 1 through the tube vertices.
+            var m = new double[4, 4];
+            var rhs = new double[4];
+            foreach (var i in tube)
+            {
+                var row = new[] { rho[i] * rho[i], height[i] * height[i], rho[i], height[i] };
+                for (var r = 0; r < 4; r++)
+                {
+                    rhs[r] += row[r];
+                    for (var c = 0; c < 4; c++)
+                        m[r, c] += row[r] * row[c];
+                }
+            }
+
+            var s = Solve(m, rhs);
+            if (s == null || s[0] <= 0 || s[1] <= 0) return null;
+            var radius = -s[2] / (2 * s[0]);
+            var h0 = -s[3] / (2 * s[1]);
+            var g = 1 + s[0] * radius * radius + s[1] * h0 * h0;
+            if (g <= 0) return null;
+            var semiRadial = Math.Sqrt(g / s[0]);
+            var semiAxial = Math.Sqrt(g / s[1]);
+            if (!elliptic && Math.Abs(semiAxial - semiRadial) > 0.02 * semiRadial) return null;
+            if (radius <= semiRadial) return null;
+
+            var sectionAngles = new List<double>();
+            for (var i = 0; i < vertices.Count; i++)
+            {
+                var x = (rho[i] - radius) / semiRadial;
+                var y = (height[i] - h0) / semiAxial;
+                var e = Math.Sqrt(x * x + y * y);
+                if (onTube[i] ? Math.Abs(e - 1) > 0.02 : e > 1.02) return null;
+                if (onTube[i]) sectionAngles.Add(Math.Atan2(y, x));
+            }
+
+            // A partial profile (a vessel knuckle, a spherical zone) leaves a gap in the section.
+            if (LargestGap(sectionAngles, out _, out _) > 0.6 * Math.PI) return null;
+
+            // The sweep covers the circle but its largest gap; a full ring has no gap wider than
+            // its ring spacing.
+            var gap = LargestGap(theta, out var startAngle, out var secondGap);
+            var sweep = gap > 1.5 * secondGap ? 2 * Math.PI - gap : 2 * Math.PI;
+            if (sweep < 0.01) return null;
+
+            var u = e1 * Math.Cos(startAngle) + e2 * Math.Sin(startAngle);
+            var start = origin + axis * h0 + u * radius;
+            var diameter = elliptic && !roundSection ? 2 * semiRadial : semiRadial + semiAxial;
+            var aspectRatio = elliptic && !roundSection ? semiAxial / semiRadial : 1;
+            return new TorusShapeDefinition(1, sweep, diameter, aspectRatio, radius, GetRotation(axis * u, -u), start);
+        }
+
+        private static double Get(Vector3D v, int index)
+        {
+            return index == 0 ? v.X : index == 1 ? v.Y : v.Z;
+        }
+
+        /// <summary>
+        /// Largest gap between the angles round the circle, the angle that ends it and the second
+        /// largest gap.
+        /// </summary>
+        private static double LargestGap(IEnumerable<double> angles, out double end, out double second)
+        {
+            var sorted = angles.OrderBy(a => a).ToList();
+            var largest = 0.0;
+            second = 0.0;
+            end = sorted.Count > 0 ? sorted[0] : 0;
+            for (var i = 0; i < sorted.Count; i++)
+            {
+                var next = i + 1 < sorted.Count ? sorted[i + 1] : sorted[0] + 2 * Math.PI;
+                var gap = next - sorted[i];
+                if (gap > largest)
+                {
+                    second = largest;
+                    largest = gap;
+                    end = next;
+                }
+                else if (gap > second)
+                {
+                    second = gap;
+                }
+            }
+
+            return largest;
+        }
+
+        /// <summary>
+        /// Gaussian elimination with partial pivoting; null when the system is singular.
+        /// </summary>
+        private static double[] Solve(double[,] m, double[] b)
+        {
+            var n = b.Length;
+            var a = (double[,])m.Clone();
+            var x = (double[])b.Clone();
+            var scale = 0.0;
+            foreach (var value in a) scale = Math.Max(scale, Math.Abs(value));
+            for (var col = 0; col < n; col++)
+            {
+                var pivot = col;
+                for (var r = col + 1; r < n; r++)
+                    if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col])) pivot = r;
+                if (Math.Abs(a[pivot, col]) <= 1e-12 * scale) return null;
+                for (var c = 0; c < n; c++) (a[col, c], a[pivot, c]) = (a[pivot, c], a[col, c]);
+                (x[col], x[pivot]) = (x[pivot], x[col]);
+                for (var r = col + 1; r < n; r++)
+                {
+                    var f = a[r, col] / a[col, col];
+                    for (var c = col; c < n; c++) a[r, c] -= f * a[col, c];
+                    x[r] -= f * x[col];
+                }
+            }
+
+            for (var r = n - 1; r >= 0; r--)
+            {
+                for (var c = r + 1; c < n; c++) x[r] -= a[r, c] * x[c];
+                x[r] /= a[r, r];
+            }
+
+            return x;
+        }
+
+        /// <summary>
+        /// Rotation angles of the frame whose local X, Y and Z = X × Y axes are x and y: the
+        /// inverse of Matrix4D's R = Rz·Ry·Rx, as Matrix4D.Angles.
+        /// </summary>
+        private static Vector3D GetRotation(Vector3D x, Vector3D y)
+        {
+            var z = x * y;
+            if (Math.Abs(x.Z) > 0.999999)
+                return new Vector3D(0, -Math.Asin(Math.Max(-1, Math.Min(1, x.Z))), Math.Atan2(-y.X, y.Y));
+            return new Vector3D(Math.Atan2(y.Z, z.Z), -Math.Asin(x.Z), Math.Atan2(x.Y, x.X));
+        }
+    }
+}
