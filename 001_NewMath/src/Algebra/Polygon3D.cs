@@ -11,6 +11,8 @@ namespace NewMath.Algebra {
 		/// Uses DetectionEdgeType.Default when no edge type is given.
 		/// </summary>
 		public Polygon3D(IList<Vector3D> vertices) : this(vertices, DetectionEdgeType.Default) { }
+
+		public Polygon3D(params Vector3D[] vertices) : this((IList<Vector3D>)vertices) { }
 		
 		public Polygon3D(IList<Vector3D> vertices, DetectionEdgeType type) {
 			// Stores the given list itself, so later changes to the list show through.

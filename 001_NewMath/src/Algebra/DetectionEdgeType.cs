@@ -1,0 +1,12 @@
+namespace NewMath.Algebra
+{
+    public enum DetectionEdgeType
+    {
+        Default,
+
+        /// <summary>
+        /// Axis edge of a solid.
+        /// </summary>
+        CenterLine
+    }
+}
