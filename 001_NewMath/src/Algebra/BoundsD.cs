@@ -106,15 +106,10 @@ namespace NewMath.Algebra
             if (!Intersects(other))
                 return this;
 
-            var ox = Math.Max(Center.X, other.Center.X);
-            var oy = Math.Max(Center.Y, other.Center.Y);
-            var oz = Math.Max(Center.Z, other.Center.Z);
-
-            var ow = Math.Min(Center.X + Size.X, other.Center.X + other.Size.X) - Center.X;
-            var oh = Math.Min(Center.Y + Size.Y, other.Center.Y + other.Size.Y) - Center.Y;
-            var od = Math.Min(Center.Z + Size.Z, other.Center.Z + other.Size.Z) - Center.Z;
-
-            return new BoundsD(new Vector3D(ox, oy, oz), new Vector3D(ow, oh, od));
+            // The overlap runs from the larger of the two mins to the smaller of the two maxes.
+            var intersection = new BoundsD();
+            intersection.SetMinMax(Vector3D.Max(Min, other.Min), Vector3D.Min(Max, other.Max));
+            return intersection;
         }
 
         public BoundsD ToEngineeringCoordinates()

@@ -14,8 +14,13 @@ namespace NewMath.Algebra
         {
             bool flag;
             var found = false;
+            // Numbers below 2 (1, 0 and negatives) are not prime.
+            if (number < 2)
+            {
+                flag = false;
+            }
             // The only even number treated as prime is 2.
-            if ((number & 1) == 0)
+            else if ((number & 1) == 0)
             {
                 flag = number == 2;
             }
@@ -36,17 +41,18 @@ namespace NewMath.Algebra
         }
         public static Factor[] Factorize(int number)
         {
-            int flag_counter = 0;
+            // Index of the last entry used; the first factor found goes to index 0.
+            int flag_counter = -1;
             int f = 0;
             int divisor = 2;
             double q = 0;
             Factor[] lst = new Factor[number+1];//this is as large as when number is prime
             double counted = 0;
             f = number;
-            // Divides out the smallest divisors until the remainder is prime. The divisor runs 2,
-            // 3, 5, 7, 9 and so on; odd composite divisors never divide, because their prime
+            // Divides out the smallest divisors until the remainder is prime or 1. The divisor runs
+            // 2, 3, 5, 7, 9 and so on; odd composite divisors never divide, because their prime
             // factors are already gone.
-            while (!IsPrime(f))
+            while (f > 1 && !IsPrime(f))
             {
                 q = ((double)f / divisor);
                 if (q == (int)q)

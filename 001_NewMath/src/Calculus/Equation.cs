@@ -95,15 +95,15 @@ namespace NewMath.Calculus
                     _equation = _equation.Replace(")", " ) ");
                     // Each comma closes one argument group and opens the next. "max(a,b)" becomes
                     // "max ( a ) ( b )", so every argument reaches the output before the function.
-                    _equation = _equation.Replace(",", " ) (");
+                    _equation = _equation.Replace(",", " ) ( ");
 
-                    // Split() with no arguments yields an empty token for every extra space, so
+                    // Split(' ') yields an empty token for every extra space, so
                     // runs are collapsed. Three passes reduce a run of up to eight spaces to one.
                     _equation = _equation.Replace("  ", " ");
                     _equation = _equation.Replace("  ", " ");
                     _equation = _equation.Replace("  ", " ");
 
-                    var splitEquation = _equation.Trim().Split();
+                    var splitEquation = _equation.Trim().Split(' ');
 
                     //append unit factors except at the beginning - but not to unitless numbers
                     if (splitEquation.GetUpperBound(0) >= 1)
@@ -174,7 +174,7 @@ namespace NewMath.Calculus
                         }
                     }
 
-                    string[] inFix = _equation.Trim().Split();
+                    string[] inFix = _equation.Trim().Split(' ');
 
                     for (int loopCounter = 0; loopCounter <= inFix.GetUpperBound(0); loopCounter++)
                     {
@@ -395,7 +395,7 @@ namespace NewMath.Calculus
                     }
 
                     _equation = _equation.Replace("  ", " ");
-                    splitEquation = _equation.Trim().Split();
+                    splitEquation = _equation.Trim().Split(' ');
 
                     StringStack evaluationStack = new StringStack();
 

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NewMath.Algebra;
+using Xunit;
+
+namespace NewMath.Tests
+{
+    public class AlgebraTests
+    {
+        private static void AssertNear(Vector3D expected, Vector3D actual, int precision = 9)
+        {
+            Assert.Equal(expected.X, actual.X, precision);
+            Assert.Equal(expected.Y, actual.Y, precision);
+            Assert.Equal(expected.Z, actual.Z, precision);
+        }
+
+        private static List<Vector3D> CirclePoints(Vector3D center, double radius, int count)
+        {
+            return Enumerable.Range(0, count)
+                .Select(i => center + new Vector3D(radius * Math.Cos(i * 2 * Math.PI / count), radius * Math.Sin(i * 2 * Math.PI / count), 0))
+                .ToList();
+        }
+
+        [Fact]
+        public void StarOperatorIsTheRightHandedCrossProduct()
+        {
+            Assert.Equal(new Vector3D(0, 0, 1), new Vector3D(1, 0, 0) * new Vector3D(0, 1, 0));
+            Assert.Equal(new Vector3D(0, 0, -1), new Vector3D(0, 1, 0) * new Vector3D(1, 0, 0));
+        }
+
+        [Theory]
+        [InlineData(0.3, -0.4, 2.0)]
+        [InlineData(-1.0, 1.2, -3.0)]
+        public void MatrixAnglesGiveBackTheConstructorAngles(double rx, double ry, double rz)
+        {
+            var angles = new Matrix4D(new Vector3D(rx, ry, rz), new Vector3D(1, 2, 3)).Angles();
+
+            AssertNear(new Vector3D(rx, ry, rz), angles);
+        }
+
+        [Fact]
+        public void MatrixAnglesAtGimbalLockRebuildTheSameRotation()
+        {
+            var m = new Matrix4D(0.5, Math.PI / 2, 0.2, 0, 0, 0);
+
+            var rebuilt = new Matrix4D(m.Angles(), Vector3D.Zero);
+
+            for (var i = 0; i < 16; i++)
+                Assert.Equal(m[i], rebuilt[i], 9);
+        }
+
+        [Fact]
+        public void MatrixRotatesZThenYThenXAndHoldsTranslationAt12To14()
+        {
+            // Rx(90°) turns +Y to +Z, then Rz(90°) turns +Z to +Z: only the order Rz·Ry·Rx gives +Z.
+            var m = new Matrix4D(Math.PI / 2, 0, Math.PI / 2, 10, 20, 30);
+
+            AssertNear(new Vector3D(10, 20, 31), m.Transform(new Vector3D(0, 1, 0)));
+            Assert.Equal(new[] { 10.0, 20.0, 30.0 }, m.OpenGlMatrix.Skip(12).Take(3));
+        }
+
+        [Fact]
+        public void MatrixProductAppliesTheRightFactorFirstAndInverseUndoes()
+        {
+            var a = new Matrix4D(0.1, 0.2, 0.3, 1, 2, 3);
+            var b = new Matrix4D(-0.4, 0.5, 1.6, -4, 5, 6);
+            var v = new Vector3D(7, -8, 9);
+
+            AssertNear(a.Transform(b.Transform(v)), (a * b).Transform(v));
+            AssertNear(v, a.Inverse.Transform(a.Transform(v)));
+        }
+
+        [Fact]
+        public void BoundsIntersectGivesTheOverlapAndEncapsulateGrows()
+        {
+            var a = new BoundsD(Vector3D.Zero, new Vector3D(2, 2, 2));
+            var b = new BoundsD(new Vector3D(1, 1, 1), new Vector3D(2, 2, 2));
+
+            var overlap = a.Intersect(b);
+            a.Encapsulate(new Vector3D(3, 0, 0));
+
+            AssertNear(new Vector3D(0.5, 0.5, 0.5), overlap.Center);
+            AssertNear(new Vector3D(1, 1, 1), overlap.Size);
+            AssertNear(new Vector3D(-1, -1, -1), a.Min);
+            AssertNear(new Vector3D(3, 1, 1), a.Max);
+        }
+
+        [Fact]
+        public void Bounds2DEncapsulateAndIntersects()
+        {
+            var a = new Bounds2D(Vector2D.Zero, new Vector2D(2, 2));
+            a.Encapsulate(new Vector2D(4, 0));
+
+            Assert.Equal(4.0, a.Max.X, 9);
+            Assert.True(a.Intersects(new Bounds2D(new Vector2D(5, 0), new Vector2D(2, 2))));
+            Assert.False(a.Intersects(new Bounds2D(new Vector2D(6, 0), new Vector2D(1, 1))));
+        }
+
+        [Fact]
+        public void CircleFromPointsFindsCentreRadiusAndNormal()
+        {
+            var circle = Circle3D.FromPoints(CirclePoints(new Vector3D(1, 2, 3), 2, 12), 0.01);
+
+            Assert.Equal(2, circle.Radius, 9);
+            AssertNear(new Vector3D(1, 2, 3), circle.Translation);
+            Assert.Equal(1, Math.Abs(circle.Normal.Z), 9);
+        }
+
+        [Fact]
+        public void CircleFromPointsOffThePlaneIsNull()
+        {
+            var points = CirclePoints(Vector3D.Zero, 2, 12);
+            points[5] = points[5] + new Vector3D(0, 0, 1);
+
+            Assert.Null(Circle3D.FromPoints(points, 0.01));
+        }
+
+        [Fact]
+        public void CircleEqualsScoresTheSameCircle()
+        {
+            var c = new Circle3D(new Vector3D(1, 2, 3), new Vector3D(0, 0, 1), 2);
+
+            Assert.Equal(0.5, c.Equals(c, 1, 1, 0.5), 9);
+        }
+
+        [Fact]
+        public void PlaneAreOnPlaneGivesTheNormalOrRejects()
+        {
+            var normal = default(Vector3D);
+            var flat = new List<Vector3D> { new(0, 0, 0), new(1, 0, 0), new(0, 1, 0), new(1, 1, 0) };
+            var bent = new List<Vector3D> { new(0, 0, 0), new(1, 0, 0), new(0, 1, 0), new(1, 1, 1) };
+
+            Assert.True(Plane.AreOnPlane(flat, 0.01, ref normal));
+            AssertNear(new Vector3D(0, 0, 1), normal);
+            Assert.False(Plane.AreOnPlane(bent, 0.01, ref normal));
+        }
+
+        [Fact]
+        public void LineIntersectGivesTheClosestApproachOrNullWhenParallel()
+        {
+            var line = new Line3D(new Vector3D(-1, 0, 0), new Vector3D(1, 0, 0));
+
+            var segment = line.Intersect(new Line3D(new Vector3D(0, -1, 1), new Vector3D(0, 1, 1)));
+
+            AssertNear(Vector3D.Zero, segment.StartVertex);
+            AssertNear(new Vector3D(0, 0, 1), segment.EndVertex);
+            Assert.Null(line.Intersect(new Line3D(new Vector3D(0, 1, 0), new Vector3D(2, 1, 0))));
+        }
+
+        [Fact]
+        public void Matrix3DPoseTurnsAndMovesAPoint()
+        {
+            var v = new Matrix3D(Math.PI / 2, new Vector2D(3, 4)) * new Vector2D(1, 0);
+
+            Assert.Equal(3, v.X, 9);
+            Assert.Equal(5, v.Y, 9);
+        }
+
+        [Fact]
+        public void FactorizeGivesBasesAndPowers()
+        {
+            var factors = PrimeFactorization.Factorize(360);
+
+            Assert.Equal(new[] { (2.0, 3.0), (3.0, 2.0), (5.0, 1.0) }, factors.Select(f => (f.Base, f.Power)));
+            Assert.Empty(PrimeFactorization.Factorize(1));
+        }
+
+        [Theory]
+        [InlineData(1, false)]
+        [InlineData(-3, false)]
+        [InlineData(2, true)]
+        [InlineData(9, false)]
+        [InlineData(13, true)]
+        public void IsPrime(long number, bool expected)
+        {
+            Assert.Equal(expected, PrimeFactorization.IsPrime(number));
+        }
+    }
+}
