@@ -8,7 +8,6 @@ using NewMath.Algebra;
 using NewMath.Geometry.Mesh;
 using NewMath.Geometry.Solids.Detection.ShapeDefinitions;
 using NewMath.Geometry.Solids.Detection;
-using NewMath.Hardware;
 using Color = UnityEngine.Color;
 
 namespace NewMath.Geometry

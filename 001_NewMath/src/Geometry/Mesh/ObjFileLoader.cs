@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using Assets.Stery.Scripts.Common;
-using Assets.Stery.Scripts.Interfaces.Model;
 using NewMath.Algebra;
 using Color = UnityEngine.Color;
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace NewMath.Geometry.Mesh
@@ -57,7 +58,8 @@ namespace NewMath.Geometry.Mesh
 
         // Maps each source vertex index to its output index after merging.
         Dictionary<int, int> compacter = new Dictionary<int, int>();
-        Dictionary<Vector3D, int> exportVertices = new Dictionary<Vector3D, int>();
+        // Keyed on position and uv, so seam duplicates that share a position keep their own uv.
+        Dictionary<(Vector3D, Vector2D), int> exportVertices = new Dictionary<(Vector3D, Vector2D), int>();
         int faces = triangles.Count / 3;
 
         for (int i = 0; i < faces; i++)
@@ -72,14 +74,14 @@ namespace NewMath.Geometry.Mesh
           Vector3D vertex1Rounded = new Vector3D(Math.Round(vertices[v1Index].X, roundBy), Math.Round(vertices[v1Index].Y, roundBy), Math.Round(vertices[v1Index].Z, roundBy));
           Vector3D vertex2Rounded = new Vector3D(Math.Round(vertices[v2Index].X, roundBy), Math.Round(vertices[v2Index].Y, roundBy), Math.Round(vertices[v2Index].Z, roundBy));
 
-          compacter[v0Index] = TryToGetValue(exportVertices, vertex0Rounded);
-          compacter[v1Index] = TryToGetValue(exportVertices, vertex1Rounded);
-          compacter[v2Index] = TryToGetValue(exportVertices, vertex2Rounded);
+          compacter[v0Index] = TryToGetValue(exportVertices, (vertex0Rounded, hasTextureInformation ? uvs[v0Index] : Vector2D.Zero));
+          compacter[v1Index] = TryToGetValue(exportVertices, (vertex1Rounded, hasTextureInformation ? uvs[v1Index] : Vector2D.Zero));
+          compacter[v2Index] = TryToGetValue(exportVertices, (vertex2Rounded, hasTextureInformation ? uvs[v2Index] : Vector2D.Zero));
         }
 
         // Written in key order of the dictionary, relied on to match the indices from
         // TryToGetValue.
-        foreach (Vector3D vertex in exportVertices.Keys)
+        foreach ((Vector3D vertex, Vector2D _) in exportVertices.Keys)
         {
           streamWriter.Write("v ");
           streamWriter.Write(vertex.X.ToString(CultureInfo.InvariantCulture));
@@ -90,7 +92,8 @@ namespace NewMath.Geometry.Mesh
           streamWriter.Write("\n");
         }
 
-        foreach (Vector2D uv in uvs)
+        // The uvs go in the same merged order, one per written vertex.
+        foreach ((Vector3D _, Vector2D uv) in hasTextureInformation ? exportVertices.Keys : Enumerable.Empty<(Vector3D, Vector2D)>())
         {
           streamWriter.Write("vt ");
           streamWriter.Write(uv.X.ToString(CultureInfo.InvariantCulture));
@@ -115,7 +118,7 @@ namespace NewMath.Geometry.Mesh
 
           streamWriter.Write("f ");
           streamWriter.Write(v0.ToString(CultureInfo.InvariantCulture));
-          // The uv index repeats the vertex index, so uvs must line up with merged vertices.
+          // The uv index repeats the vertex index, as vertices and uvs are merged together.
           streamWriter.Write(hasTextureInformation ? "/" + v0.ToString(CultureInfo.InvariantCulture) : "");
           streamWriter.Write(" ");
           streamWriter.Write(v1.ToString(CultureInfo.InvariantCulture));
@@ -131,7 +134,7 @@ namespace NewMath.Geometry.Mesh
     /// <summary>
     /// Returns the existing index for key0, or gives it the next free index (the current count).
     /// </summary>
-    private static int TryToGetValue(IDictionary<Vector3D, int> vectors, Vector3D key0)
+    private static int TryToGetValue(IDictionary<(Vector3D, Vector2D), int> vectors, (Vector3D, Vector2D) key0)
     {
       if (vectors.TryGetValue(key0, out int value))
         return value;

@@ -67,15 +67,13 @@ namespace NewMath.Geometry.Mesh
         }
 
         /// <summary>
-        /// Adds m.Transform(position) and m.Rotate(normal). A mesh that has colours gets its last
-        /// colour again, so the colour list stays one per vertex.
+        /// Adds m.Transform(position) and m.Rotate(normal) and no colour: callers add the colours
+        /// after the vertices (PseudoMeshSimplifier one after each vertex).
         /// </summary>
         public void VerticesAdd(Vector3D position, Vector3D normal, Matrix4D m)
         {
             _vertices.Add(m.Transform(position));
             _normals.Add(m.Rotate(normal));
-            if (_colors.Count > 0)
-                _colors.Add(_colors[_colors.Count - 1]);
         }
 
         public void VerticesAdd(Vector3D position, Vector3D normal, Color32 color, Matrix4D m)
@@ -85,10 +83,16 @@ namespace NewMath.Geometry.Mesh
             _colors.Add(color);
         }
 
+        /// <summary>
+        /// Also adds the uv. A mesh that has colours gets its last colour again, so the colour list
+        /// stays one per vertex (UvCalculator adds vertices to coloured meshes).
+        /// </summary>
         public void VerticesAdd(Vector3D position, Vector3D normal, Vector2D uv, Matrix4D m)
         {
             VerticesAdd(position, normal, m);
             _uvs.Add(uv);
+            if (_colors.Count > 0)
+                _colors.Add(_colors[_colors.Count - 1]);
         }
 
         public void AddColor(Color32 color)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NewMath.Algebra;
 using NewMath.Geometry.Mesh.Simplification;
 
@@ -14,11 +15,13 @@ namespace NewMath.Geometry.Mesh
 
         public PseudoMeshSimplifier(PseudoMesh pseudoMesh)
         {
+            // Simplification rewrites the triangle list it is given, so it gets a copy and the
+            // source mesh stays intact.
             _simplification = new Simplification.Simplification(
                 pseudoMesh.GetVertices(),
                 pseudoMesh.GetUvs(),
                 pseudoMesh.GetColors(), 
-                pseudoMesh.Triangles);
+                new List<int>(pseudoMesh.Triangles));
 
             _meshOrigin = pseudoMesh.Origin;
         }

@@ -1,0 +1,9 @@
+namespace NewMath.OpenGl
+{
+    public class GlTriangle
+    {
+        public GlVertex A;
+        public GlVertex B;
+        public GlVertex C;
+    }
+}
