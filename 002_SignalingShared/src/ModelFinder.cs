@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Web;
 using File = System.IO.File;
 
 namespace Signaling.Shared
@@ -215,7 +214,7 @@ namespace Signaling.Shared
             var lastSegment = segments.LastOrDefault();
             if (!string.IsNullOrEmpty(lastSegment) && lastSegment != "/" && lastSegment != "\\")
             {
-                return HttpUtility.UrlDecode(lastSegment);
+                return Uri.UnescapeDataString(lastSegment);
             }
 
             return null;

@@ -42,7 +42,7 @@ namespace Signaling.Shared
 
             if (File.Exists(logger._path))
             {
-                string previousLogPath = "previous." + logger._path;
+                string previousLogPath = Path.Combine(Path.GetDirectoryName(logger._path), "previous." + Path.GetFileName(logger._path));
 
                 if (File.Exists(previousLogPath))
                 {
@@ -55,7 +55,7 @@ namespace Signaling.Shared
             var success = false;
             try
             {
-                File.WriteAllText(logger._path, LogFormatter.Format("Starting file logger"));
+                File.WriteAllText(logger._path, LogFormatter.Format("Starting file logger") + "\n");
                 success = true;
             }
             catch (Exception err)

@@ -32,7 +32,7 @@ namespace Signaling.Shared.Data {
     public class UnregisterWatchdogDto : LocalWatchManResponseDto
     {
         public string WatchdogId { get; set; }
-        IEnumerable<UpvInstanceData> RemainingUpvs { get; set; }
+        public IEnumerable<UpvInstanceData> RemainingUpvs { get; set; }
         public IEnumerable<string> UntouchedUpvs { get; set; }
         public System.DateTime ExpectedQuitTime { get; set; }
     }

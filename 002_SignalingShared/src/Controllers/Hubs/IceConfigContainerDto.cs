@@ -1,0 +1,6 @@
+namespace Signaling.Controllers.Hubs
+{
+    public class IceConfigContainerDto
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Signaling.Controllers.Hubs
+{
+    public enum StatusLogLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error
+    }
+}

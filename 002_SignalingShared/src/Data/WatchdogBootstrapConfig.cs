@@ -1,0 +1,6 @@
+namespace Signaling.Shared.Data
+{
+    public class WatchdogBootstrapConfig
+    {
+    }
+}

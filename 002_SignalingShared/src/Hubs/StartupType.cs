@@ -1,0 +1,6 @@
+namespace Signaling.Shared.Hubs
+{
+    public enum StartupType
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Signaling.Shared
+{
+    public interface IIdentityServiceLogger
+    {
+        void Error(string message);
+    }
+}
