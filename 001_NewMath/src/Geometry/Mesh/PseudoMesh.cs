@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using NewMath.Algebra;
+using NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors;
 using UnityEngine;
 
 namespace NewMath.Geometry.Mesh
@@ -125,6 +127,46 @@ namespace NewMath.Geometry.Mesh
         public IList<Vector2D> GetUvs() => _uvs;
 
         public IList<Color32> GetColors() => _colors;
+
+        /// <summary>
+        /// Cap circles found by <see cref="Circles"/>; null until it runs.
+        /// </summary>
+        public List<Circle3D> DetectedCircles { get; private set; }
+
+        /// <summary>
+        /// Finds the cap circles of the mesh (groups of faces sharing a normal) and keeps them in
+        /// <see cref="DetectedCircles"/>.
+        /// </summary>
+        public void Circles()
+        {
+            DetectedCircles = CylinderDetector.GetCirclesFromMesh(this);
+        }
+
+        /// <summary>
+        /// The symmetry axis of the vertices, scaled by their extent along it and pointing from
+        /// the minimum to the maximum end: of the three principal axes the one whose spread stands
+        /// apart from the other two, i.e. the longest axis of a long body and the shortest of a flat
+        /// one (a flange). Zero for an empty mesh.
+        /// </summary>
+        public Vector3D MainDirection()
+        {
+            if (_vertices.Count == 0)
+                return Vector3D.Zero;
+            Vector3D centre = Helper.GetCoG(_vertices);
+            double[,] covariance = new double[3, 3];
+            foreach (Vector3D v in _vertices)
+            {
+                double[] d = { v.X - centre.X, v.Y - centre.Y, v.Z - centre.Z };
+                for (int r = 0; r < 3; r++)
+                    for (int c = 0; c < 3; c++)
+                        covariance[r, c] += d[r] * d[c];
+            }
+
+            Detector.Eigen(covariance, out double[] values, out Vector3D[] vectors);
+            Vector3D axis = values[1] - values[0] > values[2] - values[1] ? vectors[0] : vectors[2];
+            List<double> projections = _vertices.Select(v => Vector3D.Dot(v, axis)).ToList();
+            return axis * (projections.Max() - projections.Min());
+        }
 
         private static List<Vector3D> InvertX(List<Vector3D> list)
         {
