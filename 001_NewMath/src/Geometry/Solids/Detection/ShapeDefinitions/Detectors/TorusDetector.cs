@@ -190,39 +190,58 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             var triangles = mesh.Triangles;
             if (vertices.Count < 12) return null;
 
-            // Faces sharing their normal with more than one other face are flat caps; a curved
-            // tube has at most two per normal (the halves of a planar quad).
+            // Faces sharing their plane with more than one other face are flat caps; a curved
+            // tube has at most two per plane (the halves of a planar quad).
             var faceNormals = new List<Vector3D>();
+            var planeKeys = new List<string>();
             for (var i = 0; i + 2 < triangles.Count; i += 3)
-                faceNormals.Add(CylinderDetector.CalculateSurfaceNormal(vertices[triangles[i]], vertices[triangles[i + 1]], vertices[triangles[i + 2]]));
-            var normalCounts = faceNormals.GroupBy(CylinderDetector.GetVectorKey).ToDictionary(g => g.Key, g => g.Count());
+            {
+                var n = CylinderDetector.CalculateSurfaceNormal(vertices[triangles[i]], vertices[triangles[i + 1]], vertices[triangles[i + 2]]);
+                faceNormals.Add(n);
+                planeKeys.Add(CylinderDetector.GetVectorKey(n) + " " + Math.Round(Vector3D.Dot(n, vertices[triangles[i]]), 3));
+            }
+            var planeCounts = planeKeys.GroupBy(k => k).ToDictionary(g => g.Key, g => g.Count());
 
-            // Vertex normals weighted by the face angle at the vertex.
+            // Vertex normals weighted by the face angle at the vertex, and how many tube faces
+            // share each edge.
             var normals = new Vector3D[vertices.Count];
+            var edges = new Dictionary<(int, int), int>();
             for (var f = 0; f < faceNormals.Count; f++)
             {
                 var n = faceNormals[f];
-                if (n.Magnitude < 0.5 || normalCounts[CylinderDetector.GetVectorKey(n)] > 2) continue;
+                if (n.Magnitude < 0.5 || planeCounts[planeKeys[f]] > 2) continue;
                 for (var k = 0; k < 3; k++)
                 {
                     var a = triangles[3 * f + k];
-                    var angle = (vertices[triangles[3 * f + (k + 1) % 3]] - vertices[a]).AngleTo(vertices[triangles[3 * f + (k + 2) % 3]] - vertices[a]);
+                    var b = triangles[3 * f + (k + 1) % 3];
+                    var angle = (vertices[b] - vertices[a]).AngleTo(vertices[triangles[3 * f + (k + 2) % 3]] - vertices[a]);
                     if (!double.IsNaN(angle)) normals[a] += n * angle;
+                    var edge = (Math.Min(a, b), Math.Max(a, b));
+                    edges[edge] = edges.TryGetValue(edge, out var count) ? count + 1 : 1;
                 }
             }
 
             var onTube = normals.Select(n => n.Magnitude > 0).ToArray();
+            // A vertex on the border of the tube faces has them on one side only, so its normal
+            // leans off the plane through the axis; only inner vertices place the axis.
+            var border = new bool[vertices.Count];
+            foreach (var edge in edges.Where(e => e.Value == 1))
+            {
+                border[edge.Key.Item1] = true;
+                border[edge.Key.Item2] = true;
+            }
             var tube = Enumerable.Range(0, vertices.Count).Where(i => onTube[i]).ToList();
-            if (tube.Count < 12) return null;
+            var inner = tube.Where(i => !border[i]).ToList();
+            if (inner.Count < 12) return null;
 
             // With Plücker coordinates (p × n, n) of a normal line and (a, m) of the axis, the two
             // meet when (p × n)·a + n·m = 0. Least squares with |a| = 1: m = -C⁻¹Bᵀa, and a is
             // the eigenvector of the smallest eigenvalue of A - BC⁻¹Bᵀ.
-            var centre = Helper.GetCoG(tube.Select(i => vertices[i]));
+            var centre = Helper.GetCoG(inner.Select(i => vertices[i]));
             var sumA = new double[3, 3];
             var sumB = new double[3, 3];
             var sumC = new double[3, 3];
-            foreach (var i in tube)
+            foreach (var i in inner)
             {
                 var n = normals[i].Normalized;
                 var pn = (vertices[i] - centre) * n;
@@ -282,7 +301,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
                 theta[i] = Math.Atan2(Vector3D.Dot(radial, e2), Vector3D.Dot(radial, e1));
             }
 
-            // Section ellipse A·rho² + B·h² + C·rho + D·h = 1 through the tube vertices.
+            // Section ellipse A·rho² + B·h² + C·rho + D·h = 1 through the tube vertices (A and B
+            // are negative when the section does not enclose the axis).
             var m = new double[4, 4];
             var rhs = new double[4];
             foreach (var i in tube)
@@ -297,11 +317,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             }
 
             var s = Solve(m, rhs);
-            if (s == null || s[0] <= 0 || s[1] <= 0) return null;
+            if (s == null || s[0] * s[1] <= 0) return null;
             var radius = -s[2] / (2 * s[0]);
             var h0 = -s[3] / (2 * s[1]);
             var g = 1 + s[0] * radius * radius + s[1] * h0 * h0;
-            if (g <= 0) return null;
+            if (g / s[0] <= 0) return null;
             var semiRadial = Math.Sqrt(g / s[0]);
             var semiAxial = Math.Sqrt(g / s[1]);
             if (!elliptic && Math.Abs(semiAxial - semiRadial) > 0.02 * semiRadial) return null;
