@@ -90,10 +90,10 @@ namespace NewMath.Geometry
 
                                         var projectionAngle = Vector3D.Zero;
                                         var projectionOffset = Vector3D.Zero;
-                                        // Only orthogonal and spherical projections read an angle
+                                        // Only cube and spherical projections read an angle
                                         // triple (tokens 4-6) and an offset (tokens 7-9). Other
                                         // types keep zero vectors and ignore any extra tokens.
-                                        if (projectionType == TextureShapeDefinition.TextureProjectionType.Orthogonal || projectionType == TextureShapeDefinition.TextureProjectionType.Spherical)
+                                        if (projectionType == TextureShapeDefinition.TextureProjectionType.Cube || projectionType == TextureShapeDefinition.TextureProjectionType.Spherical)
                                         {
                                             projectionAngle = new Vector3D(Helper.ToRad(Helper.ToDouble(tokens[4])), Helper.ToRad(Helper.ToDouble(tokens[5])), Helper.ToRad(Helper.ToDouble(tokens[6])));
                                             projectionOffset = new Vector3D(Helper.ToDouble(tokens[7]), Helper.ToDouble(tokens[8]), Helper.ToDouble(tokens[9]));
@@ -242,15 +242,15 @@ namespace NewMath.Geometry
                                 case "PlaceDetectionCircles":
                                     {
                                         List<Circle3D> circles = new List<Circle3D>();
-                                        // Records are six tokens wide and counted from index 1
+                                        // Records are six tokens wide and counted from index 2
                                         // with integer division.
-                                        for (int i = 0; i < (tokens.Length - 1) / 6; i++)
+                                        for (int i = 0; i < (tokens.Length - 2) / 6; i++)
                                         {
-                                            double radius = Helper.ToDouble(tokens[1 + i * 6]);
+                                            double radius = Helper.ToDouble(tokens[2 + i * 6]);
                                             // The X rotation is always zero; only the Y and Z
                                             // angles come from the input.
-                                            Vector3D rotation = new Vector3D(0, Helper.ToRad(Helper.ToDouble(tokens[1 + i * 6 + 1])), Helper.ToRad(Helper.ToDouble(tokens[1 + i * 6 + 2])));
-                                            Vector3D position = new Vector3D(Helper.ToDouble(tokens[1 + i * 6 + 3]), Helper.ToDouble(tokens[1 + i * 6 + 4]), Helper.ToDouble(tokens[1 + i * 6 + 5]));
+                                            Vector3D rotation = new Vector3D(0, Helper.ToRad(Helper.ToDouble(tokens[2 + i * 6 + 1])), Helper.ToRad(Helper.ToDouble(tokens[2 + i * 6 + 2])));
+                                            Vector3D position = new Vector3D(Helper.ToDouble(tokens[2 + i * 6 + 3]), Helper.ToDouble(tokens[2 + i * 6 + 4]), Helper.ToDouble(tokens[2 + i * 6 + 5]));
                                             circles.Add(new Circle3D(radius, rotation, position));
                                         }
 
@@ -260,8 +260,18 @@ namespace NewMath.Geometry
 
                                 case "PlacePolygonObject":
                                     {
-                                        List<Vector3D> vertices = new List<Vector3D>();
-                                        objectToMega = new PolygonObjectShapeDefinition(Helper.ToInt(tokens[0]), vertices, vertices);
+                                        // The first n points from token 2 form the first outline,
+                                        // the next n the second, as CommandString writes them.
+                                        int n = (tokens.Length - 2) / 6;
+                                        List<Vector3D> vertices1 = new List<Vector3D>();
+                                        List<Vector3D> vertices2 = new List<Vector3D>();
+                                        for (int i = 0; i < n; i++)
+                                        {
+                                            vertices1.Add(new Vector3D(Helper.ToDouble(tokens[2 + i * 3]), Helper.ToDouble(tokens[3 + i * 3]), Helper.ToDouble(tokens[4 + i * 3])));
+                                            vertices2.Add(new Vector3D(Helper.ToDouble(tokens[2 + 3 * n + i * 3]), Helper.ToDouble(tokens[3 + 3 * n + i * 3]), Helper.ToDouble(tokens[4 + 3 * n + i * 3])));
+                                        }
+
+                                        objectToMega = new PolygonObjectShapeDefinition(Helper.ToInt(tokens[0]), vertices1, vertices2);
                                         break;
                                     }
 
@@ -364,7 +374,7 @@ namespace NewMath.Geometry
                                         // argument and is not parsed as a command.
                                         enumerator.MoveNext();
                                         var textureFile = enumerator.Current;
-                                        objectToMega = new ExtrudedTextShapeDefinition(Helper.ToInt(tokens[0]), textureFile, Helper.ToDouble(tokens[2]), Helper.ToDouble(tokens[3]), new Vector3D(Helper.ToRad(Helper.ToDouble(tokens[4])), Helper.ToRad(Helper.ToDouble(tokens[5])), Helper.ToRad(Helper.ToDouble(tokens[6]))), new Vector3D(Helper.ToRad(Helper.ToDouble(tokens[7])), Helper.ToRad(Helper.ToDouble(tokens[8])), Helper.ToRad(Helper.ToDouble(tokens[9]))));
+                                        objectToMega = new ExtrudedTextShapeDefinition(Helper.ToInt(tokens[0]), textureFile, Helper.ToDouble(tokens[2]), Helper.ToDouble(tokens[3]), new Vector3D(Helper.ToRad(Helper.ToDouble(tokens[4])), Helper.ToRad(Helper.ToDouble(tokens[5])), Helper.ToRad(Helper.ToDouble(tokens[6]))), new Vector3D(Helper.ToDouble(tokens[7]), Helper.ToDouble(tokens[8]), Helper.ToDouble(tokens[9])));
                                         break;
                                     }
 
@@ -455,7 +465,7 @@ namespace NewMath.Geometry
                                         // deferred, so the collected lines are re-parsed each time
                                         // the union enumerates it.
                                         IEnumerable<ShapeDefinition> defs = ReadDefinitions(lines2);
-                                        objectToMega = new UnionShapeDefinition(Helper.ToInt(tokens[0]), defs, new Vector3D(Helper.ToRad(Helper.ToDouble(tokens[2])), Helper.ToRad(Helper.ToDouble(tokens[3])), Helper.ToRad(Helper.ToDouble(tokens[4]))), new Vector3D(Helper.ToRad(Helper.ToDouble(tokens[5])), Helper.ToRad(Helper.ToDouble(tokens[6])), Helper.ToRad(Helper.ToDouble(tokens[7]))));
+                                        objectToMega = new UnionShapeDefinition(Helper.ToInt(tokens[0]), defs, new Vector3D(Helper.ToRad(Helper.ToDouble(tokens[2])), Helper.ToRad(Helper.ToDouble(tokens[3])), Helper.ToRad(Helper.ToDouble(tokens[4]))), new Vector3D(Helper.ToDouble(tokens[5]), Helper.ToDouble(tokens[6]), Helper.ToDouble(tokens[7])));
                                         break;
                                     }
                             }

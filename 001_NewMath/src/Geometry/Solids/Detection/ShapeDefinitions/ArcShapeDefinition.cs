@@ -25,7 +25,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public override bool SupportsEdges => false;
 
-        public override bool SupportsHandles => true;
+        public override bool SupportsHandles => false;
 
         public override bool SupportsCornerPoints => true;
 
@@ -50,7 +50,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public ArcShapeDefinition(Body body)
+        public ArcShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;
@@ -145,8 +145,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         {
             // Drawn as a partial torus with a fixed tube radius of 0.01, so the displayed
             // thickness does not follow Radius.
-            return TorusShapeDefinition.PlaceTorus(Angle, c1: 0.01D, l1: 1, r1: this.Radius, rotationX: this.Rotation.X, rotationY: this.Rotation.Y, rotationZ: this.Rotation.Z,
-                                                                                                tx: this.Translation.X, ty: this.Translation.Y, tz: this.Translation.Z, qualityTorus: quality, color: Color);
+            return TorusShapeDefinition.PlaceTorus(Angle, 0.01D, 1, this.Radius, this.Rotation.X, this.Rotation.Y, this.Rotation.Z,
+                                                                                                this.Translation.X, this.Translation.Y, this.Translation.Z, quality, Color);
         }
 
         public override IEnumerable<Vector2D> GetPath(int quality)

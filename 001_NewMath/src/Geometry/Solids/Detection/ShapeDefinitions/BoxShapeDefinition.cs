@@ -52,7 +52,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public BoxShapeDefinition(Body body)
+        public BoxShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;

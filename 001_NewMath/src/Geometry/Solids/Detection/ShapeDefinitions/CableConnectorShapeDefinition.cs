@@ -20,7 +20,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         /// <summary>
         /// Visible is not copied from body, unlike the arc and box.
         /// </summary>
-        public CableConnectorShapeDefinition(Body body)
+        public CableConnectorShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;

@@ -23,7 +23,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         /// <summary>
         /// Visible is not copied from body, so it keeps the base default.
         /// </summary>
-        public CableTrayConnectorShapeDefinition(Body body)
+        public CableTrayConnectorShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;

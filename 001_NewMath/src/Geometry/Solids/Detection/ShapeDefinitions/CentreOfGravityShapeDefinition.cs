@@ -19,7 +19,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		public override Vector3D Rotation { get; set; }
 		public override Vector3D Translation { get; set; }
 
-		public CentreOfGravityShapeDefinition(Body body)
+		public CentreOfGravityShapeDefinition(Solids.Body body)
 		{
 			Name = body.Name;
 			Path = body.Path;
@@ -94,7 +94,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		public override PseudoMesh GetMesh(int quality)
 		{
 			return SphereShapeDefinition.PlaceSphere(
-				globalScale: this.GlobalScale / 10.0,
+				d1: this.GlobalScale / 10.0,
 				rx: this.Rotation.X,
 				ry: this.Rotation.Y,
 				rz: this.Rotation.Z,

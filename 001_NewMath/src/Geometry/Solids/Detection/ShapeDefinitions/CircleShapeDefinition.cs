@@ -19,7 +19,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		public override Vector3D Rotation { get; set; }
 		public override Vector3D Translation { get; set; }
 
-		public CircleShapeDefinition(Body body)
+		public CircleShapeDefinition(Solids.Body body)
 		{
 			Name = body.Name;
 			Path = body.Path;

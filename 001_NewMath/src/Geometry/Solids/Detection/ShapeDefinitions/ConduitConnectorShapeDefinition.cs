@@ -19,7 +19,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		public override Vector3D Rotation { get; set; }
 		public override Vector3D Translation { get; set; }
 
-		public ConduitConnectorShapeDefinition(Body body)
+		public ConduitConnectorShapeDefinition(Solids.Body body)
 		{
 			Name = body.Name;
 			Path = body.Path;
@@ -89,7 +89,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		public override PseudoMesh GetMesh(int quality)
 		{
 			return PipingConnectorShapeDefinition.PlaceDummyConnector(
-				globalScale: GlobalScale,
+				scale: GlobalScale,
 				rx: this.Rotation.X,
 				ry: this.Rotation.Y,
 				rz: this.Rotation.Z,

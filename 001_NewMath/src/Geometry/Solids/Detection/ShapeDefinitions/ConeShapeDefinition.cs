@@ -27,7 +27,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		public override bool SupportsEdges => true;
 		public override bool SupportsHandles => true;
 		public override bool SupportsCornerPoints => true;
-		public override bool SupportsMidPoints => true;
+		public override bool SupportsMidPoints => false;
 		public override bool SupportsMeshGeneration => true;
 		public override bool SupportsBounds => true;
 		public override bool SupportsCenter => false;
@@ -43,7 +43,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 			Translation = translation;
 		}
 		
-		public ConeShapeDefinition(Body body)
+		public ConeShapeDefinition(Solids.Body body)
 		{
 			Visible = body.Visible;
 			Color =  body.Color;

@@ -77,7 +77,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public EccentricTransitionElementShapeDefinition(Body body)
+        public EccentricTransitionElementShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;
@@ -231,6 +231,16 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         {
             return PlaceEccentricTransitionElement(Angle1, Angle2, Diameter, Length1, Length2, Length3, Length4, Length5, Rotation.X, Rotation.Y, Rotation.Z,
                 Translation.X, Translation.Y, Translation.Z, quality, Color);
+        }
+
+        public override IEnumerable<Vector2D> GetPath(int quality)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override Vector3D GetCenter()
+        {
+            throw new NotSupportedException();
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public sealed override Vector3D Translation { get; set; }
 
 
-        public ElbowPipingConnectorShapeDefinition(Body body)
+        public ElbowPipingConnectorShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;
@@ -60,6 +60,31 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public override bool SupportsCenter => false;
 
+        public override IEnumerable<string> CommandString()
+        {
+            throw new NotImplementedException();
+        }
+
+        public override IEnumerable<Circle3D> GetCircles()
+        {
+            throw new NotImplementedException();
+        }
+
+        public override IEnumerable<Polygon3D> GetEdges()
+        {
+            throw new NotImplementedException();
+        }
+
+        public override IEnumerable<Vector3D> GetCornerPoints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public override IEnumerable<Vector3D> GetMidPoints()
+        {
+            throw new NotImplementedException();
+        }
+
         public override IEnumerable<AngularHandleShapeDefinition> GetAngularHandles()
         {
             // SupportsHandles is false, so callers are expected to check it before asking for
@@ -78,6 +103,21 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             // colour.
             return PipingConnectorShapeDefinition.PlaceDummyConnector(GlobalScale, Rotation.X, Rotation.Y, Rotation.Z,
                 Translation.X, Translation.Y, Translation.Z, Color);
+        }
+
+        public override IEnumerable<Vector2D> GetPath(int quality)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Vector3D GetCenter()
+        {
+            throw new NotImplementedException();
+        }
+
+        public override int TriangleCount(int quality)
+        {
+            throw new NotImplementedException();
         }
     }
 }

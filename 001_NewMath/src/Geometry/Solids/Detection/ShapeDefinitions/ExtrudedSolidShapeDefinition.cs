@@ -103,7 +103,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
         
-        public ExtrudedSolidShapeDefinition(Body body)
+        public ExtrudedSolidShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;
@@ -316,7 +316,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             {
                 // The side walls are built from the loops the tessellator returns. The caps are
                 // added afterwards, so their indices must be offset by verticesStart2.
-                var result = Tesselator.CreateTriangles(poly, holes, out var holesFromMesh);
+                var result = Tesselator.CreateTriangles(poly, holes, out IList<Polygon> holesFromMesh);
                 foreach (var hole in holesFromMesh)
                 {
                     // Each loop starts at the current vertex count. Each segment appends four
@@ -397,7 +397,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             // Eight header slots are followed by one X,Y pair per vertex. For example, 3 vertices
             // give 8 + 6 = 14 entries.
             var parameters = new double[7 + Vertices.Count * 2 + 1];
-            parameters[0] = 0;
+            parameters[0] = BSplineDegree;
             parameters[1] = Length;
             // Rotation is converted with ToDeg for the command, while translation and vertices
             // pass through unchanged.

@@ -23,7 +23,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         /// Copies identity, scale, aspect, colour and placement from the body; no other body
         /// parameters are read, since the mesh depends only on these.
         /// </summary>
-        public FoundationConnectorShapeDefinition(Body body)
+        public FoundationConnectorShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;

@@ -22,7 +22,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         /// Only name, path, scale, aspect, colour and placement are taken from the body, because
         /// the placeholder mesh needs nothing more.
         /// </summary>
-        public HangerConnectorShapeDefinition(Body body)
+        public HangerConnectorShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;

@@ -49,7 +49,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public HexagonalSolidShapeDefinition(Body body)
+        public HexagonalSolidShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;

@@ -35,7 +35,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public readonly double Thickness;
         public readonly double Width;
 
-        public HvacConnectorShapeDefinition(Body body)
+        public HvacConnectorShapeDefinition(Solids.Body body)
         {
             // Parameters are converted from the body's numeric values; Length comes from Length1
             // rather than from its own field.

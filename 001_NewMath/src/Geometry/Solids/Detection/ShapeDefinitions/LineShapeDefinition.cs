@@ -26,7 +26,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
 
         public override bool SupportsCornerPoints => true;
 
-        public override bool SupportsMidPoints => true;
+        public override bool SupportsMidPoints => false;
 
         public override bool SupportsMeshGeneration => true;
 
@@ -43,7 +43,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
             Translation = translation;
         }
 
-        public LineShapeDefinition(Body body) {
+        public LineShapeDefinition(Solids.Body body) {
             Name = body.Name;
             Path = body.Path;
             Color = body.Color;
@@ -234,10 +234,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
                 }
 
 
-                // n is the index where this segment's side vertices start. It is computed without
-                // the vertex count from earlier segments, so every segment's triangles refer to
-                // the first segment's side vertices.
-                var n = quadPnts * 2 + 2;
+                // n is the index where this segment's side vertices start: the vertex count so far
+                // minus the two side rings just added, so earlier segments are counted too.
+                var n = c.GetVertices().Count - 2 * quadPnts;
                 for (var i = 0; i <= quadPnts - 2; i++) {
                     c.TrianglesAdd(n + 1 + i, n + i, n + quadPnts + i);
                 }

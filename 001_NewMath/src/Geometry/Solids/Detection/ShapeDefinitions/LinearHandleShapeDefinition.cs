@@ -16,7 +16,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
         public readonly string UsesParameter;
         private readonly double _length;
 
-        public LinearHandleShapeDefinition(Body body) {
+        public LinearHandleShapeDefinition(Solids.Body body) {
             Name = body.Name;
             Path = body.Path;
             GlobalScale = body.GlobalScale;

@@ -32,7 +32,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         /// FlangeOrMechanicalGrooveWidth are always zero here, so profiles that use them collapse
         /// those offsets.
         /// </summary>
-        public PipingConnectorShapeDefinition(Body body)
+        public PipingConnectorShapeDefinition(Solids.Body body)
         {
             TerminationClass = Helper.ToInt(body.TerminationClass.NumericValue);
             par0 = 0;

@@ -15,7 +15,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public sealed override Vector3D Rotation { get; set; }
         public sealed override Vector3D Translation { get; set; }
 
-        public PointShapeDefinition(Body body)
+        public PointShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;

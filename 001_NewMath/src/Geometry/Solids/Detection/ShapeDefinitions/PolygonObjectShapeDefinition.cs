@@ -47,7 +47,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         /// This constructor leaves Vertices1 and Vertices2 null, so GetMesh, CommandString and
         /// TriangleCount would throw for such an instance.
         /// </summary>
-        public PolygonObjectShapeDefinition(Body body)
+        public PolygonObjectShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;
@@ -129,9 +129,41 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Builds the band of Solids/PolygonObject: one strip alternating the first and second
+        /// outline point by point, closed by repeating the first pair from three points on. Each
+        /// strip triangle is added in both windings, so the band shows from both sides. The edges
+        /// parameter is not used.
+        /// </summary>
         public static PseudoMesh PlacePolygonObject(double[] vertices, int edges)
         {
             PseudoMesh mesh = new PseudoMesh();
+            // Layout as GetMesh packs it: n points of the first outline, then n of the second.
+            int n = vertices.Length / 6;
+            int pairs = n > 2 ? n + 1 : n;
+            for (int k = 0; k < pairs; k++)
+            {
+                int i = k % n;
+                int j = (i + 1) % n;
+                Vector3D p1 = new Vector3D(vertices[i * 3], vertices[1 + i * 3], vertices[2 + i * 3]);
+                Vector3D p2 = new Vector3D(vertices[3 * n + i * 3], vertices[1 + 3 * n + i * 3], vertices[2 + 3 * n + i * 3]);
+                Vector3D next = new Vector3D(vertices[j * 3], vertices[1 + j * 3], vertices[2 + j * 3]);
+                // One normal per pair, across the band towards the next point.
+                Vector3D normal = ((next - p1) * (p2 - p1)).Normalized;
+                mesh.VerticesAdd(p1, normal, Matrix4D.Identity);
+                mesh.VerticesAdd(p2, normal, Matrix4D.Identity);
+            }
+
+            // Strip triangle t joins strip vertices t, t + 1, t + 2; odd ones are flipped as in a
+            // GL triangle strip.
+            for (int t = 0; t < 2 * pairs - 2; t++)
+            {
+                int a = t % 2 == 0 ? t : t + 1;
+                int b = t % 2 == 0 ? t + 1 : t;
+                mesh.TrianglesAdd(a, b, t + 2);
+                mesh.TrianglesAdd(a, t + 2, b);
+            }
+
             return mesh;
         }
 

@@ -93,7 +93,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public RectangularTorusShapeDefinition(Body body)
+        public RectangularTorusShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;

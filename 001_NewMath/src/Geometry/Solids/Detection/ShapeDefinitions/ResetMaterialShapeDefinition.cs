@@ -132,9 +132,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public override IEnumerable<string> CommandString()
         {
-            // With no colour set, no command is emitted at all.
-            if (Color == null)
-                yield break;
             yield return ShapeDefinition.CommandString(Aspect, "ResetMaterial");
         }
         /// <summary>

@@ -42,7 +42,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             this.BSplineDegree = bSplineDegree;
         }
 
-        public RotationalSolidShapeDefinition(Body body)
+        public RotationalSolidShapeDefinition(Solids.Body body)
         {
             this.Visible = body.Visible;
             this.Color = body.Color;

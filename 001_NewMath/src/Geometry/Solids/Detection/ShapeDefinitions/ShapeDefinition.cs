@@ -72,7 +72,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public abstract Colliders.Collider GetCollider();
 
-        protected static string CommandString(int aspect, string command, double[] parameters)
+        protected static string CommandString(int aspect, string command, params double[] parameters)
         {
             var stringBuilder = new StringBuilder();
             stringBuilder.Append(aspect);

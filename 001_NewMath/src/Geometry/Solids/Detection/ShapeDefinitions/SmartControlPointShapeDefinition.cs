@@ -19,7 +19,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public sealed override Vector3D Rotation { get; set; }
         public sealed override Vector3D Translation { get; set; }
 
-        public SmartControlPointShapeDefinition(Body body)
+        public SmartControlPointShapeDefinition(Solids.Body body)
         {
             this.Name = body.Name;
             this.Path = body.Path;
@@ -107,7 +107,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
     public class SmartPipingConnectorShapeDefinition : PipingConnectorShapeDefinition
     {
-        public SmartPipingConnectorShapeDefinition(Body body) : base(body)
+        public SmartPipingConnectorShapeDefinition(Solids.Body body) : base(body)
         { }
     }
 }

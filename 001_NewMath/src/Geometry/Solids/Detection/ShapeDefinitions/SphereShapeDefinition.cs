@@ -39,7 +39,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             this.Translation = translation;
         }
 
-        public SphereShapeDefinition(Body body)
+        public SphereShapeDefinition(Solids.Body body)
         {
             this.Visible = body.Visible;
             this.Color = body.Color;

@@ -64,7 +64,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public SphericalSegmentShapeDefinition(Body body)
+        public SphericalSegmentShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;

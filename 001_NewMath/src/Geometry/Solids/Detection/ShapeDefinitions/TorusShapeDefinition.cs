@@ -276,7 +276,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public TorusShapeDefinition(Body body)
+        public TorusShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;

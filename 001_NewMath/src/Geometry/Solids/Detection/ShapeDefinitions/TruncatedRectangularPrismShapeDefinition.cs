@@ -59,7 +59,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public TruncatedRectangularPrismShapeDefinition(Body body)
+        public TruncatedRectangularPrismShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;

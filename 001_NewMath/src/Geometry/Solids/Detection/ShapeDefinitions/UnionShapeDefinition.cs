@@ -34,7 +34,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public override bool SupportsMeshGeneration => false;
 
-        public override bool SupportsBounds => true;
+        public override bool SupportsBounds => false;
 
         public override bool SupportsCenter => false;
 

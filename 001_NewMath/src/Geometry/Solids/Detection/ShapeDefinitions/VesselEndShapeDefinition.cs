@@ -52,7 +52,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Translation = translation;
         }
 
-        public VesselEndShapeDefinition(Body body)
+        public VesselEndShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;

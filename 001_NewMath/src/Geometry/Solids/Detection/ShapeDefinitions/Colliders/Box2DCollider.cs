@@ -22,8 +22,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         }
 
         /// <summary>
-        /// The rectangle spans 0..Length1 in X and 0..Length2 in Y, with offset added on every
-        /// side. A negative offset shrinks it.
+        /// The rectangle spans 0..Length1 in X and -Length2/2..Length2/2 in Y, with offset added
+        /// on every side. A negative offset shrinks it.
         /// </summary>
         public override bool Contains( Vector3D vector3D, double offset)
         {
@@ -33,7 +33,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
                 return false;
             }
 
-            if (newPoint.Y < -offset || newPoint.Y > this._box2DShapeDefinition.Length2+offset)
+            if (newPoint.Y < -this._box2DShapeDefinition.Length2 / 2 - offset || newPoint.Y > this._box2DShapeDefinition.Length2 / 2 + offset)
             {
                 return false;
             }

@@ -59,7 +59,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
             _angle = angle;
         }
 
-        public AngularHandle2DShapeDefinition(Body body)
+        public AngularHandle2DShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;
@@ -124,9 +124,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
 
             for (int i = 0; i < steps; i++)
             {
-                // The angle is multiplied by i, not by i / steps, so each point advances by the
-                // whole _angle. The points lie on a unit circle before the transform.
-                var v = transform.Transform(new Vector3D(Math.Cos(i * _angle), Math.Sin(i * _angle))); 
+                // Each point advances by _angle / steps. The points lie on a unit circle before the
+                // transform.
+                var v = transform.Transform(new Vector3D(Math.Cos(i * _angle / steps), Math.Sin(i * _angle / steps))); 
                 yield return new Vector2D(v.X, v.Y);
             }
         }

@@ -51,7 +51,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         /// Copies the arc from a stored body, taking its full 3D rotation and translation as they
         /// are; Angle comes from Angle1 and Radius from Radius1.
         /// </summary>
-        public Arc2DShapeDefinition(Body body)
+        public Arc2DShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;
@@ -136,7 +136,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         {
             get
             {
-                return true;
+                return false;
             }
         }
 

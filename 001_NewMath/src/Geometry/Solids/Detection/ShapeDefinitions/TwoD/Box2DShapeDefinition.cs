@@ -51,7 +51,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         /// Copies the rectangle from a stored body, keeping the body's full 3D rotation and
         /// translation.
         /// </summary>
-        public Box2DShapeDefinition(Body body)
+        public Box2DShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;
@@ -136,7 +136,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         {
             get
             {
-                return true;
+                return false;
             }
         }
 
@@ -200,10 +200,10 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
 
             yield return new LinearHandleShapeDefinition(
                 Aspect,
-                minimum: 0.0,
-                maximum: double.PositiveInfinity,
+                length1Minimum: 0.0,
+                length1Maximum: double.PositiveInfinity,
                 length: Length1,
-                label: string.Empty,
+                usesParameter: string.Empty,
                 rotation: Rotation,
                 translation: matrix.Transform(new Algebra.Vector3D(-Length1 / 2.0, 0.0, 0.0)));
 
@@ -211,10 +211,10 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
             // the box's local Y axis.
             yield return new LinearHandleShapeDefinition(
                 aspect: Aspect,
-                minimum: 0.0,
-                maximum: double.PositiveInfinity,
+                length1Minimum: 0.0,
+                length1Maximum: double.PositiveInfinity,
                 length: Length2,
-                label: string.Empty,
+                usesParameter: string.Empty,
                 rotation: (rotationMatrix * new Algebra.Matrix4D(new Algebra.Vector3D(0.0, 0.0, Helper.ToRad(90.0)), Algebra.Vector3D.Zero)).Angles(),
                 translation: matrix.Transform(new Algebra.Vector3D(0.0, -Length2 / 2.0, 0.0)));
         }

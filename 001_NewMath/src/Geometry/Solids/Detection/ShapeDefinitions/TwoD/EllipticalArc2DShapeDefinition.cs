@@ -61,7 +61,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         /// Copies the arc from a stored body: Radius comes from Radius1 and Diameter from
         /// Diameter1.
         /// </summary>
-        public EllipticalArc2DShapeDefinition(Body body)
+        public EllipticalArc2DShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;

@@ -58,7 +58,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         /// The current length is read from the numeric value of the body's parameter, and
         /// UsesParameter keeps the parameter's formula text.
         /// </summary>
-        public LinearHandle2DShapeDefinition(Body body)
+        public LinearHandle2DShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;

@@ -25,7 +25,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         /// <summary>
         /// This shape can only be built from a stored body. Length comes from Length1.
         /// </summary>
-        public PipingConnector2DShapeDefinition(Body body)
+        public PipingConnector2DShapeDefinition(Solids.Body body)
         {
             Name = body.Name;
             Path = body.Path;

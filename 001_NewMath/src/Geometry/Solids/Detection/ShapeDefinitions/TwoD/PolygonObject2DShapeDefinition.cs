@@ -20,10 +20,10 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         public override ShapeType ShapeType => ShapeType.PolygonObject2D;
 
         public override bool SupportsCircles => false;
-        public override bool SupportsEdges => true;
+        public override bool SupportsEdges => false;
         public override bool SupportsHandles => false;
         public override bool SupportsCornerPoints => true;
-        public override bool SupportsMidPoints => true;
+        public override bool SupportsMidPoints => false;
         public override bool SupportsMeshGeneration => false;
         public override bool SupportsBounds => false;
         public override bool SupportsCenter => false;
@@ -43,7 +43,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
             Translation = new Vector3D(translation.X, translation.Y, 0);
         }
 
-        public PolygonObject2DShapeDefinition(Body body)
+        public PolygonObject2DShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
             Color = body.Color;
@@ -115,8 +115,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         }
 
         /// <summary>
-        /// SupportsMidPoints is true, but this enumerates GetEdges, so iterating it throws
-        /// NotImplementedException.
+        /// Enumerates GetEdges, so iterating it throws NotImplementedException; SupportsMidPoints
+        /// says so.
         /// </summary>
         public override IEnumerable<Vector3D> GetMidPoints()
         {
