@@ -75,14 +75,14 @@ namespace NewMath.Tests
         [Fact]
         public void PlyBlockReadsBackToTheSameLines()
         {
-            var ply = new PlyShapeDefinition(1, new CylinderShapeDefinition(1, 2, 3, Vector3D.Zero, Vector3D.Zero).GetMesh(4));
+            var ply = new PlyShapeDefinition(1, new BoxShapeDefinition(1, 1, 2, 3, Vector3D.Zero, Vector3D.Zero).GetMesh(1));
             var lines = ply.CommandString().ToList();
 
             var definitions = PrimitivesReader.ReadDefinitions(lines.Concat(new[] { "1 PlaceSphere 2 0 0 0 0 0 0" })).ToList();
 
             Assert.Equal(2, definitions.Count);
             Assert.Equal(lines, definitions[0].CommandString());
-            Assert.Equal(16, definitions[0].TriangleCount(1));
+            Assert.Equal(12, definitions[0].GetMesh(1).Triangles.Count / 3);
             Assert.Equal(ShapeType.Sphere, definitions[1].ShapeType);
         }
 

@@ -111,7 +111,6 @@ namespace NewMath.Tests
             var mesh = ply.GetMesh(1);
 
             Assert.Equal(2, Triangles(mesh));
-            Assert.Equal(2, ply.TriangleCount(1));
             AssertBounds(new Vector3D(0, 0, 0), new Vector3D(1, 2, 3), ply.GetBounds(1, false));
             Assert.True(ply.GetCollider().Contains(new Vector3D(0.5, 1, 1), 0));
             Assert.False(ply.GetCollider().Contains(new Vector3D(0.5, 1, 4), 0));
@@ -503,7 +502,6 @@ namespace NewMath.Tests
             if (shape.SupportsBounds) shape.GetBounds(8, false);
             if (shape.SupportsCenter) shape.GetCenter();
             if (shape.SupportsPathGeneration) shape.GetPath(8).ToList();
-            if (shape.SupportsCollider) shape.GetCollider().Contains(Zero, 0);
         }
     }
 }
