@@ -1,0 +1,8 @@
+namespace NewMath.Excel
+{
+    public enum XlSearchOrder
+    {
+        xlByRows = 1,
+        xlByColumns = 2
+    }
+}
