@@ -219,18 +219,24 @@ namespace UniversalPlantDesignerShared.Api
         /// </summary>
         public void GetResult(ApiCommand command, int timeoutMillis, Action<ResultObject> resultCallback)
         {
-            // If no reply comes within timeoutMillis, the callback receives a 408 result and the
-            // pending entry is dropped; a reply arriving later is then ignored.
+            // If no reply comes within timeoutMillis, the pending entry is dropped under the lock
+            // and the callback receives a 408 result; a reply arriving later is then ignored. If
+            // the reply took the entry first, the timeout does nothing.
             var timeout = new Timer(cb =>
             {
-                resultCallback(new ResultObject
-                {
-                    ErrorCode = 408,
-                    ErrorMessage = "Request timed out in UPV Launcher"
-                });
+                bool wasPending;
                 lock (_results)
                 {
-                    _results.Remove(command.RequestId);
+                    wasPending = _results.Remove(command.RequestId);
+                }
+
+                if (wasPending)
+                {
+                    resultCallback(new ResultObject
+                    {
+                        ErrorCode = 408,
+                        ErrorMessage = "Request timed out in UPV Launcher"
+                    });
                 }
             }, null, timeoutMillis, 0);
 

@@ -67,11 +67,12 @@ namespace UniversalPlantDesignerShared.Collections {
 
         public bool Remove(TKey? key) {
             if (!key.HasValue) {
+                bool wasSet = _nullValueSet;
                 // The stored value is reset to default so the field no longer holds the removed
                 // value.
                 _nullKeyValue = default(TValue);
                 _nullValueSet = false;
-                return true;
+                return wasSet;
             }
             return _dictionary.Remove(key.Value);
         }

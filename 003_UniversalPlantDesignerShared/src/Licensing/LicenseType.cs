@@ -14,6 +14,8 @@ namespace UniversalPlantDesignerShared.Licensing
         LaserScanViewAndWork,
 
         Floating,
-        FloatingUnlimited
+        FloatingUnlimited,
+
+        Standard
     }
 }

@@ -44,7 +44,7 @@ namespace UniversalPlantDesignerShared.SerializationContainer
         /// <summary>
         /// Catalogue placement is not supported any longer, but still might be present in old files.
         /// </summary>
-        [System.Obsolete("Catalogue placement is not supported any longer, but still might be present in old files (or its ID 26).")]
+        [System.Obsolete("Catalogue placement is not supported any longer, but still might be present in old files (or its ID 25).")]
         CataloguePlacement,
         DrawingComment,
         AppControl,

@@ -173,26 +173,22 @@ namespace UniversalPlantDesignerShared.SerializationContainer
 				path = "";
 			}
 			var fileName = Path.GetFileName(entryPath) ?? "";
-			// Folders are walked from the innermost outward so the nearest "containers" folder
-			// marks where this container's own path ends.
-			List<string> folderNames = path.Split(Path.DirectorySeparatorChar).Reverse().ToList();
+			// Folders are walked from the outermost inward: each "containers" folder and the child
+			// name after it belong to the container path, and the first other folder starts this
+			// container's own path, so a "containers" folder inside files/ or previews/ stays
+			// there. Example: containers/pump/files/a.bin gives ContainerPath "containers/pump",
+			// InternalPath "files". A path ending in "containers" (a container's own path, the file
+			// name being the child name) is all container path.
+			List<string> folderNames = path.Split(Path.DirectorySeparatorChar).ToList();
 
-			int containersCount = 0;
-			foreach (var folderName in folderNames)
+			int containerFolderCount = 0;
+			while (containerFolderCount < folderNames.Count &&
+			       folderNames[containerFolderCount].Equals(_keyContainersFolder, StringComparison.OrdinalIgnoreCase))
 			{
-				if (folderName.Equals(_keyContainersFolder, StringComparison.OrdinalIgnoreCase))
-				{
-					// The count stops one short of the "containers" folder, so only the child name
-					// stays in ContainerPath. Example: containers/pump/files/a.bin gives
-					// ContainerPath "containers/pump", InternalPath "files".
-					containersCount--;
-					break;
-				}
-
-				containersCount++;
+				containerFolderCount = Math.Min(containerFolderCount + 2, folderNames.Count);
 			}
 
-			folderNames.Reverse();
+			int containersCount = folderNames.Count - containerFolderCount;
 
 
 			var retVal = new PathInfo()

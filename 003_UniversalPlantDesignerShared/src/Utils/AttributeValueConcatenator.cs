@@ -16,9 +16,7 @@ namespace UniversalPlantDesignerShared.Utils
                                                                           bool fullAttributesPossible = true)
         {
             var terms = new List<IAttributeValueConcatenatorTerm>();
-            // The lookaheads are a character class, so they reject any following '2', '5', '6' or
-            // '|', not the sequences "25" or "26".
-            var rx = new Regex("%(?![25|26])(.*?)%(?![25|26])"); // take everything between % - that is not %25 or %26, which is an escaped % char!
+            var rx = new Regex("%(?!25|26)(.*?)%(?!25|26)"); // take everything between % - that is not %25 or %26, which is an escaped % char!
 
             var matches = rx.Matches(definition);
             // Text with no %...% pair is taken as a single attribute name. When
