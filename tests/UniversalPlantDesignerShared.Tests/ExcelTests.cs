@@ -169,10 +169,10 @@ namespace UniversalPlantDesignerShared.Tests
         public void ExcelLinkFileGivesLinksWithColours()
         {
             var workbook = Workbook("Links",
-                new[] { "Name", "Link", "Condition", "Color" },
-                new[] { "doc", "http://127.0.0.1/a", "x = 1", "#00FF00" },
-                new[] { "doc2", "file:///b", "y = 2", "bad" },
-                new[] { "doc3", "file:///c", "z = 3" });
+                new[] { "Color", "Name", "Link", "Condition" },
+                new[] { "#00FF00", "doc", "http://127.0.0.1/a", "x = 1" },
+                new[] { "bad", "doc2", "file:///b", "y = 2" },
+                new[] { null, "doc3", "file:///c", "z = 3" });
             workbook.SetActive("Links");
 
             var result = DocumentLinkParser.ParseLinks(workbook);

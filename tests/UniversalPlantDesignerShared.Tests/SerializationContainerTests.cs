@@ -1,9 +1,10 @@
 using System;
 using System.IO;
+using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using UniversalPlantDesignerShared.SerializationContainer;
-using UniversalPlantViewerApi.Model.Parameter;
+using ApiMetadata = UniversalPlantViewerApi.Model.Parameter.ApiMetadata;
 using Xunit;
 using Container = UniversalPlantDesignerShared.SerializationContainer.SerializationContainer;
 
@@ -82,6 +83,15 @@ namespace UniversalPlantDesignerShared.Tests
 
             Assert.Equal((root.Info.Identifier, "root", 2, root.Info.CreatedDate), (apiInfo.Identifier, apiInfo.Name, apiInfo.MajorVersion, apiInfo.CreatedDate));
             Assert.Equal((int)FeatureTypes.Sketch, (int)apiInfo.FeatureType);
+        }
+
+        [Fact]
+        public void ObsoleteCataloguePlacementNamesItsOwnValue()
+        {
+            var message = typeof(FeatureTypes).GetField("CataloguePlacement").GetCustomAttribute<ObsoleteAttribute>().Message;
+#pragma warning disable CS0618
+            Assert.Contains($"(or its ID {(int)FeatureTypes.CataloguePlacement})", message);
+#pragma warning restore CS0618
         }
 
         [Fact]

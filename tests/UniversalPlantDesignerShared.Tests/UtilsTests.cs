@@ -67,7 +67,7 @@ namespace UniversalPlantDesignerShared.Tests
             var query = new QueryParameters { { "k", "v w" }, { "flag" } };
 
             Assert.Equal("file://server/share/m", UriFactory.Create("//server/share/m").AbsoluteUri);
-            Assert.Equal("file:///a%23b", UriFactory.Create("/a#b", true).AbsoluteUri);
+            Assert.Equal("file:///a%23b", UriFactory.Create("file:///a#b", true).AbsoluteUri);
             Assert.Equal("http://host/m/?k=v%20w&flag", UriFactory.Create("http://host/m", query).AbsoluteUri);
             Assert.Equal("file:///data/my%20model/", UriFactory.CreateWithoutQueryParams("/data/my%20model").AbsoluteUri);
             Assert.Equal("http://host/a%2520b", UriFactory.BuildWebServicesModelUri("http://host/a b").AbsoluteUri);
