@@ -98,8 +98,8 @@ namespace NewMath.Geometry.Polygons
         private static void AddSubTriangles(Queue<Triangle2D> q, Vector2D a, Vector2D b, Vector2D c)
         {
             var halfPoint = (b + c) / 2.0;
-            q.Enqueue(new Triangle2D(a, halfPoint, b));
-            q.Enqueue(new Triangle2D(a, c, halfPoint));
+            q.Enqueue(new Triangle2D(a, b, halfPoint));
+            q.Enqueue(new Triangle2D(a, halfPoint, c));
         }
 
         /// <summary>
@@ -130,11 +130,12 @@ namespace NewMath.Geometry.Polygons
                     continue;
                 }
 
-                // When two edges tie for longest, each matching branch enqueues its own split. The
-                // same area is then produced twice, and the output holds overlapping triangles.
+                // When edges tie for longest, only the first matching branch splits, so each
+                // area is produced once. The corners are rotated so the halved edge comes second
+                // and third, which keeps the orientation.
                 if (dist2 >= dist0 && dist2 >= dist1) AddSubTriangles(queue, c, a, b);
-                if (dist1 >= dist2 && dist1 >= dist0) AddSubTriangles(queue, b, c, a);
-                if (dist0 >= dist1 && dist0 >= dist2) AddSubTriangles(queue, a, b, c);
+                else if (dist1 >= dist2 && dist1 >= dist0) AddSubTriangles(queue, b, c, a);
+                else if (dist0 >= dist1 && dist0 >= dist2) AddSubTriangles(queue, a, b, c);
             }
 
             return result;
