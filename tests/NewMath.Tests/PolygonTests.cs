@@ -84,6 +84,15 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void CreateTriangles_NothingToSubtract_ClippedMeshIsEmpty()
+        {
+            var mesh = Tesselator.CreateTriangles(Square(0, 0, 4, 4), new List<Tesselator.Polygon>(), out Mesh2D clipped);
+
+            Assert.Equal(16.0, -TriangleAreas(mesh).Sum(), 6);
+            Assert.Empty(clipped.GetTriangles());
+        }
+
+        [Fact]
         public void CreateTriangles_Contours_OuterCounterClockwiseHoleClockwise()
         {
             Tesselator.CreateTriangles(Square(0, 0, 4, 4), new List<Tesselator.Polygon> { Square(1, 1, 3, 3) }, out IList<Tesselator.Polygon> contours);
