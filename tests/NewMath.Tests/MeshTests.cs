@@ -113,14 +113,19 @@ namespace NewMath.Tests
         }
 
         [Fact]
-        public void PlySave_WritesAFileOfThePlyLines()
+        public void PlySaveThenLoad_GivesTheMeshBack()
         {
-            PseudoMesh mesh = Grid(2);
+            PseudoMesh mesh = Grid(3);
             string file = Path.Combine(_dir, "grid.ply");
 
             PlyFileSaver.SaveToPly(mesh, file);
+            PseudoMesh loaded = PlyFileLoader.LoadFromPly(file, new Vector3D(1, 2, 3));
 
             Assert.Equal(PlyFileSaver.PlyString(mesh), File.ReadAllLines(file));
+            Assert.Equal(mesh.GetVertices(), loaded.GetVertices());
+            Assert.Equal(mesh.GetNormals(), loaded.GetNormals());
+            Assert.Equal(mesh.Triangles, loaded.Triangles);
+            Assert.Equal(new Vector3D(1, 2, 3), loaded.Origin);
         }
 
         [Fact]
