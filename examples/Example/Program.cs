@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using System.Linq;
 using NewMath.Calculus;
+using NewMath.Geometry;
 using Signaling.Shared;
 using Viewer;
 using Designer = UniversalPlantDesignerShared.Api;
@@ -13,9 +15,17 @@ namespace Example
     // One short example per library, each on input it makes itself.
     public static class Program
     {
+        private static string Text(NewMath.Algebra.Vector3D v) => FormattableString.Invariant($"{v.X:0.###} x {v.Y:0.###} x {v.Z:0.###}");
+
         public static void Main()
         {
-            // 001 NewMath: evaluate an equation
+            // 001 NewMath: read primitive command lines and build their meshes, then evaluate an equation
+            var primitives = "1 PlaceBox 2 4 6 0 0 0 0 0 0\n1 PlaceCylinder 2 10 0 0 45 1 2 3\n1 PlaceTorus 90 1 1.5 5 0 0 0 1 2 3";
+            foreach (var definition in PrimitivesReader.ReadDefinitions(primitives))
+            {
+                var mesh = definition.GetMesh(9);
+                Console.WriteLine($"001 NewMath: {definition.CommandString().First()} -> {mesh.Triangles.Count / 3} triangles, size {Text(mesh.GetBounds(false).Size)}");
+            }
             var equation = "max(3, 7) * 2 + 5 mm";
             Console.WriteLine($"001 NewMath: {equation} = {new Equation(equation, (e, r) => "Error: unknown " + e, new Dictionary<string, string>()).Evaluate()}");
 
