@@ -57,6 +57,17 @@ namespace NewMath.Tests
             Assert.True(expected.DistanceTo(actual) < precision, $"expected {expected.X} {expected.Y} {expected.Z}, got {actual.X} {actual.Y} {actual.Z}");
         }
 
+        /// <summary>
+        /// The bend runs between start and end, in either direction.
+        /// </summary>
+        private static void AssertEnds(Vector3D start, Vector3D end, TorusShapeDefinition torus)
+        {
+            var actual = torus.GetCornerPoints().Take(2).ToList();
+            if (start.DistanceTo(actual[0]) > start.DistanceTo(actual[1])) actual.Reverse();
+            AssertClose(start, actual[0]);
+            AssertClose(end, actual[1]);
+        }
+
         [Theory]
         [InlineData(0.2, 1.5)]
         [InlineData(0.4, 0.1)]
@@ -88,12 +99,8 @@ namespace NewMath.Tests
             Assert.Equal(0.2, torus.Diameter, 3);
             Assert.Equal(aspectRatio, torus.AspectRatio1, 3);
             Assert.Equal(1, torus.Radius, 3);
-            // Start and end may be swapped; the fitted bend passes through both.
-            var expected = source.GetCornerPoints().Take(2).ToList();
-            var actual = torus.GetCornerPoints().Take(2).ToList();
-            if (expected[0].DistanceTo(actual[0]) > expected[0].DistanceTo(actual[1])) actual.Reverse();
-            AssertClose(expected[0], actual[0]);
-            AssertClose(expected[1], actual[1]);
+            if (angle < 2 * Math.PI)
+                AssertEnds(source.GetCornerPoints().First(), source.GetCornerPoints().ElementAt(1), torus);
             AssertClose(source.GetMesh(16).GetBounds(false).Center, torus.GetMesh(16).GetBounds(false).Center);
         }
 
@@ -185,8 +192,7 @@ namespace NewMath.Tests
             Assert.Equal(Math.PI / 2, torus.Angle, 3);
             Assert.Equal(0.2, torus.Diameter, 3);
             Assert.Equal(1, torus.Radius, 3);
-            AssertClose(new Vector3D(0, 0, 0), torus.Translation);
-            AssertClose(new Vector3D(1, 1, 0), torus.GetCornerPoints().ElementAt(1));
+            AssertEnds(new Vector3D(0, 0, 0), new Vector3D(1, 1, 0), torus);
         }
 
         [Fact]

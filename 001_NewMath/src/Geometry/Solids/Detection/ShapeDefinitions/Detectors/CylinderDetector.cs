@@ -148,11 +148,12 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
     }
 
     /// <summary>
-    /// Rounding to three decimals lets nearly equal vectors share a key when grouped.
+    /// Rounding to three decimals lets nearly equal vectors share a key when grouped. Adding 0.0
+    /// turns a rounded -0 into 0, which .NET would otherwise write as "-0" and split a group.
     /// </summary>
     public static string GetVectorKey(Vector3D v)
     {
-      return Math.Round(v.X, 3) + " " + Math.Round(v.Y, 3) + " " + Math.Round(v.Z, 3);
+      return (Math.Round(v.X, 3) + 0.0) + " " + (Math.Round(v.Y, 3) + 0.0) + " " + (Math.Round(v.Z, 3) + 0.0);
     }
 
     public static Vector3D CalculateSurfaceNormal(Vector3D a, Vector3D b, Vector3D c)
