@@ -221,9 +221,9 @@ namespace NewMath.Geometry.Solids
 
 		public Matrix4D TransformationMatrix;
 
-		public Matrix4D TransformationMatrix2;
+		public Matrix4D TransformationMatrix2 = Matrix4D.Identity;
 
-		public Matrix4D TransformationMatrix3;
+		public Matrix4D TransformationMatrix3 = Matrix4D.Identity;
 
 		public Color32 Color = new Color32(0, 0, 0, 0);
 

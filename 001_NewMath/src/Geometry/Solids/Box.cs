@@ -18,9 +18,7 @@ namespace NewMath.Geometry.Solids
 			// The matrix is written row by row from column-major storage (indices 0, 4, 8, 12
 			// first), in the form glMultMatrixd expects, rounded to 4 places.
 			list.Add("glMultMatrixd({" + Math.Round(TransformationMatrix[0], 4).ToString() + "," + Math.Round(TransformationMatrix[4], 4).ToString() + "," + Math.Round(TransformationMatrix[8], 4).ToString() + "," + Math.Round(TransformationMatrix[12], 4).ToString() + "}{" + Math.Round(TransformationMatrix[1], 4).ToString() + "," + Math.Round(TransformationMatrix[5], 4).ToString() + "," + Math.Round(TransformationMatrix[9], 4).ToString() + "," + Math.Round(TransformationMatrix[13], 4).ToString() + "}{" + Math.Round(TransformationMatrix[2], 4).ToString() + "," + Math.Round(TransformationMatrix[6], 4).ToString() + "," + Math.Round(TransformationMatrix[10], 4).ToString() + "," + Math.Round(TransformationMatrix[14], 4).ToString() + "}{" + Math.Round(TransformationMatrix[3], 4).ToString() + "," + Math.Round(TransformationMatrix[7], 4).ToString() + "," + Math.Round(TransformationMatrix[11], 4).ToString() + "," + Math.Round(TransformationMatrix[15], 4).ToString() + "})");
-			// These are byte divisions by the integer 255, so each channel prints as 1 only at 255
-			// and as 0 otherwise.
-			list.Add("glColor4d(" + (Color.r / 255).ToString() + "," + (Color.g / 255).ToString() + "," + (Color.b / 255).ToString() + "," + (Color.a / 255).ToString() + ")");
+			list.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
 			// Mode 5 is GL_TRIANGLE_STRIP. This strip covers the bottom, the +X end and the top
 			// faces in turn.
 			list.Add("glBegin(5)");

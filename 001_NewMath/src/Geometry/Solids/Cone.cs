@@ -28,7 +28,7 @@ namespace NewMath.Geometry.Solids
 			list.Add("glPushMatrix()");
 			// Unlike Box, these values are not rounded and use the current culture's ToString.
 			list.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} {" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} {" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} {" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
-			list.Add("glColor4d(" + (Color.r / 255).ToString() + "," + (Color.g / 255).ToString() + "," + (Color.b / 255).ToString() + "," + (Color.a / 255).ToString() + ")");
+			list.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
 			double num2 = Helper.ToDouble(L1.NumericValue);
 			double num3 = Helper.ToDouble(D1.NumericValue) / 2.0;
 			double num4 = Helper.ToDouble(D2.NumericValue) / 2.0;

@@ -20,13 +20,11 @@ namespace NewMath.Geometry.Solids
             {
                 Sections = 8;
             }
-
-            if (Helper.ToDouble(this.D1.NumericValue) < 10.0d)
+            else if (Helper.ToDouble(this.D1.NumericValue) < 10.0d)
             {
                 Sections = 18;
             }
-
-            if (Helper.ToDouble(this.D1.NumericValue) < 100.0d)
+            else if (Helper.ToDouble(this.D1.NumericValue) < 100.0d)
             {
                 Sections = 36;
             }
@@ -37,7 +35,7 @@ namespace NewMath.Geometry.Solids
             // The column-major array is written row by row: indices 0, 4, 8 and 12 form the first
             // group. Each entry is rounded to 4 decimals.
             Result.Add("glMultMatrixd({" + Math.Round(TransformationMatrix[0], 4) + "," + Math.Round(TransformationMatrix[4], 4) + "," + Math.Round(this.TransformationMatrix[8], 4) + "," + Math.Round(this.TransformationMatrix[12], 4) + "}{" + Math.Round(this.TransformationMatrix[1], 4) + "," + Math.Round(this.TransformationMatrix[5], 4) + "," + Math.Round(this.TransformationMatrix[9], 4) + "," + Math.Round(this.TransformationMatrix[13], 4) + "}{" + Math.Round(this.TransformationMatrix[2], 4) + "," + Math.Round(this.TransformationMatrix[6], 4) + "," + Math.Round(this.TransformationMatrix[10], 4) + "," + Math.Round(this.TransformationMatrix[14], 4) + "}{" + Math.Round(this.TransformationMatrix[3], 4) + "," + Math.Round(this.TransformationMatrix[7], 4) + "," + Math.Round(this.TransformationMatrix[11], 4) + "," + Math.Round(this.TransformationMatrix[15], 4) + "})");
-            Result.Add("glColor4d(" + (this.Color.r / 255) + "," + (this.Color.g / 255) + "," + (this.Color.b / 255) + "," + (this.Color.a / 255) + ")");
+            Result.Add("glColor4d(" + (this.Color.r / 255.0) + "," + (this.Color.g / 255.0) + "," + (this.Color.b / 255.0) + "," + (this.Color.a / 255.0) + ")");
 
             double L1Value = Helper.ToDouble(this.L1.NumericValue);
             double Radius1 = Helper.ToDouble(this.D1.NumericValue) / 2d;

@@ -30,13 +30,11 @@ namespace NewMath.Geometry.Solids
             {
                 Sections = 8;
             }
-
-            if (Helper.ToDouble(this.D1.NumericValue) < 10.0d)
+            else if (Helper.ToDouble(this.D1.NumericValue) < 10.0d)
             {
                 Sections = 18;
             }
-
-            if (Helper.ToDouble(this.D1.NumericValue) < 100.0d)
+            else if (Helper.ToDouble(this.D1.NumericValue) < 100.0d)
             {
                 Sections = 36;
             }
@@ -44,7 +42,7 @@ namespace NewMath.Geometry.Solids
             Result.Add("glPushMatrix()");
 
             Result.Add("glMultMatrixd({" + Math.Round(this.TransformationMatrix[0], 4) + "," + Math.Round(this.TransformationMatrix[4], 4) + "," + Math.Round(this.TransformationMatrix[8], 4) + "," + Math.Round(this.TransformationMatrix[12], 4) + "}{" + Math.Round(this.TransformationMatrix[1], 4) + "," + Math.Round(this.TransformationMatrix[5], 4) + "," + Math.Round(this.TransformationMatrix[9], 4) + "," + Math.Round(this.TransformationMatrix[13], 4) + "}{" + Math.Round(this.TransformationMatrix[2], 4) + "," + Math.Round(this.TransformationMatrix[6], 4) + "," + Math.Round(this.TransformationMatrix[10], 4) + "," + Math.Round(this.TransformationMatrix[14], 4) + "}{" + Math.Round(this.TransformationMatrix[3], 4) + "," + Math.Round(this.TransformationMatrix[7], 4) + "," + Math.Round(this.TransformationMatrix[11], 4) + "," + Math.Round(this.TransformationMatrix[15], 4) + "})");
-            Result.Add("glColor4d(" + (this.Color.r / 255) + "," + (this.Color.g / 255) + "," + (this.Color.b / 255) + "," + (this.Color.a / 255) + ")");
+            Result.Add("glColor4d(" + (this.Color.r / 255.0) + "," + (this.Color.g / 255.0) + "," + (this.Color.b / 255.0) + "," + (this.Color.a / 255.0) + ")");
 
             // A and b are the Z and Y shifts of the far centre, applied negated below. For
             // example, with D1=200, D2=100 and L2=20, b = 100-50-20 = 30, so the far centre sits
@@ -155,11 +153,11 @@ namespace NewMath.Geometry.Solids
                     var unitVector = new Vector3D(0, 0, -1);
                     var crossVector = orientVec * unitVector;
                     var crossVector2 = orientVec * offset;
-                    // When this angle is 0.01 rad or more, param[7] only has its sign flipped.
-                    // Otherwise it is set from the angle between the two products.
+                    // param[7] is the angle between the two products, negated when their cross
+                    // product points 0.01 rad or more away from the axis.
                     if (orientVec.AngleTo(crossVector * crossVector2) >= 0.01)
                     {
-                        param[7] = -param[7];
+                        param[7] = -Helper.ToDeg(crossVector.AngleTo(crossVector2));
                     }
                     else
                     {

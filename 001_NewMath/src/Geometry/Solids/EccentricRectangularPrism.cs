@@ -27,7 +27,7 @@ namespace NewMath.Geometry.Solids
             Result.Add("glPushMatrix()");
             // Matrix entries here are written unrounded, unlike Cylinder and the cone.
             Result.Add("glMultMatrixd( { " + TransformationMatrix[0] + "," + TransformationMatrix[4] + "," + TransformationMatrix[8] + "," + TransformationMatrix[12] + "} {" + TransformationMatrix[1] + "," + TransformationMatrix[5] + "," + TransformationMatrix[9] + "," + TransformationMatrix[13] + "} {" + TransformationMatrix[2] + "," + TransformationMatrix[6] + "," + TransformationMatrix[10] + "," + TransformationMatrix[14] + "} {" + TransformationMatrix[3] + "," + TransformationMatrix[7] + "," + TransformationMatrix[11] + "," + TransformationMatrix[15] + "} )");
-            Result.Add("glColor4d(" + (this.Color.r / 255) + "," + (this.Color.g / 255) + "," + (this.Color.b / 255) + "," + (this.Color.a / 255) + ")");
+            Result.Add("glColor4d(" + (this.Color.r / 255.0) + "," + (this.Color.g / 255.0) + "," + (this.Color.b / 255.0) + "," + (this.Color.a / 255.0) + ")");
 
             // Near face: four corners in strip order form two triangles.
             Result.Add("glBegin(5)");

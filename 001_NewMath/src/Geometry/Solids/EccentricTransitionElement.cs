@@ -5,99 +5,105 @@ using System.Collections.Generic;
 namespace NewMath.Geometry.Solids
 {
     /// <summary>
-    /// Transition from an L1 by L2 rectangle tilted by a1 to a circle of diameter d1 centred at
-    /// (l3Value, ak, bk) and tilted by a2.
+    /// Transition from an L1 by L2 rectangle tilted by A1 to a circle of diameter D1 centred at
+    /// (L3, L4, L5) and tilted by A2.
     /// </summary>
     public class EccentricTransitionElement : Body
     {
         public override string ToString()
         {
             List<string> result = new List<string>();
+            double l1Value = Helper.ToDouble(L1.NumericValue);
+            double l2Value = Helper.ToDouble(L2.NumericValue);
+            double l3Value = Helper.ToDouble(L3.NumericValue);
+            double ak = Helper.ToDouble(L4.NumericValue);
+            double bk = Helper.ToDouble(L5.NumericValue);
+            double d1Value = Helper.ToDouble(D1.NumericValue);
+            double a1Value = Helper.ToDouble(A1.NumericValue);
+            double a2Value = Helper.ToDouble(A2.NumericValue);
             result.Add("glPushMatrix()");
             result.Add("glMultMatrixd( { " + TransformationMatrix[0] + "," + TransformationMatrix[4] + "," + TransformationMatrix[8] + "," + TransformationMatrix[12] + "} {" + TransformationMatrix[1] + "," + TransformationMatrix[5] + "," + TransformationMatrix[9] + "," + TransformationMatrix[13] + "} {" + TransformationMatrix[2] + "," + TransformationMatrix[6] + "," + TransformationMatrix[10] + "," + TransformationMatrix[14] + "} {" + TransformationMatrix[3] + "," + TransformationMatrix[7] + "," + TransformationMatrix[11] + "," + TransformationMatrix[15] + "} )");
-            result.Add("glColor4d(" + (Color.r / 255).ToString() + "," + (Color.g / 255).ToString() + "," + (Color.b / 255).ToString() + "," + (Color.a / 255).ToString() + ")");
+            result.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
 
             result.Add("glBegin(6)");
-            // Vertex arguments are emitted as expression text, not evaluated numbers, so names
-            // such as l3Value, ak, bk and j appear literally in the output.
-            result.Add("glVertex3f(l3Value, ak, bk)");
+            result.Add("glVertex3f(" + l3Value + "," + ak + "," + bk + ")");
             // 37 vertices at steps of π/18 (10°) cover the full circle including the closing
             // point.
             for (int i = 0; i <= 36; i += 1)
             {
-                result.Add("glVertex3f(System.Math.Cos(j * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value, -System.Math.Sin(j * System.Math.PI / 18) * (d1Value / 2) + ak, System.Math.Cos(j * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk)");
+                result.Add("glVertex3f(" + (System.Math.Cos(i * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value) + "," + (-System.Math.Sin(i * System.Math.PI / 18) * (d1Value / 2) + ak) + "," + (System.Math.Cos(i * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk) + ")");
             }
-            result.Add("glWriteEnd()");
+            result.Add("glEnd()");
 
 
             result.Add("glBegin(6)");
-            result.Add("glVertex3f(l2Value / 2 * System.Math.Sin(a1Value), -l1Value / 2, l2Value / 2 * System.Math.Cos(a1Value))");
-            // Each of these four fans spans a quarter circle (j 0–9, 9–18, 18–27, 27–36, each 90°)
+            result.Add("glVertex3f(" + (l2Value / 2 * System.Math.Sin(a1Value)) + "," + (-l1Value / 2) + "," + (l2Value / 2 * System.Math.Cos(a1Value)) + ")");
+            // Each of these four fans spans a quarter circle (i 0–9, 9–18, 18–27, 27–36, each 90°)
             // and joins it to one rectangle corner. Shared boundary points stitch the quarters
             // together.
             for (int i = 0; i <= 9; i += 1)
             {
-                result.Add("glVertex3f(System.Math.Sin((j) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value, -System.Math.Cos((j) * System.Math.PI / 18) * (d1Value / 2) + ak, System.Math.Sin((j) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk)");
+                result.Add("glVertex3f(" + (System.Math.Sin((i) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value) + "," + (-System.Math.Cos((i) * System.Math.PI / 18) * (d1Value / 2) + ak) + "," + (System.Math.Sin((i) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk) + ")");
             }
             result.Add("glEnd()");
 
 
             result.Add("glBegin(6)");
-            result.Add("glVertex3f(l2Value / 2 * System.Math.Sin(a1Value), l1Value / 2, l2Value / 2 * System.Math.Cos(a1Value))");
+            result.Add("glVertex3f(" + (l2Value / 2 * System.Math.Sin(a1Value)) + "," + (l1Value / 2) + "," + (l2Value / 2 * System.Math.Cos(a1Value)) + ")");
             for (int i = 9; i <= 18; i += 1)
             {
-                result.Add("glVertex3f(System.Math.Sin((j) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value, -System.Math.Cos((j) * System.Math.PI / 18) * (d1Value / 2) + ak, System.Math.Sin((j) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk)");
+                result.Add("glVertex3f(" + (System.Math.Sin((i) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value) + "," + (-System.Math.Cos((i) * System.Math.PI / 18) * (d1Value / 2) + ak) + "," + (System.Math.Sin((i) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk) + ")");
             }
             result.Add("glEnd()");
 
             result.Add("glBegin(6)");
-            result.Add("glVertex3f(-l2Value / 2 * System.Math.Sin(a1Value), l1Value / 2, -l2Value / 2 * System.Math.Cos(a1Value))");
+            result.Add("glVertex3f(" + (-l2Value / 2 * System.Math.Sin(a1Value)) + "," + (l1Value / 2) + "," + (-l2Value / 2 * System.Math.Cos(a1Value)) + ")");
             for (int i = 18; i <= 27; i += 1)
             {
-                result.Add("glVertex3f(System.Math.Sin((j) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value, -System.Math.Cos((j) * System.Math.PI / 18) * (d1Value / 2) + ak, System.Math.Sin((j) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk)");
+                result.Add("glVertex3f(" + (System.Math.Sin((i) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value) + "," + (-System.Math.Cos((i) * System.Math.PI / 18) * (d1Value / 2) + ak) + "," + (System.Math.Sin((i) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk) + ")");
             }
             result.Add("glEnd()");
 
             result.Add("glBegin(6)");
-            result.Add("glVertex3f(-l2Value / 2 * System.Math.Sin(a1Value), -l1Value / 2, -l2Value / 2 * System.Math.Cos(a1Value))");
+            result.Add("glVertex3f(" + (-l2Value / 2 * System.Math.Sin(a1Value)) + "," + (-l1Value / 2) + "," + (-l2Value / 2 * System.Math.Cos(a1Value)) + ")");
             for (int i = 27; i <= 36; i += 1)
             {
-                result.Add("glVertex3f(System.Math.Sin((j) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value, -System.Math.Cos((j) * System.Math.PI / 18) * (d1Value / 2) + ak, System.Math.Sin((j) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk)");
+                result.Add("glVertex3f(" + (System.Math.Sin((i) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Sin(a2Value) + l3Value) + "," + (-System.Math.Cos((i) * System.Math.PI / 18) * (d1Value / 2) + ak) + "," + (System.Math.Sin((i) * System.Math.PI / 18) * (d1Value / 2) * System.Math.Cos(a2Value) + bk) + ")");
             }
             result.Add("glEnd()");
 
             // These four triangles join each rectangle edge to the nearest extreme point of the
             // circle.
             result.Add("glBegin(5)");
-            result.Add("glVertex3f(l3Value, -(d1Value / 2) + ak, bk)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * l2Value / 2, -l1Value / 2, System.Math.Cos(a1Value) * l2Value / 2)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * -l2Value / 2, -l1Value / 2, System.Math.Cos(a1Value) * -l2Value / 2)");
+            result.Add("glVertex3f(" + l3Value + "," + (-(d1Value / 2) + ak) + "," + bk + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * l2Value / 2) + "," + (-l1Value / 2) + "," + (System.Math.Cos(a1Value) * l2Value / 2) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * -l2Value / 2) + "," + (-l1Value / 2) + "," + (System.Math.Cos(a1Value) * -l2Value / 2) + ")");
             result.Add("glEnd()");
 
             result.Add("glBegin(5)");
-            result.Add("glVertex3f(l3Value, (d1Value / 2) + ak, bk)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * -l2Value / 2, l1Value / 2, System.Math.Cos(a1Value) * -l2Value / 2)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * l2Value / 2, l1Value / 2, System.Math.Cos(a1Value) * l2Value / 2)");
-            result.Add("glWriteEnd()");
-
-            result.Add("glBegin(5)");
-            result.Add("glVertex3f(System.Math.Sin(a2Value) * -(d1Value / 2) + l3Value, ak, System.Math.Cos(a2Value) * -(d1Value / 2) + bk)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * -l2Value / 2, -l1Value / 2, System.Math.Cos(a1Value) * -l2Value / 2)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * -l2Value / 2, l1Value / 2, System.Math.Cos(a1Value) * -l2Value / 2)");
+            result.Add("glVertex3f(" + l3Value + "," + ((d1Value / 2) + ak) + "," + bk + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * -l2Value / 2) + "," + (l1Value / 2) + "," + (System.Math.Cos(a1Value) * -l2Value / 2) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * l2Value / 2) + "," + (l1Value / 2) + "," + (System.Math.Cos(a1Value) * l2Value / 2) + ")");
             result.Add("glEnd()");
 
             result.Add("glBegin(5)");
-            result.Add("glVertex3f(System.Math.Sin(a2Value) * (d1Value / 2) + l3Value, ak, System.Math.Cos(a2Value) * (d1Value / 2) + bk)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * l2Value / 2, l1Value / 2, System.Math.Cos(a1Value) * l2Value / 2)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * l2Value / 2, -l1Value / 2, System.Math.Cos(a1Value) * l2Value / 2)");
+            result.Add("glVertex3f(" + (System.Math.Sin(a2Value) * -(d1Value / 2) + l3Value) + "," + ak + "," + (System.Math.Cos(a2Value) * -(d1Value / 2) + bk) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * -l2Value / 2) + "," + (-l1Value / 2) + "," + (System.Math.Cos(a1Value) * -l2Value / 2) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * -l2Value / 2) + "," + (l1Value / 2) + "," + (System.Math.Cos(a1Value) * -l2Value / 2) + ")");
+            result.Add("glEnd()");
+
+            result.Add("glBegin(5)");
+            result.Add("glVertex3f(" + (System.Math.Sin(a2Value) * (d1Value / 2) + l3Value) + "," + ak + "," + (System.Math.Cos(a2Value) * (d1Value / 2) + bk) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * l2Value / 2) + "," + (l1Value / 2) + "," + (System.Math.Cos(a1Value) * l2Value / 2) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * l2Value / 2) + "," + (-l1Value / 2) + "," + (System.Math.Cos(a1Value) * l2Value / 2) + ")");
             result.Add("glEnd()");
 
             // The last strip is the rectangular end face itself.
             result.Add("glBegin(5)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * -l2Value / 2, l1Value / 2, System.Math.Cos(a1Value) * -l2Value / 2)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * -l2Value / 2, -l1Value / 2, System.Math.Cos(a1Value) * -l2Value / 2)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * l2Value / 2, l1Value / 2, System.Math.Cos(a1Value) * l2Value / 2)");
-            result.Add("glVertex3f(System.Math.Sin(a1Value) * l2Value / 2, -l1Value / 2, System.Math.Cos(a1Value) * l2Value / 2)");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * -l2Value / 2) + "," + (l1Value / 2) + "," + (System.Math.Cos(a1Value) * -l2Value / 2) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * -l2Value / 2) + "," + (-l1Value / 2) + "," + (System.Math.Cos(a1Value) * -l2Value / 2) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * l2Value / 2) + "," + (l1Value / 2) + "," + (System.Math.Cos(a1Value) * l2Value / 2) + ")");
+            result.Add("glVertex3f(" + (System.Math.Sin(a1Value) * l2Value / 2) + "," + (-l1Value / 2) + "," + (System.Math.Cos(a1Value) * l2Value / 2) + ")");
             result.Add("glEnd()");
 
             result.Add("glPopMatrix()");

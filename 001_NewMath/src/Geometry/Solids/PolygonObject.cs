@@ -38,7 +38,7 @@ namespace NewMath.Geometry.Solids
                 Matrix4D m2 = TransformationMatrix3;
                 Strings.Add("glPushMatrix()");
                 Strings.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} {" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} {" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} {" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
-                Strings.Add("glColor4d(" + (Color.r / 255).ToString() + "," + (Color.g / 255).ToString() + "," + (Color.b / 255).ToString() + "," + (Color.a / 255).ToString() + ")");
+                Strings.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
                 // One strip alternating the first and second outline point by point forms the band
                 // joining the two outlines.
                 Strings.Add("glBegin(5)");
@@ -46,11 +46,15 @@ namespace NewMath.Geometry.Solids
                 Vector3D otherVector3D;
                 for (i = 0; i <= Vertices1.Count - 1; i += 1)
                 {
+                    // Each point is replaced by its transformed copy, so the closing pair below is
+                    // transformed too.
                     otherVector3D = Vertices1[i];
                     otherVector3D.TransformBy(m2);
+                    Vertices1[i] = otherVector3D;
                     otherVector3D = SecondVertices[i];
                     otherVector3D.TransformBy(m1);
-                    
+                    SecondVertices[i] = otherVector3D;
+
                     Strings.Add("glVertex3f(" + Vertices1[i].X.ToString() + "," + Vertices1[i].Y.ToString() + "," + Vertices1[i].Z.ToString() + ")");
                     Strings.Add("glVertex3f(" + SecondVertices[i].X.ToString() + "," + SecondVertices[i].Y.ToString() + "," + SecondVertices[i].Z.ToString() + ")");
                 }

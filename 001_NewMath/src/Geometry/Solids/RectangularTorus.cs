@@ -21,19 +21,18 @@ namespace NewMath.Geometry.Solids
             // 1,5,9,13 and so on, so a column-major array prints as rows.
             buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} " + "{" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} " + "{" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} " + "{" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
 
-            buffer.Add("glColor4d(" + (Color.r / 255).ToString() + "," + (Color.g / 255).ToString() + "," + (Color.b / 255).ToString() + "," + (Color.a / 255).ToString() + ")");
+            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
 
             int i;
             double angle, angle_prev;
             double x, y, x_prev, y_prev;
 
-            // The thresholds are checked in ascending order, so the last test that matches sets
-            // the value. Any R1 below 100 ends at 36, R1 of 100 or more stays at 72, and the
-            // values 8 and 18 are always overwritten.
+            // The thresholds are checked in ascending order and the first test that matches sets
+            // the value: 8 below 0.1, 18 below 10, 36 below 100, otherwise 72.
             int DETAIL_LEVEL = 72;
             if (Helper.ToDouble(this.R1.NumericValue) < 0.1) DETAIL_LEVEL = 8;
-            if (Helper.ToDouble(this.R1.NumericValue) < 10) DETAIL_LEVEL = 18;
-            if (Helper.ToDouble(this.R1.NumericValue) < 100) DETAIL_LEVEL = 36;
+            else if (Helper.ToDouble(this.R1.NumericValue) < 10) DETAIL_LEVEL = 18;
+            else if (Helper.ToDouble(this.R1.NumericValue) < 100) DETAIL_LEVEL = 36;
 
 
             int DETAIL_ANGLE = DETAIL_LEVEL;
@@ -62,24 +61,24 @@ namespace NewMath.Geometry.Solids
                     y_prev = System.Math.Sin(angle_prev);
                     if (k == 0)
                     {
-                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0))).ToString() + R1 + "," + (-(L2 / 2.0)).ToString() + ")");
-                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0))).ToString() + R1 + "," + ((L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
 
                     }
                     else if (k == 1)
                     {
-                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0))).ToString() + R1 + "," + (-(L2 / 2.0)).ToString() + ")");
-                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0))).ToString() + R1 + "," + ((L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
                     }
                     else if (k == 2)
                     {
-                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0))).ToString() + R1 + "," + ((L2 / 2.0)).ToString() + ")");
-                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0))).ToString() + R1 + "," + ((L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
                     }
                     else if (k == 3)
                     {
-                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0))).ToString() + R1 + "," + (-(L2 / 2.0)).ToString() + ")");
-                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0))).ToString() + R1 + "," + (-(L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
                     }
                     angle = angle_prev;
                     x = x_prev;
@@ -102,19 +101,19 @@ namespace NewMath.Geometry.Solids
                 if (i == 1)
                 {
                     buffer.Add("glBegin(" + 5.ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x_prev * (R1 - (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 - (L1 / 2.0))).ToString() + R1 + "," + (-(L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x_prev * (R1 - (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 - (L1 / 2.0))).ToString() + R1 + "," + ((L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x_prev * (R1 + (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 + (L1 / 2.0))).ToString() + R1 + "," + (-(L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x_prev * (R1 + (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 + (L1 / 2.0))).ToString() + R1 + "," + ((L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (x_prev * (R1 - (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 - (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (x_prev * (R1 - (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 - (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (x_prev * (R1 + (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 + (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (x_prev * (R1 + (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 + (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
                     buffer.Add("glEnd()");
                 }
                 else if (i == DETAIL_ANGLE)
                 {
                     buffer.Add("glBegin(" + 5.ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0))).ToString() + R1 + "," + (-(L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0))).ToString() + R1 + "," + (-(L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0))).ToString() + R1 + "," + ((L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0))).ToString() + R1 + "," + ((L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
                     buffer.Add("glEnd()");
                 }
                 angle = angle_prev;

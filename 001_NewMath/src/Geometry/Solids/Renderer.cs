@@ -105,10 +105,7 @@ namespace NewMath.Geometry.Solids
 
         public void Color(Color color)
         {
-            // color.R / 255 is integer division, so each channel prints as 0 unless it is 255, in
-            // which case it prints as 1. The second line multiplies by 0.75 first, so it uses
-            // floating-point division.
-            OpenGlBuffer.Add(string.Format("glMaterialfv(1032,4608, {{ {0}, {1}, {2}, 1.000000 }} )", (color.R / 255), (color.G / 255), color.B / 255));
+            OpenGlBuffer.Add(string.Format("glMaterialfv(1032,4608, {{ {0}, {1}, {2}, 1.000000 }} )", (color.R / 255.0), (color.G / 255.0), color.B / 255.0));
             OpenGlBuffer.Add(string.Format("glMaterialfv(1032,4609, {{ {0}, {1}, {2}, 1.000000 }} )", (0.75 * color.R / 255), (0.75 * color.G / 255), 0.75 * color.B / 255));
         }
 

@@ -23,19 +23,19 @@ namespace NewMath.Geometry.Solids
             buffer.Add("glPushMatrix()");
             buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} " + "{" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} " + "{" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} " + "{" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
 
-            buffer.Add("glColor4d(" + (Color.r / 255).ToString() + "," + (Color.g / 255).ToString() + "," + (Color.b / 255).ToString() + "," + (Color.a / 255).ToString() + ")");
+            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
 
             int DETAIL_LEVEL = 72;
-            // As in the other primitives, the last matching test wins. So D1 below 100 gives 36
-            // and any larger value keeps 72.
+            // As in the other primitives, the first matching test wins: 8 below 0.1, 18 below 10,
+            // 36 below 100, otherwise 72.
             if (Helper.ToDouble(this.D1.NumericValue) < 0.1) DETAIL_LEVEL = 8;
-            if (Helper.ToDouble(this.D1.NumericValue) < 10) DETAIL_LEVEL = 18;
-            if (Helper.ToDouble(this.D1.NumericValue) < 100) DETAIL_LEVEL = 36;
+            else if (Helper.ToDouble(this.D1.NumericValue) < 10) DETAIL_LEVEL = 18;
+            else if (Helper.ToDouble(this.D1.NumericValue) < 100) DETAIL_LEVEL = 36;
             int DETAIL_ANGLE = DETAIL_LEVEL;
 
-            // DETAIL_LEVEL / 36 is integer division, 1 for 36 and 2 for 72, so 180 degrees of
-            // latitude gives 18 or 36 bands.
-            int DETAIL_ANGLE2 = System.Convert.ToInt32((Helper.ToDeg(endAngle - startAngle) / 10) * (DETAIL_LEVEL / 36));
+            // DETAIL_LEVEL / 36.0 scales the 18 bands of 180 degrees of latitude, giving 4, 9, 18
+            // or 36 bands.
+            int DETAIL_ANGLE2 = System.Convert.ToInt32((Helper.ToDeg(endAngle - startAngle) / 10) * (DETAIL_LEVEL / 36.0));
             if (DETAIL_ANGLE < 0) DETAIL_ANGLE = -DETAIL_ANGLE;
             for (int i = 0; i <= (DETAIL_ANGLE2 - 1); i++)
             {

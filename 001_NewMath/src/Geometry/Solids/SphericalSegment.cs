@@ -28,16 +28,16 @@ namespace NewMath.Geometry.Solids
             buffer.Add("glPushMatrix()");
             buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} " + "{" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} " + "{" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} " + "{" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
 
-            buffer.Add("glColor4d(" + (Color.r / 255).ToString() + "," + (Color.g / 255).ToString() + "," + (Color.b / 255).ToString() + "," + (Color.a / 255).ToString() + ")");
+            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
 
             int DETAIL_LEVEL = 72;
             if (Helper.ToDouble(this.D1.NumericValue) < 0.1) DETAIL_LEVEL = 8;
-            if (Helper.ToDouble(this.D1.NumericValue) < 10) DETAIL_LEVEL = 18;
-            if (Helper.ToDouble(this.D1.NumericValue) < 100) DETAIL_LEVEL = 36;
+            else if (Helper.ToDouble(this.D1.NumericValue) < 10) DETAIL_LEVEL = 18;
+            else if (Helper.ToDouble(this.D1.NumericValue) < 100) DETAIL_LEVEL = 36;
             DETAIL_ANGLE = DETAIL_LEVEL;
             // Abs allows A2 to be below A1. The band steps still use the signed difference, so the
             // sweep direction follows A1 to A2.
-            DETAIL_ANGLE2 = System.Convert.ToInt32((Helper.ToDeg(System.Math.Abs(endAngle - startAngle)) / 10) * (DETAIL_LEVEL / 36));
+            DETAIL_ANGLE2 = System.Convert.ToInt32((Helper.ToDeg(System.Math.Abs(endAngle - startAngle)) / 10) * (DETAIL_LEVEL / 36.0));
             if (DETAIL_ANGLE < 0) DETAIL_ANGLE = -DETAIL_ANGLE;
             for (i = 0; i <= (DETAIL_ANGLE2 - 1); i++)
             {

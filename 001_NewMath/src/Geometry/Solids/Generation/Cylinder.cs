@@ -10,7 +10,7 @@ namespace NewMath.Geometry.Solids.Generation
     /// Builds a closed twelve-sided prism along the local x axis from x = 0 to x = Length, then
     /// rotates and translates it.
     /// </summary>
-    internal class Cylinder : IShapeGenerator
+    public class Cylinder : IShapeGenerator
     {
         public IEnumerable<ShapeType> SupportedShapes
         {

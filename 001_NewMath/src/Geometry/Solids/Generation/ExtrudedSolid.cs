@@ -9,7 +9,7 @@ namespace NewMath.Geometry.Solids.Generation
     /// Extrudes a flat profile along the local x axis from x = 0 to x = Length. Only the side walls
     /// are triangulated; no cap faces are produced.
     /// </summary>
-    internal class ExtrudedSolid : IShapeGenerator
+    public class ExtrudedSolid : IShapeGenerator
     {
         public IEnumerable<ShapeType> SupportedShapes
         {
@@ -32,9 +32,9 @@ namespace NewMath.Geometry.Solids.Generation
                 outVertices.Add(new Vector3D(0.0, vertex2.X, vertex2.Y));
                 outVertices.Add(new Vector3D(shapeDefinition1.Length, vertex2.X, vertex2.Y));
             }
-            // The upper bound uses Vertices.Count / 2, while the closing quad below uses
-            // Vertices.Count - 2 and Vertices.Count - 1 as vertex indices.
-            for (int index = 0; index <= shapeDefinition1.Vertices.Count / 2 - 2; ++index)
+            // One quad per profile edge: outVertices.Count / 2 is the profile point count, and the
+            // closing quad below joins the last pair, outVertices.Count - 2 and - 1.
+            for (int index = 0; index <= outVertices.Count / 2 - 2; ++index)
             {
                 outTriangleIndices.Add(index * 2);
                 outTriangleIndices.Add(index * 2 + 1);
@@ -43,13 +43,13 @@ namespace NewMath.Geometry.Solids.Generation
                 outTriangleIndices.Add(index * 2 + 1);
                 outTriangleIndices.Add(index * 2 + 2 + 1);
             }
-            // Closes the wall by joining the pair at Vertices.Count - 2 and Vertices.Count - 1
+            // Closes the wall by joining the pair at outVertices.Count - 2 and outVertices.Count - 1
             // back to the first pair, 0 and 1.
-            outTriangleIndices.Add(shapeDefinition1.Vertices.Count - 2);
-            outTriangleIndices.Add(shapeDefinition1.Vertices.Count - 1);
+            outTriangleIndices.Add(outVertices.Count - 2);
+            outTriangleIndices.Add(outVertices.Count - 1);
             outTriangleIndices.Add(0);
             outTriangleIndices.Add(0);
-            outTriangleIndices.Add(shapeDefinition1.Vertices.Count - 1);
+            outTriangleIndices.Add(outVertices.Count - 1);
             outTriangleIndices.Add(1);
             Matrix4D m = new Matrix4D(shapeDefinition1.Rotation, new Vector3D());
             for (int index = 0; index <= outVertices.Count - 1; ++index)

@@ -10,7 +10,7 @@ namespace NewMath.Geometry.Solids.Generation
     /// Builds a bend: a tube of diameter Diameter swept through Angle radians on a circle of radius
     /// Radius.
     /// </summary>
-    internal class Torus : IShapeGenerator
+    public class Torus : IShapeGenerator
     {
         public IEnumerable<ShapeType> SupportedShapes
         {
