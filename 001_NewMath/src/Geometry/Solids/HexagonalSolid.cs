@@ -88,7 +88,7 @@ namespace NewMath.Geometry.Solids
             Strings.Add("glEnd()");
             // Same fan as the top cap, but at x = 0 for the bottom cap.
             Strings.Add("glBegin(6)");
-            Strings.Add("glVertex3f(0,0,0)");
+            Strings.Add("glVertex3f(0, 0, 0)");
             Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point1.X.ToString() + "," + triangles.Triangles[2].Point1.Y.ToString() + ")");
             Strings.Add("glVertex3f(0," + triangles.Triangles[3].Point1.X.ToString() + "," + triangles.Triangles[3].Point1.Y.ToString() + ")");
             Strings.Add("glVertex3f(0," + triangles.Triangles[4].Point1.X.ToString() + "," + triangles.Triangles[4].Point1.Y.ToString() + ")");

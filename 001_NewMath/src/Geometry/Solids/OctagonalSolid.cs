@@ -95,7 +95,7 @@ namespace NewMath.Geometry.Solids
             Strings.Add("glEnd()");
             // Same fan mirrored onto the bottom cap at x = 0.
             Strings.Add("glBegin(6)");
-            Strings.Add("glVertex3f(0,0,0)");
+            Strings.Add("glVertex3f(0, 0, 0)");
             Strings.Add("glVertex3f(0," + triangles.Triangles[1].Point1.X.ToString() + "," + triangles.Triangles[1].Point1.Y.ToString() + ")");
             Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point1.X.ToString() + "," + triangles.Triangles[2].Point1.Y.ToString() + ")");
             Strings.Add("glVertex3f(0," + triangles.Triangles[3].Point1.X.ToString() + "," + triangles.Triangles[3].Point1.Y.ToString() + ")");
