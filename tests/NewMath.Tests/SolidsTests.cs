@@ -76,6 +76,8 @@ namespace NewMath.Tests
                 case "EccentricCircularCone": return new EccentricCircularCone();
                 case "EccentricRectangularPrism": return new EccentricRectangularPrism();
                 case "EccentricTransitionElement": return new EccentricTransitionElement();
+                case "HexagonalSolid": return new HexagonalSolid();
+                case "OctagonalSolid": return new OctagonalSolid();
                 case "PolygonObject": return new PolygonObject { Vertices = Cells(0, 0, 0, 1, 0, 0, 0, 1, 0), Vertices2 = Cells(0, 0, 1, 1, 0, 1, 0, 1, 1) };
                 case "RectangularTorus": return new RectangularTorus();
                 case "Sphere": return new Sphere();
@@ -176,12 +178,38 @@ namespace NewMath.Tests
         }
 
         [Theory]
+        [InlineData("HexagonalSolid", 6, 2)]
+        [InlineData("OctagonalSolid", 8, 2.6131259297527532)]
+        public void PrismSidesAndCapsLieOnTheOutline(string kind, int sides, double circumradius)
+        {
+            // L4 = 2 is the side of both outlines: the hexagon's circumradius, the octagon's
+            // 2 / (2 sin 22.5°).
+            var body = Make(kind);
+            body.L1.NumericValue = "10";
+            body.L4.NumericValue = "2";
+
+            var blocks = Blocks(Gl(body));
+
+            // One four-corner strip per side, then a fan on the far and on the near cap: the
+            // centre and the rim closed on its first point.
+            Assert.Equal(Enumerable.Repeat(4, sides).Concat(new[] { sides + 2, sides + 2 }), blocks.Select(b => b.Count));
+            var rim = blocks.Take(sides).SelectMany(b => b).Concat(blocks[sides].Skip(1)).Concat(blocks[sides + 1].Skip(1)).ToList();
+            Assert.All(rim, v => Assert.Equal(circumradius, new Vector3D(0, v.Y, v.Z).Magnitude, 6));
+            Assert.All(blocks[sides].Concat(blocks.Take(sides).Select(b => b[2])), v => Assert.Equal(10, v.X));
+            Assert.All(blocks[sides + 1].Concat(blocks.Take(sides).Select(b => b[0])), v => Assert.Equal(0, v.X));
+            AssertNear(new Vector3D(10, 0, 0), blocks[sides][0]);
+            Assert.Equal(sides, blocks[sides].Skip(1).Select(v => (Math.Round(v.Y, 6), Math.Round(v.Z, 6))).Distinct().Count());
+        }
+
+        [Theory]
         [InlineData("Box")]
         [InlineData("Cone")]
         [InlineData("Cylinder")]
         [InlineData("EccentricCircularCone")]
         [InlineData("EccentricRectangularPrism")]
         [InlineData("EccentricTransitionElement")]
+        [InlineData("HexagonalSolid")]
+        [InlineData("OctagonalSolid")]
         [InlineData("PolygonObject")]
         [InlineData("RectangularTorus")]
         [InlineData("Sphere")]
