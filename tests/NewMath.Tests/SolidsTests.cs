@@ -3,10 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using NewMath.Algebra;
+using NewMath.Geometry;
 using NewMath.Geometry.Solids;
+using NewMath.Geometry.Solids.Detection.ShapeDefinitions;
+using NewMath.Geometry.Solids.Generation;
 using NewMath.Smart3D;
 using UnityEngine;
 using Xunit;
+using Cylinder = NewMath.Geometry.Solids.Cylinder;
 
 namespace NewMath.Tests
 {
@@ -323,6 +327,10 @@ namespace NewMath.Tests
             Assert.Equal(10, p[4]);
             Assert.Equal(-90, p[7]);
             Assert.Equal(new double[] { 1, 2, 3 }, p.Skip(10));
+            var cone = (EccentricCircularConeShapeDefinition)PrimitivesReader.ReadDefinitions(command).Single();
+            Assert.Equal(3, cone.Aspect);
+            Assert.Equal(10, cone.Length);
+            AssertNear(new Vector3D(1, 2, 3), cone.Translation);
         }
 
         [Fact]
@@ -345,6 +353,13 @@ namespace NewMath.Tests
             var p = Tokens(command, "PlaceRectangularTorus");
 
             Assert.Equal(new double[] { 180, 2, 1, 10, 0, 0, 90, 10, 0, 0 }, p);
+            // The line reads back: degrees to radians, the aspect from token 0.
+            var torus = (RectangularTorusShapeDefinition)PrimitivesReader.ReadDefinitions(command).Single();
+            Assert.Equal(3, torus.Aspect);
+            Assert.Equal(Math.PI, torus.Angle, 9);
+            Assert.Equal(10, torus.Radius);
+            AssertNear(new Vector3D(0, 0, Math.PI / 2), torus.Rotation);
+            AssertNear(new Vector3D(10, 0, 0), torus.Translation);
             Assert.StartsWith("'Element Type", RectangularTorus.SuperSymbolCommand((Aspects)3, pointsA, pointsA[0], pointsA[1], pointsA[2], pointsA[3], new double[3], 0));
         }
 
@@ -422,6 +437,81 @@ namespace NewMath.Tests
 
             Assert.Equal("'Color: 255102030" + Environment.NewLine + "2 PlaceShape 0 0 0 1.5 0 0 0 2 0 0 0 0", written);
             Assert.Equal(new[] { "glVertex3f(0,0,0)", "glVertex3f(1.5,0,0)", "glVertex3f(0,2,0)" }, lines.Where(l => l.StartsWith("glVertex3f")));
+        }
+
+        private static IList<Vector3D> Generate(ShapeDefinition definition, out IList<int> triangles)
+        {
+            var generator = new IShapeGenerator[] { new Geometry.Solids.Generation.Cylinder(), new Geometry.Solids.Generation.ExtrudedSolid(), new Geometry.Solids.Generation.Torus() }
+                .Single(g => g.SupportedShapes.Contains(definition.ShapeType));
+            IList<Vector3D> vertices = null;
+            triangles = null;
+            generator.GenerateMeshData(definition, ref vertices, ref triangles);
+            return vertices;
+        }
+
+        // How many triangles use each undirected edge.
+        private static Dictionary<(int, int), int> EdgeUse(IList<int> triangles)
+        {
+            var use = new Dictionary<(int, int), int>();
+            for (var t = 0; t < triangles.Count; t += 3)
+                for (var k = 0; k < 3; k++)
+                {
+                    var a = triangles[t + k];
+                    var b = triangles[t + (k + 1) % 3];
+                    var key = (Math.Min(a, b), Math.Max(a, b));
+                    use[key] = use.TryGetValue(key, out var n) ? n + 1 : 1;
+                }
+            return use;
+        }
+
+        [Fact]
+        public void CylinderGeneratorBuildsAClosedPlacedPrism()
+        {
+            var definition = new CylinderShapeDefinition(1, 2, 10, new Vector3D(0, 0, Math.PI / 2), new Vector3D(1, 2, 3));
+
+            var vertices = Generate(definition, out var triangles);
+
+            Assert.Equal(26, vertices.Count);
+            Assert.Equal(48 * 3, triangles.Count);
+            Assert.All(EdgeUse(triangles).Values, n => Assert.Equal(2, n));
+            // The local X axis turns onto Y, then the translation is added.
+            AssertNear(new Vector3D(1, 2, 3), vertices[0]);
+            AssertNear(new Vector3D(1, 12, 3), vertices[1]);
+            Assert.All(vertices.Skip(2), v => Assert.Equal(1, new Vector3D(v.X - 1, 0, v.Z - 3).Magnitude, 9));
+        }
+
+        [Fact]
+        public void ExtrudedSolidGeneratorJoinsEveryProfileEdge()
+        {
+            var square = new List<Vector2D> { new Vector2D(0, 0), new Vector2D(1, 0), new Vector2D(1, 1), new Vector2D(0, 1) };
+            var definition = new ExtrudedSolidShapeDefinition(1, 1, 5, square, Vector3D.Zero, Vector3D.Zero);
+
+            var vertices = Generate(definition, out var triangles);
+
+            // Four side quads; the wall closes round the profile, the open ends are used once.
+            Assert.Equal(8, vertices.Count);
+            Assert.Equal(4 * 6, triangles.Count);
+            var use = EdgeUse(triangles);
+            for (var k = 0; k < 4; k++)
+            {
+                Assert.Equal(2, use[(2 * k, 2 * k + 1)]);
+                Assert.Equal(1, use[(Math.Min(2 * k, (2 * k + 2) % 8), Math.Max(2 * k, (2 * k + 2) % 8))]);
+            }
+        }
+
+        [Fact]
+        public void TorusGeneratorSweepsRingsAroundTheBendCentre()
+        {
+            var definition = new TorusShapeDefinition(1, Math.PI / 2, 2, 1, 10, Vector3D.Zero, Vector3D.Zero);
+
+            var vertices = Generate(definition, out var triangles);
+
+            // A quarter bend takes 3 steps: 4 rings of 12 after the two centre-line ends.
+            Assert.Equal(2 + 4 * 12, vertices.Count);
+            Assert.Equal(3 * 12 * 2 * 3, triangles.Count);
+            AssertNear(new Vector3D(10, 10, 0), vertices[1]);
+            Assert.All(vertices.Skip(2), v => Assert.Equal(1, new Vector3D(new Vector3D(v.X, v.Y - 10, 0).Magnitude - 10, 0, v.Z).Magnitude, 9));
+            Assert.All(EdgeUse(triangles).Values, n => Assert.InRange(n, 1, 2));
         }
     }
 }
