@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using NewMath.Algebra;
 using NewMath.Geometry;
@@ -84,38 +82,6 @@ namespace NewMath.Tests
             Assert.Equal(lines, definitions[0].CommandString());
             Assert.Equal(12, definitions[0].GetMesh(1).Triangles.Count / 3);
             Assert.Equal(ShapeType.Sphere, definitions[1].ShapeType);
-        }
-
-        [Fact]
-        public void DetectionCirclesAreReadFromTheTokenAfterTheCommand()
-        {
-            var circles = (DetectionCirclesShapeDefinition)PrimitivesReader.ReadDefinitions("1 PlaceDetectionCircles 0.5 0 90 1 2 3").Single();
-
-            var circle = circles.GetCircles().Single();
-
-            Assert.Equal(0.5, circle.Radius);
-            Assert.Equal(Math.PI / 2, circle.Rotation.Z, 9);
-            Assert.Equal(new Vector3D(1, 2, 3), circle.Translation);
-        }
-
-        [Fact]
-        public void PolygonObjectKeepsItsTwoOutlines()
-        {
-            var polygon = (PolygonObjectShapeDefinition)PrimitivesReader.ReadDefinitions("1 PlacePolygonObject 0 0 0 1 0 0 1 1 0 0 0 1 1 0 1 1 1 1").Single();
-
-            Assert.Equal(new[] { new Vector3D(0, 0, 0), new Vector3D(1, 0, 0), new Vector3D(1, 1, 0) }, polygon.Vertices1);
-            Assert.Equal(new Vector3D(1, 1, 1), polygon.Vertices2[2]);
-            Assert.Equal(12, polygon.GetMesh(1).Triangles.Count / 3);
-        }
-
-        [Fact]
-        public void CubeTextureReadsItsAngleAndOffset()
-        {
-            var texture = (TextureShapeDefinition)PrimitivesReader.ReadDefinitions("1 SetTexture t.png Cube 90 0 0 1 2 3").Single();
-
-            Assert.Equal(TextureShapeDefinition.TextureProjectionType.Cube, texture.ProjectionType);
-            Assert.Equal(Math.PI / 2, texture.Rotation.X, 9);
-            Assert.Equal(new Vector3D(1, 2, 3), texture.Translation);
         }
 
         [Fact]

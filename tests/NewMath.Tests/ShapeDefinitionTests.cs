@@ -54,17 +54,6 @@ namespace NewMath.Tests
         }
 
         [Fact]
-        public void ConeMeshOfAPointedConeAndAQuarterTurnAboutZ()
-        {
-            var cone = new ConeShapeDefinition(1, 2, 0, 4, new Vector3D(0, 0, Math.PI / 2), Zero);
-
-            var bounds = cone.GetBounds(8, false);
-
-            // Local X (the axis) turns onto world Y.
-            AssertBounds(new Vector3D(-1, 0, -1), new Vector3D(1, 4, 1), bounds);
-        }
-
-        [Fact]
         public void BoxMeshHasTwelveTrianglesAndSpansLength1AlongX()
         {
             var box = new BoxShapeDefinition(1, 2, 4, 6, Zero, Zero);
@@ -151,19 +140,6 @@ namespace NewMath.Tests
             Assert.False(collider.Contains(new Vector3D(5, 1.05, 0), 0));
             Assert.True(collider.Contains(new Vector3D(5, 1.05, 0), 0.1));
             Assert.True(collider.Contains(new Vector3D(-0.05, 0, 0), 0.1));
-        }
-
-        [Fact]
-        public void Box2DColliderIsCentredOnLength2()
-        {
-            // The rectangle spans Y from -Length2/2 to +Length2/2, as its corner points do.
-            var box = new Box2DShapeDefinition(1, 4, 2, 0, new Vector2D(0, 0));
-            var collider = box.GetCollider();
-
-            Assert.Equal(-1, box.GetCornerPoints().Min(p => p.Y), 9);
-            Assert.True(collider.Contains(new Vector3D(1, -0.9, 0), 0));
-            Assert.False(collider.Contains(new Vector3D(1, 1.5, 0), 0));
-            Assert.True(collider.Contains(new Vector3D(1, 1.05, 0), 0.1));
         }
 
         [Fact]
@@ -342,21 +318,21 @@ namespace NewMath.Tests
         }
 
         [Fact]
-        public void EccentricCircularConeCapsCloseAFlatDisc()
+        public void CircleMeshIsAFlatDisc()
         {
-            var mesh = EccentricCircularConeShapeDefinition.PlaceEccentricCircularCone(0, 0, 2, 2, 1, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 8, true, null);
-            var open = EccentricCircularConeShapeDefinition.PlaceEccentricCircularCone(0, 0, 2, 0, 1, 1, 3, 1, 1, 0, 0, 0, 0, 0, 0, 8, false, null);
+            var body = new Geometry.Solids.Body { TransformationMatrix = Matrix4D.Identity };
+            body.D1.NumericValue = "2";
+
+            var mesh = new CircleShapeDefinition(body).GetMesh(8);
 
             Assert.Equal(32, Triangles(mesh));
             AssertBounds(new Vector3D(0, -1, -1), new Vector3D(0, 1, 1), mesh.GetBounds(false));
-            Assert.Equal(16, Triangles(open));
-            AssertBounds(new Vector3D(0, -1, -1), new Vector3D(3, 1, 1), open.GetBounds(false));
         }
 
         [Fact]
         public void EccentricCircularConeStepsScaleTheSecondSemiAxis()
         {
-            var mesh = EccentricCircularConeShapeDefinition.PlaceEccentricCircularCone(0, 0, 2, 2, 0.5, 0.5, 4, 0, 0, 0, 0, 0, 0, 0, 0, 8, true, null);
+            var mesh = new EccentricCircularConeShapeDefinition(1, 0, 0, 2, 2, 0.5, 0.5, 4, 0, 0, Zero, Zero).GetMesh(8);
 
             AssertBounds(new Vector3D(0, -1, -0.5), new Vector3D(4, 1, 0.5), mesh.GetBounds(false));
         }

@@ -76,9 +76,14 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             throw new NotSupportedException();
         }
 
+        /// <summary>
+        /// Extrudes the counter-clockwise profile (0, 0), (Length2, 0), (0, Length3) by Length1,
+        /// with no spline and no holes.
+        /// </summary>
         public override PseudoMesh GetMesh(int quality)
         {
-            return PlaceTriangularSolid(Length1, Length2, Length3, Rotation.X, Rotation.Y, Rotation.Z, Translation.X, Translation.Y, Translation.Z, quality, Color);
+            return ExtrudedSolidShapeDefinition.PlaceExtrudedSolid(0, Length1, Rotation.X, Rotation.Y, Rotation.Z, Translation.X, Translation.Y, Translation.Z,
+                new[] { 0, 0, Length2, 0, 0, Length3 }, quality, null, true, Color);
         }
 
         public override IEnumerable<Vector2D> GetPath(int quality)
@@ -89,15 +94,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public override Vector3D GetCenter()
         {
             throw new NotSupportedException();
-        }
-
-        /// <summary>
-        /// Extrudes the counter-clockwise profile (0, 0), (l2, 0), (0, l3) by l1, with no spline
-        /// and no holes.
-        /// </summary>
-        public static PseudoMesh PlaceTriangularSolid(double l1, double l2, double l3, double rx, double ry, double rz, double tx, double ty, double tz, int edges, UnityEngine.Color32? color)
-        {
-            return ExtrudedSolidShapeDefinition.PlaceExtrudedSolid(0, l1, rx, ry, rz, tx, ty, tz, new[] { 0, 0, l2, 0, 0, l3 }, edges, null, true, color);
         }
 
         public override IEnumerable<string> CommandString()
