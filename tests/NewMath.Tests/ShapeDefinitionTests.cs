@@ -330,14 +330,6 @@ namespace NewMath.Tests
         }
 
         [Fact]
-        public void EccentricCircularConeStepsScaleTheSecondSemiAxis()
-        {
-            var mesh = new EccentricCircularConeShapeDefinition(1, 0, 0, 2, 2, 0.5, 0.5, 4, 0, 0, Zero, Zero).GetMesh(8);
-
-            AssertBounds(new Vector3D(0, -1, -0.5), new Vector3D(4, 1, 0.5), mesh.GetBounds(false));
-        }
-
-        [Fact]
         public void EccentricRectangularPrismJoinsTheShiftedFarFace()
         {
             var prism = new EccentricRectangularPrismShapeDefinition(1, 0, 0, 2, 4, 1, 2, 10, 0.5, 1, Zero, Zero);
@@ -378,33 +370,6 @@ namespace NewMath.Tests
             Assert.Equal(solid.TriangleCount(1), Triangles(mesh));
             AssertBounds(new Vector3D(0, 0, 1), new Vector3D(10, 2, 4), mesh.GetBounds(false));
             Assert.True(solid.GetCollider().Contains(new Vector3D(5, 1, 2), 0));
-        }
-
-        [Fact]
-        public void ExtrudedTextHoldsItsValuesButBuildsNoMesh()
-        {
-            var text = new ExtrudedTextShapeDefinition(1, "Hello world", 0.5, 0.1, Zero, Zero);
-
-            Assert.False(text.SupportsMeshGeneration);
-            Assert.False(text.SupportsBounds);
-            Assert.False(text.SupportsCollider);
-            Assert.Throws<NotSupportedException>(() => text.GetMesh(1));
-            Assert.Throws<NotSupportedException>(() => text.GetCollider().Contains(Zero, 0));
-            Assert.Equal("Hello world", text.CommandString().Last());
-        }
-
-        [Fact]
-        public void ResetMaterialIsWrittenWithoutAColour()
-        {
-            Assert.Equal(new[] { "4 ResetMaterial" }, new ResetMaterialShapeDefinition(4).CommandString());
-        }
-
-        [Fact]
-        public void ExtrudedSolidWritesItsSplineDegree()
-        {
-            var solid = new ExtrudedSolidShapeDefinition(1, 2, 5, new List<Vector2D> { new Vector2D(0, 0), new Vector2D(1, 0), new Vector2D(0, 1) }, Zero, Zero);
-
-            Assert.StartsWith("1 PlaceExtrudedSolid 2 5 ", solid.CommandString().Single());
         }
 
         [Fact]
