@@ -14,12 +14,14 @@ namespace SignalingServer
     public class SignalingServerHost : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
+        private readonly string _authority;
+        private readonly string _licensingRedirectUrl;
         private int _requests;
 
         public SignalingServerHost(string authority, string licensingRedirectUrl = "")
         {
-            Authority = authority;
-            LicensingRedirectUrl = licensingRedirectUrl;
+            _authority = authority;
+            _licensingRedirectUrl = licensingRedirectUrl;
 
             // HttpListener takes no port 0: borrow a free one from a TcpListener.
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -35,10 +37,6 @@ namespace SignalingServer
 
         /// <summary>The base address, without a trailing slash (a SignalingUrl).</summary>
         public string Url { get; }
-
-        public string Authority { get; set; }
-
-        public string LicensingRedirectUrl { get; set; }
 
         /// <summary>Requests answered so far.</summary>
         public int Requests => Volatile.Read(ref _requests);
@@ -68,8 +66,8 @@ namespace SignalingServer
                 {
                     var body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new Dictionary<string, string>
                     {
-                        { "authority", Authority },
-                        { "licensingRedirectUrl", LicensingRedirectUrl },
+                        { "authority", _authority },
+                        { "licensingRedirectUrl", _licensingRedirectUrl },
                     }));
                     response.ContentType = "application/json";
                     response.OutputStream.Write(body, 0, body.Length);

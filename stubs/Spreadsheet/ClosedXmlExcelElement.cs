@@ -35,12 +35,6 @@ namespace Spreadsheet
             _activeSheet = _workbook.Worksheets.FirstOrDefault();
         }
 
-        public ClosedXmlExcelElement(string fileName)
-        {
-            _workbook = new XLWorkbook(fileName);
-            _activeSheet = _workbook.Worksheets.FirstOrDefault();
-        }
-
         public string ActiveSheet => _activeSheet?.Name;
 
         public IEnumerable<ExcelWorksheet> Worksheets => Enumerable.Empty<ExcelWorksheet>();

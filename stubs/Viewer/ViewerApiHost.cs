@@ -23,10 +23,10 @@ namespace Viewer
         private readonly Dictionary<string, object> _results = new Dictionary<string, object>();
         private int _connections;
 
-        /// <summary>Listens on 127.0.0.1:port; port 0 takes a free one (see Port).</summary>
-        public ViewerApiHost(int port = 0)
+        /// <summary>Listens on 127.0.0.1 on a free port (see Port).</summary>
+        public ViewerApiHost()
         {
-            _listener = new TcpListener(IPAddress.Loopback, port);
+            _listener = new TcpListener(IPAddress.Loopback, 0);
             _listener.Start();
             Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
             Task.Run(AcceptAsync);

@@ -2,9 +2,6 @@ namespace Signaling.Controllers.Hubs
 {
     public enum StatusLogLevel
     {
-        Debug,
-        Info,
-        Warning,
-        Error
+        Debug
     }
 }
