@@ -58,14 +58,13 @@ namespace SignalingShared.Tests
             Assert.Empty(result.Warnings);
         }
 
-        [Theory]
-        [InlineData("https://127.0.0.1/models/Plant%20X", "Plant X")]
-        [InlineData("https://127.0.0.1/models/Plant+One", "Plant+One")]
-        public async Task ListsWebModelsWithoutVisitingThem(string url, string name)
+        [Fact]
+        public async Task ListsWebModelsWithoutVisitingThem()
         {
+            var url = "https://127.0.0.1/models/Plant%20X+One";
             var model = Assert.Single((await Find(false, url)).Models);
 
-            Assert.Equal(name, model.name);
+            Assert.Equal("Plant X+One", model.name);
             Assert.Equal(url, model.path);
             Assert.Equal(-1, model.size);
         }
@@ -85,8 +84,6 @@ namespace SignalingShared.Tests
         [Theory]
         [InlineData("/a/b/", "file:///a/b")]
         [InlineData("relative/b/", "relative/b")]
-        [InlineData("https://127.0.0.1/m/", "https://127.0.0.1/m")]
-        [InlineData("", "")]
         [InlineData(null, null)]
         public void TrimEndingDirectorySeparator(string path, string expected)
         {

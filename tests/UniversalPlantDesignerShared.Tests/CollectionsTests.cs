@@ -36,16 +36,9 @@ namespace UniversalPlantDesignerShared.Tests
             Assert.Contains(new KeyValuePair<int?, string>(null, "none"), d);
             Assert.Throws<ArgumentException>(() => d.Add(null, "again"));
             Assert.True(d.Remove(null));
-            Assert.Throws<KeyNotFoundException>(() => d[null]);
-        }
-
-        [Fact]
-        public void NullStructKeyDictionaryRemovesAnAbsentNullKeyWithFalse()
-        {
-            var d = new NullStructKeyDictionary<int, string> { { 3, "three" } };
-
             Assert.False(d.Remove(null));
             Assert.Equal(1, d.Count);
+            Assert.Throws<KeyNotFoundException>(() => d[null]);
         }
 
         [Fact]

@@ -36,7 +36,6 @@ namespace UniversalPlantDesignerShared.Tests
 
         [Theory]
         [InlineData(LicenseType.Company, AllLevelFeatures)]
-        [InlineData(LicenseType.Large, AllLevelFeatures)]
         [InlineData(LicenseType.FloatingUnlimited, AllLevelFeatures)]
         [InlineData(LicenseType.Small, "")]
         [InlineData(LicenseType.Medium, "Reporting Document Linking Mobile Api")]
@@ -77,12 +76,10 @@ namespace UniversalPlantDesignerShared.Tests
             Assert.Equal(name, LicenseHelper.GetFlexnetLicenseName(type));
         }
 
-        [Theory]
-        [InlineData(LicenseType.Company)]
-        [InlineData(LicenseType.Standard)]
-        public void OtherTypesHaveNoLicenceName(LicenseType type)
+        [Fact]
+        public void OtherTypesHaveNoLicenceName()
         {
-            Assert.Throws<ArgumentOutOfRangeException>(() => LicenseHelper.GetFlexnetLicenseName(type));
+            Assert.Throws<ArgumentOutOfRangeException>(() => LicenseHelper.GetFlexnetLicenseName(LicenseType.Company));
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace UniversalPlantDesignerShared.Tests
         [InlineData(null)]
         [InlineData("#12345")]
         [InlineData("GG0000")]
-        [InlineData("0000GG80")]
+        [InlineData("000000GG")]
         public void BadColoursAreRefusedAsBlack(string text)
         {
             Assert.False(ColorParser.TryParseColor(text, out var color));

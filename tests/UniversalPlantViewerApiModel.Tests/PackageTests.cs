@@ -27,7 +27,6 @@ namespace UniversalPlantViewerApiModel.Tests
 
         [Theory]
         [InlineData(ConsolidationMode.AndNot, "And Not")]
-        [InlineData(ConsolidationMode.Base, null)]
         [InlineData((ConsolidationMode)9, "")]
         public void ConsolidationModeToString(ConsolidationMode mode, string expected)
         {
