@@ -52,7 +52,7 @@ namespace SignalingShared.Tests
         }
 
         [Theory]
-        [InlineData("https://id.local", true)]
+        [InlineData("https://127.0.0.1/id", true)]
         [InlineData("", false)]
         public async Task FetchesTheIdentityServerUrl(string authority, bool expected)
         {

@@ -51,11 +51,11 @@ namespace UniversalPlantDesignerShared.Tests
         }
 
         [Theory]
-        [InlineData(@"\\server\share", @"file://server\share")]
+        [InlineData(@"\\127.0.0.1\share", @"file://127.0.0.1\share")]
         [InlineData("/data/a#1", "file:///data/a%231")]
         [InlineData("c:/data", "file:///c:/data")]
         [InlineData("file:///data", "file:///data")]
-        [InlineData("HTTP://host/a#1", "HTTP://host/a%231")]
+        [InlineData("HTTP://127.0.0.1/a#1", "HTTP://127.0.0.1/a%231")]
         public void UriProtocolIsAdded(string path, string expected)
         {
             Assert.Equal(expected, PathHelper.AddUriProtocol(path));
@@ -66,11 +66,11 @@ namespace UniversalPlantDesignerShared.Tests
         {
             var query = new QueryParameters { { "k", "v w" }, { "flag" } };
 
-            Assert.Equal("file://server/share/m", UriFactory.Create("//server/share/m").AbsoluteUri);
+            Assert.Equal("file://127.0.0.1/share/m", UriFactory.Create("//127.0.0.1/share/m").AbsoluteUri);
             Assert.Equal("file:///a%23b", UriFactory.Create("file:///a#b", true).AbsoluteUri);
-            Assert.Equal("http://host/m/?k=v%20w&flag", UriFactory.Create("http://host/m", query).AbsoluteUri);
+            Assert.Equal("http://127.0.0.1/m/?k=v%20w&flag", UriFactory.Create("http://127.0.0.1/m", query).AbsoluteUri);
             Assert.Equal("file:///data/my%20model/", UriFactory.CreateWithoutQueryParams("/data/my%20model").AbsoluteUri);
-            Assert.Equal("http://host/a%2520b", UriFactory.BuildWebServicesModelUri("http://host/a b").AbsoluteUri);
+            Assert.Equal("http://127.0.0.1/a%2520b", UriFactory.BuildWebServicesModelUri("http://127.0.0.1/a b").AbsoluteUri);
             Assert.Throws<ArgumentException>(() => UriFactory.CreateWithoutQueryParams("relative"));
         }
 
@@ -82,11 +82,11 @@ namespace UniversalPlantDesignerShared.Tests
             Assert.Equal("m", query.Model);
             Assert.Equal("a?b", query.Condition);
             Assert.Equal("", ApiCommandHelper.ParseQuery("m").Condition);
-            Assert.Equal("http://host/m?x=1", ApiCommandHelper.StripAPIProtocol("upvapi://http/host/m?x=1"));
+            Assert.Equal("http://127.0.0.1/m?x=1", ApiCommandHelper.StripAPIProtocol("upvapi://http/127.0.0.1/m?x=1"));
             Assert.Equal("?cmd", ApiCommandHelper.StripAPIProtocol("UPVAPI:/?cmd"));
             Assert.Null(ApiCommandHelper.StripAPIProtocol("upvapi://"));
             Assert.Equal("file:///c:/x", ApiCommandHelper.FixInvalidPaths("file:/c:/x"));
-            Assert.Equal(@"\\server\share x", ApiCommandHelper.FixInvalidPaths("server/share%20x"));
+            Assert.Equal(@"\\127.0.0.1\share x", ApiCommandHelper.FixInvalidPaths("127.0.0.1/share%20x"));
         }
 
         [Fact]
