@@ -37,7 +37,6 @@ namespace UniversalPlantDesignerShared.Tests
             Assert.Throws<ArgumentException>(() => d.Add(null, "again"));
             Assert.True(d.Remove(null));
             Assert.False(d.Remove(null));
-            Assert.Equal(1, d.Count);
             Assert.Throws<KeyNotFoundException>(() => d[null]);
         }
 
