@@ -51,10 +51,5 @@ namespace UnityEngine
         {
             return (byte)Math.Round(Math.Clamp(value, 0f, 1f) * 255f);
         }
-
-        public override string ToString()
-        {
-            return $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
-        }
     }
 }
