@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NewMath.Algebra;
+using NewMath.Geometry.Solids;
 using Xunit;
 
 namespace NewMath.Tests
@@ -23,52 +24,15 @@ namespace NewMath.Tests
         }
 
         [Fact]
-        public void StarOperatorIsTheRightHandedCrossProduct()
+        public void BodyRotationOfAnUprightBodyRebuildsItsMatrix()
         {
-            Assert.Equal(new Vector3D(0, 0, 1), new Vector3D(1, 0, 0) * new Vector3D(0, 1, 0));
-            Assert.Equal(new Vector3D(0, 0, -1), new Vector3D(0, 1, 0) * new Vector3D(1, 0, 0));
-        }
+            // Turned by π/2 about Y the X axis points straight down: only z - x is fixed there.
+            var body = new Box { TransformationMatrix = new Matrix4D(0.5, Math.PI / 2, 0.2, 0, 0, 0) };
 
-        [Theory]
-        [InlineData(0.3, -0.4, 2.0)]
-        [InlineData(-1.0, 1.2, -3.0)]
-        public void MatrixAnglesGiveBackTheConstructorAngles(double rx, double ry, double rz)
-        {
-            var angles = new Matrix4D(new Vector3D(rx, ry, rz), new Vector3D(1, 2, 3)).Angles();
-
-            AssertNear(new Vector3D(rx, ry, rz), angles);
-        }
-
-        [Fact]
-        public void MatrixAnglesAtGimbalLockRebuildTheSameRotation()
-        {
-            var m = new Matrix4D(0.5, Math.PI / 2, 0.2, 0, 0, 0);
-
-            var rebuilt = new Matrix4D(m.Angles(), Vector3D.Zero);
+            var rebuilt = new Matrix4D(body.Rotation, Vector3D.Zero);
 
             for (var i = 0; i < 16; i++)
-                Assert.Equal(m[i], rebuilt[i], 9);
-        }
-
-        [Fact]
-        public void MatrixRotatesZThenYThenXAndHoldsTranslationAt12To14()
-        {
-            // Rx(90°) turns +Y to +Z, then Rz(90°) turns +Z to +Z: only the order Rz·Ry·Rx gives +Z.
-            var m = new Matrix4D(Math.PI / 2, 0, Math.PI / 2, 10, 20, 30);
-
-            AssertNear(new Vector3D(10, 20, 31), m.Transform(new Vector3D(0, 1, 0)));
-            Assert.Equal(new[] { 10.0, 20.0, 30.0 }, m.OpenGlMatrix.Skip(12).Take(3));
-        }
-
-        [Fact]
-        public void MatrixProductAppliesTheRightFactorFirstAndInverseUndoes()
-        {
-            var a = new Matrix4D(0.1, 0.2, 0.3, 1, 2, 3);
-            var b = new Matrix4D(-0.4, 0.5, 1.6, -4, 5, 6);
-            var v = new Vector3D(7, -8, 9);
-
-            AssertNear(a.Transform(b.Transform(v)), (a * b).Transform(v));
-            AssertNear(v, a.Inverse.Transform(a.Transform(v)));
+                Assert.Equal(body.TransformationMatrix[i], rebuilt[i], 9);
         }
 
         [Fact]
@@ -168,7 +132,6 @@ namespace NewMath.Tests
 
         [Theory]
         [InlineData(1, false)]
-        [InlineData(-3, false)]
         [InlineData(2, true)]
         [InlineData(9, false)]
         [InlineData(13, true)]

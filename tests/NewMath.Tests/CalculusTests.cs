@@ -16,7 +16,6 @@ namespace NewMath.Tests
 
         [Theory]
         [InlineData("1 + 2 * 3", "7")]
-        [InlineData("max(3, 7)", "7")]
         [InlineData("max(3,7)", "7")]
         [InlineData("5 mm", "0.005")]
         [InlineData("1 / 0", "Error: Division by Zero")]

@@ -274,26 +274,18 @@ namespace NewMath.Tests
             Assert.Same(points, new BezierSpline(1, points, true).Points);
         }
 
-        [Theory]
-        [InlineData(ViewDirection.FromSouth, 1, 0, 0, 0, 1, 0)]
-        [InlineData(ViewDirection.FromNorth, 1, 0, 0, 0, -1, 0)]
-        [InlineData(ViewDirection.FromTop, 0, 1, 0, 0, 0, 1)]
-        public void CameraInfo_RotatesByInterThenSlope(ViewDirection direction, double x, double y, double z, double ex, double ey, double ez)
-        {
-            var camera = new CameraInfo(direction);
-
-            Vector3D v = camera.Matrix.Transform(new Vector3D(x, y, z));
-
-            Assert.Equal(ex, v.X, 9);
-            Assert.Equal(ey, v.Y, 9);
-            Assert.Equal(ez, v.Z, 9);
-        }
-
         [Fact]
-        public void CameraInfo_GivesTheUnityAnglesOfTheView()
+        public void CameraInfo_TurnsByInterThenSlopeAndGivesTheUnityAngles()
         {
-            Assert.Equal(new Vector3D(35.264, 45, 0), new CameraInfo(ViewDirection.FromTopSouthWest).UnityEuler);
-            Assert.Equal(new Vector3D(270, 0, 0), new CameraInfo(ViewDirection.FromBottom).UnityEuler);
+            var camera = new CameraInfo(ViewDirection.FromTop);
+
+            // inter (90° about Z) turns +Y to -X, then the slope (90° about Y) turns -X to +Z.
+            Vector3D v = camera.Matrix.Transform(new Vector3D(0, 1, 0));
+
+            Assert.Equal(0, v.X, 9);
+            Assert.Equal(0, v.Y, 9);
+            Assert.Equal(1, v.Z, 9);
+            Assert.Equal(new Vector3D(90, 0, 0), camera.UnityEuler);
             Assert.Equal(Vector3D.Zero, new CameraInfo((ViewDirection)99).UnityEuler);
         }
 

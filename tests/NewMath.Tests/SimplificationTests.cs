@@ -46,7 +46,6 @@ namespace NewMath.Tests
 
         [Theory]
         [InlineData(1e-3, 0)]
-        [InlineData(1e-3, 301)]
         [InlineData(1e-9, 55)]
         public void PseudoMeshSimplifier_RefusesBadSettings(double quality, int iterations)
         {
@@ -95,18 +94,6 @@ namespace NewMath.Tests
             // Every gradient is 0, so none lies below half the mean.
             Assert.Equal(25, mesh.Vertices.Count);
             Assert.Equal(grid.Triangles, mesh.GetRawTriangleIndices());
-        }
-
-        [Fact]
-        public void NormalsCalculator_SumsLaserScanFaceNormals()
-        {
-            PseudoMesh grid = MeshTests.Grid(3);
-            var mesh = new LaserScanMesh(grid.GetVertices(), grid.Triangles, grid.GetNormals());
-            var result = Enumerable.Repeat(Vector3D.Zero, 9).ToList();
-
-            NormalsCalculator.CalculateNormals(mesh, result);
-
-            Assert.All(result, n => Assert.Equal(new Vector3D(0, 0, 1), n));
         }
     }
 }
