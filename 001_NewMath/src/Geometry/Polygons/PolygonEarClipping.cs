@@ -34,14 +34,6 @@ namespace NewMath.Geometry.Polygons
             return (b.X - a.X) * (c.Y - b.Y) - (b.Y - a.Y) * (c.X - b.X);
         }
 
-        /// <summary>
-        /// True when p lies inside the counter-clockwise triangle a, b, c or on its edges.
-        /// </summary>
-        private static bool InTriangle(Vector2D p, Vector2D a, Vector2D b, Vector2D c)
-        {
-            return Cross(a, b, p) >= 0.0 && Cross(b, c, p) >= 0.0 && Cross(c, a, p) >= 0.0;
-        }
-
         private static bool SamePosition(Vector2D a, Vector2D b)
         {
             return a.X == b.X && a.Y == b.Y;
@@ -78,7 +70,9 @@ namespace NewMath.Geometry.Polygons
                     else if (cross > 0.0)
                     {
                         if (firstConvex < 0) firstConvex = i;
-                        if (!ring.Any(p => !SamePosition(p, a) && !SamePosition(p, b) && !SamePosition(p, c) && InTriangle(p, a, b, c)))
+                        // An ear's triangle holds no other point, inside or on its edges.
+                        if (!ring.Any(p => !SamePosition(p, a) && !SamePosition(p, b) && !SamePosition(p, c)
+                                && Cross(a, b, p) >= 0.0 && Cross(b, c, p) >= 0.0 && Cross(c, a, p) >= 0.0))
                             ear = i;
                     }
                 }
