@@ -33,10 +33,5 @@ namespace UnityEngine
                 (byte)(a.b + (b.b - a.b) * t),
                 (byte)(a.a + (b.a - a.a) * t));
         }
-
-        public override string ToString()
-        {
-            return $"RGBA({r}, {g}, {b}, {a})";
-        }
     }
 }

@@ -11,7 +11,8 @@ namespace UniversalPlantDesignerShared.Tests
     {
         internal static void AssertColor(Color32 expected, Color actual)
         {
-            Assert.Equal(expected.ToString(), ((Color32)actual).ToString());
+            Color32 c = actual;
+            Assert.Equal((expected.r, expected.g, expected.b, expected.a), (c.r, c.g, c.b, c.a));
         }
 
         [Fact]
