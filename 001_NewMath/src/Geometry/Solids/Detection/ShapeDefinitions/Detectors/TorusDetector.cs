@@ -14,32 +14,23 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
     {
         public static bool DetectTorus(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
         {
-            var torus = FitTorus(mesh, false, false);
-            if (torus == null) return false;
-
-            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
-            export.Add(torus);
-            return true;
+            return Export(FitTorus(mesh, false), export, makeGreen);
         }
 
         /// <summary>
-        /// A torus whose tube section is an ellipse (PlaceTorus's aspect ratio); with roundSection
-        /// the ellipse is exported as a round tube of its mean diameter.
+        /// A torus whose tube section is an ellipse (PlaceTorus's aspect ratio). The only caller
+        /// passes false for flag, which has no meaning here.
         /// </summary>
-        public static bool DetectSpecialTorus(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen, bool roundSection)
+        public static bool DetectSpecialTorus(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen, bool flag)
         {
-            var torus = FitTorus(mesh, true, roundSection);
-            if (torus == null) return false;
-
-            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
-            export.Add(torus);
-            return true;
+            return Export(FitTorus(mesh, true), export, makeGreen);
         }
 
         /// <summary>
         /// A 90° bend ending in two sockets: the cap circles lie on two perpendicular legs, each
         /// holding a socket end (farthest from the corner) and a shoulder where the bend starts.
-        /// Exports both sockets as cylinders, then the bend.
+        /// Exports both sockets as cylinders (end and shoulder paired as cylinder caps), then the
+        /// bend.
         /// </summary>
         public static bool DetectPvcTorus90FromCaps(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
         {
@@ -63,9 +54,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             var shoulder1 = leg1.OrderBy(c => c.Translation.DistanceTo(corner)).First();
             var end2 = leg2.OrderByDescending(c => c.Translation.DistanceTo(corner)).First();
             var shoulder2 = leg2.OrderBy(c => c.Translation.DistanceTo(corner)).First();
-            if (end1.Translation.DistanceTo(shoulder1.Translation) < 0.001 ||
-                end2.Translation.DistanceTo(shoulder2.Translation) < 0.001)
-                return false;
+            var socket1 = CylinderDetector.CreateCylinderFromCaps(end1, shoulder1, true);
+            var socket2 = CylinderDetector.CreateCylinderFromCaps(end2, shoulder2, true);
+            if (socket1 == null || socket2 == null) return false;
 
             // The tube of the bend is measured on the vertices between the shoulders; the
             // circles there may belong to the sockets.
@@ -76,8 +67,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             if (torus == null) return false;
 
             if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
-            export.Add(CreateSocket(end1, shoulder1));
-            export.Add(CreateSocket(end2, shoulder2));
+            export.Add(socket1);
+            export.Add(socket2);
             export.Add(torus);
             return true;
         }
@@ -92,7 +83,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             if (circles.Count < 2) return false;
             if (Math.Abs(circles[0].Radius - circles[1].Radius) > 0.02) return false;
 
-            var torus = CreateTorus90(circles[0].Translation, circles[0].Normal, circles[1].Translation, circles[1].Normal, 2 * circles[0].Radius);
+            return Export(CreateTorus90(circles[0].Translation, circles[0].Normal, circles[1].Translation, circles[1].Normal, 2 * circles[0].Radius), export, makeGreen);
+        }
+
+        private static bool Export(TorusShapeDefinition torus, List<ShapeDefinition> export, bool makeGreen)
+        {
             if (torus == null) return false;
 
             if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
@@ -120,13 +115,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             if (Math.Abs(d) > 0.03 && Math.Abs(Math.Abs(d) - Math.PI) > 0.03) return false;
             var offset = circle.Translation - reference.Translation;
             return (offset - n * Vector3D.Dot(offset, n)).Magnitude < 0.02;
-        }
-
-        private static ShapeDefinition CreateSocket(Circle3D end, Circle3D shoulder)
-        {
-            var direction = shoulder.Translation - end.Translation;
-            var rot = new Vector3D(0, Math.Round(-Math.Asin(direction.Normalized.Z), 4), Helper.SaveAtan2(direction.Y, direction.X));
-            return new CylinderShapeDefinition(1, 2 * end.Radius, direction.Magnitude, rot, end.Translation);
         }
 
         /// <summary>
@@ -184,11 +172,10 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
         /// unless every tube vertex lies on the section within 2%, all other vertices (cap
         /// centres) lie inside the tube and the tube vertices go all round the section.
         /// </summary>
-        private static TorusShapeDefinition FitTorus(PseudoMesh mesh, bool elliptic, bool roundSection)
+        private static TorusShapeDefinition FitTorus(PseudoMesh mesh, bool elliptic)
         {
             var vertices = mesh.GetVertices();
             var triangles = mesh.Triangles;
-            if (vertices.Count < 12) return null;
 
             // Faces sharing their plane with more than one other face are flat caps; a curved
             // tube has at most two per plane (the halves of a planar quad).
@@ -215,7 +202,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
                     var a = triangles[3 * f + k];
                     var b = triangles[3 * f + (k + 1) % 3];
                     var angle = (vertices[b] - vertices[a]).AngleTo(vertices[triangles[3 * f + (k + 2) % 3]] - vertices[a]);
-                    if (!double.IsNaN(angle)) normals[a] += n * angle;
+                    normals[a] += n * angle;
                     var edge = (Math.Min(a, b), Math.Max(a, b));
                     edges[edge] = edges.TryGetValue(edge, out var count) ? count + 1 : 1;
                 }
@@ -344,13 +331,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             // its ring spacing.
             var gap = LargestGap(theta, out var startAngle, out var secondGap);
             var sweep = gap > 1.5 * secondGap ? 2 * Math.PI - gap : 2 * Math.PI;
-            if (sweep < 0.01) return null;
 
             var u = e1 * Math.Cos(startAngle) + e2 * Math.Sin(startAngle);
             var start = origin + axis * h0 + u * radius;
-            var diameter = elliptic && !roundSection ? 2 * semiRadial : semiRadial + semiAxial;
-            var aspectRatio = elliptic && !roundSection ? semiAxial / semiRadial : 1;
-            return new TorusShapeDefinition(1, sweep, diameter, aspectRatio, radius, GetRotation(axis * u, -u), start);
+            var diameter = elliptic ? 2 * semiRadial : semiRadial + semiAxial;
+            return new TorusShapeDefinition(1, sweep, diameter, elliptic ? semiAxial / semiRadial : 1, radius, GetRotation(axis * u, -u), start);
         }
 
         private static double Get(Vector3D v, int index)
@@ -423,15 +408,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
         }
 
         /// <summary>
-        /// Rotation angles of the frame whose local X, Y and Z = X × Y axes are x and y: the
-        /// inverse of Matrix4D's R = Rz·Ry·Rx, as Matrix4D.Angles.
+        /// Rotation angles of the frame whose local X, Y and Z = X × Y axes are x and y.
         /// </summary>
         private static Vector3D GetRotation(Vector3D x, Vector3D y)
         {
-            var z = x * y;
-            if (Math.Abs(x.Z) > 0.999999)
-                return new Vector3D(0, -Math.Asin(Math.Max(-1, Math.Min(1, x.Z))), Math.Atan2(-y.X, y.Y));
-            return new Vector3D(Math.Atan2(y.Z, z.Z), -Math.Asin(x.Z), Math.Atan2(x.Y, x.X));
+            return new Matrix4D { M00 = x.X, M10 = x.Y, M20 = x.Z, M01 = y.X, M11 = y.Y, M21 = y.Z, M22 = (x * y).Z }.Angles();
         }
     }
 }
