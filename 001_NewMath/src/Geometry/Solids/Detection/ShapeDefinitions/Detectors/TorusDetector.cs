@@ -58,10 +58,23 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             var socket2 = CylinderDetector.CreateCylinderFromCaps(end2, shoulder2, true);
             if (socket1 == null || socket2 == null) return false;
 
-            // The tube of the bend is measured on the vertices between the shoulders; the
-            // circles there may belong to the sockets.
+            // The tube of the bend is measured on the vertices between the shoulders (the
+            // circles there may belong to the sockets): the largest distance from the bend's
+            // centre line of the vertices strictly inside the sweep.
             var bendCentre = shoulder1.Translation + shoulder2.Translation - corner;
-            var tube = TubeRadius(mesh.GetVertices(), shoulder1.Translation, shoulder2.Translation, bendCentre);
+            var u1 = shoulder1.Translation - bendCentre;
+            var u2 = shoulder2.Translation - bendCentre;
+            var normal = (u1 * u2).Normalized;
+            var tube = 0.0;
+            foreach (var v in mesh.GetVertices())
+            {
+                var w = v - bendCentre;
+                var h = Vector3D.Dot(w, normal);
+                var inPlane = w - normal * h;
+                var limit = 0.01 * inPlane.Magnitude * u1.Magnitude;
+                if (Vector3D.Dot(inPlane, u1) <= limit || Vector3D.Dot(inPlane, u2) <= limit) continue;
+                tube = Math.Max(tube, Math.Sqrt(Math.Pow(inPlane.Magnitude - u1.Magnitude, 2) + h * h));
+            }
             if (tube <= 0) return false;
             var torus = CreateTorus90(shoulder1.Translation, n1, shoulder2.Translation, n2, 2 * tube);
             if (torus == null) return false;
@@ -138,30 +151,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
 
             y = (y - x * Vector3D.Dot(x, y)).Normalized;
             return new TorusShapeDefinition(1, Math.PI / 2, diameter, 1, radius, GetRotation(x, y), start);
-        }
-
-        /// <summary>
-        /// Largest distance from the bend's centre line of the vertices strictly inside the sweep
-        /// from start to end around centre; 0 when there are none.
-        /// </summary>
-        private static double TubeRadius(IList<Vector3D> vertices, Vector3D start, Vector3D end, Vector3D centre)
-        {
-            var u1 = start - centre;
-            var u2 = end - centre;
-            var radius = u1.Magnitude;
-            var normal = (u1 * u2).Normalized;
-            var tube = 0.0;
-            foreach (var v in vertices)
-            {
-                var w = v - centre;
-                var h = Vector3D.Dot(w, normal);
-                var inPlane = w - normal * h;
-                var limit = 0.01 * inPlane.Magnitude * radius;
-                if (Vector3D.Dot(inPlane, u1) <= limit || Vector3D.Dot(inPlane, u2) <= limit) continue;
-                tube = Math.Max(tube, Math.Sqrt(Math.Pow(inPlane.Magnitude - radius, 2) + h * h));
-            }
-
-            return tube;
         }
 
         /// <summary>
@@ -289,22 +278,47 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             }
 
             // Section ellipse A·rho² + B·h² + C·rho + D·h = 1 through the tube vertices (A and B
-            // are negative when the section does not enclose the axis).
+            // are negative when the section does not enclose the axis); s holds the right-hand
+            // side, then the solution.
             var m = new double[4, 4];
-            var rhs = new double[4];
+            var s = new double[4];
             foreach (var i in tube)
             {
                 var row = new[] { rho[i] * rho[i], height[i] * height[i], rho[i], height[i] };
                 for (var r = 0; r < 4; r++)
                 {
-                    rhs[r] += row[r];
+                    s[r] += row[r];
                     for (var c = 0; c < 4; c++)
                         m[r, c] += row[r] * row[c];
                 }
             }
 
-            var s = Solve(m, rhs);
-            if (s == null || s[0] * s[1] <= 0) return null;
+            // Gaussian elimination with partial pivoting; a singular system fits no section.
+            var scale = 0.0;
+            foreach (var value in m) scale = Math.Max(scale, Math.Abs(value));
+            for (var col = 0; col < 4; col++)
+            {
+                var pivot = col;
+                for (var r = col + 1; r < 4; r++)
+                    if (Math.Abs(m[r, col]) > Math.Abs(m[pivot, col])) pivot = r;
+                if (Math.Abs(m[pivot, col]) <= 1e-12 * scale) return null;
+                for (var c = 0; c < 4; c++) (m[col, c], m[pivot, c]) = (m[pivot, c], m[col, c]);
+                (s[col], s[pivot]) = (s[pivot], s[col]);
+                for (var r = col + 1; r < 4; r++)
+                {
+                    var f = m[r, col] / m[col, col];
+                    for (var c = col; c < 4; c++) m[r, c] -= f * m[col, c];
+                    s[r] -= f * s[col];
+                }
+            }
+
+            for (var r = 3; r >= 0; r--)
+            {
+                for (var c = r + 1; c < 4; c++) s[r] -= m[r, c] * s[c];
+                s[r] /= m[r, r];
+            }
+
+            if (s[0] * s[1] <= 0) return null;
             var radius = -s[2] / (2 * s[0]);
             var h0 = -s[3] / (2 * s[1]);
             var g = 1 + s[0] * radius * radius + s[1] * h0 * h0;
@@ -352,7 +366,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             var sorted = angles.OrderBy(a => a).ToList();
             var largest = 0.0;
             second = 0.0;
-            end = sorted.Count > 0 ? sorted[0] : 0;
+            end = 0;
             for (var i = 0; i < sorted.Count; i++)
             {
                 var next = i + 1 < sorted.Count ? sorted[i + 1] : sorted[0] + 2 * Math.PI;
@@ -370,41 +384,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             }
 
             return largest;
-        }
-
-        /// <summary>
-        /// Gaussian elimination with partial pivoting; null when the system is singular.
-        /// </summary>
-        private static double[] Solve(double[,] m, double[] b)
-        {
-            var n = b.Length;
-            var a = (double[,])m.Clone();
-            var x = (double[])b.Clone();
-            var scale = 0.0;
-            foreach (var value in a) scale = Math.Max(scale, Math.Abs(value));
-            for (var col = 0; col < n; col++)
-            {
-                var pivot = col;
-                for (var r = col + 1; r < n; r++)
-                    if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col])) pivot = r;
-                if (Math.Abs(a[pivot, col]) <= 1e-12 * scale) return null;
-                for (var c = 0; c < n; c++) (a[col, c], a[pivot, c]) = (a[pivot, c], a[col, c]);
-                (x[col], x[pivot]) = (x[pivot], x[col]);
-                for (var r = col + 1; r < n; r++)
-                {
-                    var f = a[r, col] / a[col, col];
-                    for (var c = col; c < n; c++) a[r, c] -= f * a[col, c];
-                    x[r] -= f * x[col];
-                }
-            }
-
-            for (var r = n - 1; r >= 0; r--)
-            {
-                for (var c = r + 1; c < n; c++) x[r] -= a[r, c] * x[c];
-                x[r] /= a[r, r];
-            }
-
-            return x;
         }
 
         /// <summary>
