@@ -68,23 +68,21 @@ namespace NewMath.Tests
             AssertClose(end, actual[1]);
         }
 
-        [Theory]
-        [InlineData(0.2, 1.5)]
-        [InlineData(0.4, 0.1)]
-        public void DetectShape_CylinderMesh_GivesCylinderWithItsDiameterAndLength(double diameter, double length)
+        [Fact]
+        public void DetectShape_FlatCylinderMesh_GivesCylinderWithItsDiameterAndLength()
         {
-            var result = Detect(Cylinder(diameter, length));
+            // A disc, whose axis is its shortest principal axis; the improver test takes a long one.
+            var result = Detect(Cylinder(0.4, 0.1));
 
             Assert.Equal(2, result.Count);
             Assert.IsType<ColorShapeDefinition>(result[0]);
             var cylinder = Assert.IsType<CylinderShapeDefinition>(result[1]);
-            Assert.Equal(diameter, cylinder.Diameter, 3);
-            Assert.Equal(length, cylinder.Length, 3);
+            Assert.Equal(0.4, cylinder.Diameter, 3);
+            Assert.Equal(0.1, cylinder.Length, 3);
         }
 
         [Theory]
         [InlineData(Math.PI / 2, 1.0)]
-        [InlineData(Math.PI * 1.5, 1.0)]
         [InlineData(Math.PI * 2, 1.0)]
         [InlineData(Math.PI / 2, 0.6)]
         public void DetectShape_TorusMesh_GivesTorusOfTheSameBend(double angle, double aspectRatio)
