@@ -14,32 +14,23 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
     {
         public static bool DetectTorus(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
         {
-            var torus = FitTorus(mesh, false, false);
-            if (torus == null) return false;
-
-            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
-            export.Add(torus);
-            return true;
+            return Export(FitTorus(mesh, false), export, makeGreen);
         }
 
         /// <summary>
-        /// A torus whose tube section is an ellipse (PlaceTorus's aspect ratio); with roundSection
-        /// the ellipse is exported as a round tube of its mean diameter.
+        /// A torus whose tube section is an ellipse (PlaceTorus's aspect ratio). The only caller
+        /// passes false for flag, which has no meaning here.
         /// </summary>
-        public static bool DetectSpecialTorus(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen, bool roundSection)
+        public static bool DetectSpecialTorus(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen, bool flag)
         {
-            var torus = FitTorus(mesh, true, roundSection);
-            if (torus == null) return false;
-
-            if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
-            export.Add(torus);
-            return true;
+            return Export(FitTorus(mesh, true), export, makeGreen);
         }
 
         /// <summary>
         /// A 90° bend ending in two sockets: the cap circles lie on two perpendicular legs, each
         /// holding a socket end (farthest from the corner) and a shoulder where the bend starts.
-        /// Exports both sockets as cylinders, then the bend.
+        /// Exports both sockets as cylinders (end and shoulder paired as cylinder caps), then the
+        /// bend.
         /// </summary>
         public static bool DetectPvcTorus90FromCaps(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
         {
@@ -63,21 +54,34 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             var shoulder1 = leg1.OrderBy(c => c.Translation.DistanceTo(corner)).First();
             var end2 = leg2.OrderByDescending(c => c.Translation.DistanceTo(corner)).First();
             var shoulder2 = leg2.OrderBy(c => c.Translation.DistanceTo(corner)).First();
-            if (end1.Translation.DistanceTo(shoulder1.Translation) < 0.001 ||
-                end2.Translation.DistanceTo(shoulder2.Translation) < 0.001)
-                return false;
+            var socket1 = CylinderDetector.CreateCylinderFromCaps(end1, shoulder1, true);
+            var socket2 = CylinderDetector.CreateCylinderFromCaps(end2, shoulder2, true);
+            if (socket1 == null || socket2 == null) return false;
 
-            // The tube of the bend is measured on the vertices between the shoulders; the
-            // circles there may belong to the sockets.
+            // The tube of the bend is measured on the vertices between the shoulders (the
+            // circles there may belong to the sockets): the largest distance from the bend's
+            // centre line of the vertices strictly inside the sweep.
             var bendCentre = shoulder1.Translation + shoulder2.Translation - corner;
-            var tube = TubeRadius(mesh.GetVertices(), shoulder1.Translation, shoulder2.Translation, bendCentre);
+            var u1 = shoulder1.Translation - bendCentre;
+            var u2 = shoulder2.Translation - bendCentre;
+            var normal = (u1 * u2).Normalized;
+            var tube = 0.0;
+            foreach (var v in mesh.GetVertices())
+            {
+                var w = v - bendCentre;
+                var h = Vector3D.Dot(w, normal);
+                var inPlane = w - normal * h;
+                var limit = 0.01 * inPlane.Magnitude * u1.Magnitude;
+                if (Vector3D.Dot(inPlane, u1) <= limit || Vector3D.Dot(inPlane, u2) <= limit) continue;
+                tube = Math.Max(tube, Math.Sqrt(Math.Pow(inPlane.Magnitude - u1.Magnitude, 2) + h * h));
+            }
             if (tube <= 0) return false;
             var torus = CreateTorus90(shoulder1.Translation, n1, shoulder2.Translation, n2, 2 * tube);
             if (torus == null) return false;
 
             if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
-            export.Add(CreateSocket(end1, shoulder1));
-            export.Add(CreateSocket(end2, shoulder2));
+            export.Add(socket1);
+            export.Add(socket2);
             export.Add(torus);
             return true;
         }
@@ -92,7 +96,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             if (circles.Count < 2) return false;
             if (Math.Abs(circles[0].Radius - circles[1].Radius) > 0.02) return false;
 
-            var torus = CreateTorus90(circles[0].Translation, circles[0].Normal, circles[1].Translation, circles[1].Normal, 2 * circles[0].Radius);
+            return Export(CreateTorus90(circles[0].Translation, circles[0].Normal, circles[1].Translation, circles[1].Normal, 2 * circles[0].Radius), export, makeGreen);
+        }
+
+        private static bool Export(TorusShapeDefinition torus, List<ShapeDefinition> export, bool makeGreen)
+        {
             if (torus == null) return false;
 
             if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
@@ -122,13 +130,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             return (offset - n * Vector3D.Dot(offset, n)).Magnitude < 0.02;
         }
 
-        private static ShapeDefinition CreateSocket(Circle3D end, Circle3D shoulder)
-        {
-            var direction = shoulder.Translation - end.Translation;
-            var rot = new Vector3D(0, Math.Round(-Math.Asin(direction.Normalized.Z), 4), Helper.SaveAtan2(direction.Y, direction.X));
-            return new CylinderShapeDefinition(1, 2 * end.Radius, direction.Magnitude, rot, end.Translation);
-        }
-
         /// <summary>
         /// A quarter bend from start to end whose cap normals are perpendicular within 0.03 rad;
         /// it reaches the end cap after Radius along the start normal and Radius along the end
@@ -153,30 +154,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
         }
 
         /// <summary>
-        /// Largest distance from the bend's centre line of the vertices strictly inside the sweep
-        /// from start to end around centre; 0 when there are none.
-        /// </summary>
-        private static double TubeRadius(IList<Vector3D> vertices, Vector3D start, Vector3D end, Vector3D centre)
-        {
-            var u1 = start - centre;
-            var u2 = end - centre;
-            var radius = u1.Magnitude;
-            var normal = (u1 * u2).Normalized;
-            var tube = 0.0;
-            foreach (var v in vertices)
-            {
-                var w = v - centre;
-                var h = Vector3D.Dot(w, normal);
-                var inPlane = w - normal * h;
-                var limit = 0.01 * inPlane.Magnitude * radius;
-                if (Vector3D.Dot(inPlane, u1) <= limit || Vector3D.Dot(inPlane, u2) <= limit) continue;
-                tube = Math.Max(tube, Math.Sqrt(Math.Pow(inPlane.Magnitude - radius, 2) + h * h));
-            }
-
-            return tube;
-        }
-
-        /// <summary>
         /// Fits a torus to the vertices. Every normal line of a surface of revolution meets its
         /// axis, so the axis is fitted to the vertex normals of the curved faces first; then the
         /// tube section (an ellipse, or a circle unless elliptic) to the vertices in the plane
@@ -184,11 +161,10 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
         /// unless every tube vertex lies on the section within 2%, all other vertices (cap
         /// centres) lie inside the tube and the tube vertices go all round the section.
         /// </summary>
-        private static TorusShapeDefinition FitTorus(PseudoMesh mesh, bool elliptic, bool roundSection)
+        private static TorusShapeDefinition FitTorus(PseudoMesh mesh, bool elliptic)
         {
             var vertices = mesh.GetVertices();
             var triangles = mesh.Triangles;
-            if (vertices.Count < 12) return null;
 
             // Faces sharing their plane with more than one other face are flat caps; a curved
             // tube has at most two per plane (the halves of a planar quad).
@@ -215,7 +191,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
                     var a = triangles[3 * f + k];
                     var b = triangles[3 * f + (k + 1) % 3];
                     var angle = (vertices[b] - vertices[a]).AngleTo(vertices[triangles[3 * f + (k + 2) % 3]] - vertices[a]);
-                    if (!double.IsNaN(angle)) normals[a] += n * angle;
+                    normals[a] += n * angle;
                     var edge = (Math.Min(a, b), Math.Max(a, b));
                     edges[edge] = edges.TryGetValue(edge, out var count) ? count + 1 : 1;
                 }
@@ -302,22 +278,47 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             }
 
             // Section ellipse A·rho² + B·h² + C·rho + D·h = 1 through the tube vertices (A and B
-            // are negative when the section does not enclose the axis).
+            // are negative when the section does not enclose the axis); s holds the right-hand
+            // side, then the solution.
             var m = new double[4, 4];
-            var rhs = new double[4];
+            var s = new double[4];
             foreach (var i in tube)
             {
                 var row = new[] { rho[i] * rho[i], height[i] * height[i], rho[i], height[i] };
                 for (var r = 0; r < 4; r++)
                 {
-                    rhs[r] += row[r];
+                    s[r] += row[r];
                     for (var c = 0; c < 4; c++)
                         m[r, c] += row[r] * row[c];
                 }
             }
 
-            var s = Solve(m, rhs);
-            if (s == null || s[0] * s[1] <= 0) return null;
+            // Gaussian elimination with partial pivoting; a singular system fits no section.
+            var scale = 0.0;
+            foreach (var value in m) scale = Math.Max(scale, Math.Abs(value));
+            for (var col = 0; col < 4; col++)
+            {
+                var pivot = col;
+                for (var r = col + 1; r < 4; r++)
+                    if (Math.Abs(m[r, col]) > Math.Abs(m[pivot, col])) pivot = r;
+                if (Math.Abs(m[pivot, col]) <= 1e-12 * scale) return null;
+                for (var c = 0; c < 4; c++) (m[col, c], m[pivot, c]) = (m[pivot, c], m[col, c]);
+                (s[col], s[pivot]) = (s[pivot], s[col]);
+                for (var r = col + 1; r < 4; r++)
+                {
+                    var f = m[r, col] / m[col, col];
+                    for (var c = col; c < 4; c++) m[r, c] -= f * m[col, c];
+                    s[r] -= f * s[col];
+                }
+            }
+
+            for (var r = 3; r >= 0; r--)
+            {
+                for (var c = r + 1; c < 4; c++) s[r] -= m[r, c] * s[c];
+                s[r] /= m[r, r];
+            }
+
+            if (s[0] * s[1] <= 0) return null;
             var radius = -s[2] / (2 * s[0]);
             var h0 = -s[3] / (2 * s[1]);
             var g = 1 + s[0] * radius * radius + s[1] * h0 * h0;
@@ -344,13 +345,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             // its ring spacing.
             var gap = LargestGap(theta, out var startAngle, out var secondGap);
             var sweep = gap > 1.5 * secondGap ? 2 * Math.PI - gap : 2 * Math.PI;
-            if (sweep < 0.01) return null;
 
             var u = e1 * Math.Cos(startAngle) + e2 * Math.Sin(startAngle);
             var start = origin + axis * h0 + u * radius;
-            var diameter = elliptic && !roundSection ? 2 * semiRadial : semiRadial + semiAxial;
-            var aspectRatio = elliptic && !roundSection ? semiAxial / semiRadial : 1;
-            return new TorusShapeDefinition(1, sweep, diameter, aspectRatio, radius, GetRotation(axis * u, -u), start);
+            var diameter = elliptic ? 2 * semiRadial : semiRadial + semiAxial;
+            return new TorusShapeDefinition(1, sweep, diameter, elliptic ? semiAxial / semiRadial : 1, radius, GetRotation(axis * u, -u), start);
         }
 
         private static double Get(Vector3D v, int index)
@@ -367,7 +366,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             var sorted = angles.OrderBy(a => a).ToList();
             var largest = 0.0;
             second = 0.0;
-            end = sorted.Count > 0 ? sorted[0] : 0;
+            end = 0;
             for (var i = 0; i < sorted.Count; i++)
             {
                 var next = i + 1 < sorted.Count ? sorted[i + 1] : sorted[0] + 2 * Math.PI;
@@ -388,50 +387,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
         }
 
         /// <summary>
-        /// Gaussian elimination with partial pivoting; null when the system is singular.
-        /// </summary>
-        private static double[] Solve(double[,] m, double[] b)
-        {
-            var n = b.Length;
-            var a = (double[,])m.Clone();
-            var x = (double[])b.Clone();
-            var scale = 0.0;
-            foreach (var value in a) scale = Math.Max(scale, Math.Abs(value));
-            for (var col = 0; col < n; col++)
-            {
-                var pivot = col;
-                for (var r = col + 1; r < n; r++)
-                    if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col])) pivot = r;
-                if (Math.Abs(a[pivot, col]) <= 1e-12 * scale) return null;
-                for (var c = 0; c < n; c++) (a[col, c], a[pivot, c]) = (a[pivot, c], a[col, c]);
-                (x[col], x[pivot]) = (x[pivot], x[col]);
-                for (var r = col + 1; r < n; r++)
-                {
-                    var f = a[r, col] / a[col, col];
-                    for (var c = col; c < n; c++) a[r, c] -= f * a[col, c];
-                    x[r] -= f * x[col];
-                }
-            }
-
-            for (var r = n - 1; r >= 0; r--)
-            {
-                for (var c = r + 1; c < n; c++) x[r] -= a[r, c] * x[c];
-                x[r] /= a[r, r];
-            }
-
-            return x;
-        }
-
-        /// <summary>
-        /// Rotation angles of the frame whose local X, Y and Z = X × Y axes are x and y: the
-        /// inverse of Matrix4D's R = Rz·Ry·Rx, as Matrix4D.Angles.
+        /// Rotation angles of the frame whose local X, Y and Z = X × Y axes are x and y.
         /// </summary>
         private static Vector3D GetRotation(Vector3D x, Vector3D y)
         {
-            var z = x * y;
-            if (Math.Abs(x.Z) > 0.999999)
-                return new Vector3D(0, -Math.Asin(Math.Max(-1, Math.Min(1, x.Z))), Math.Atan2(-y.X, y.Y));
-            return new Vector3D(Math.Atan2(y.Z, z.Z), -Math.Asin(x.Z), Math.Atan2(x.Y, x.X));
+            return new Matrix4D { M00 = x.X, M10 = x.Y, M20 = x.Z, M01 = y.X, M11 = y.Y, M21 = y.Z, M22 = (x * y).Z }.Angles();
         }
     }
 }
