@@ -186,6 +186,17 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void NormalsCalculator_FaceNormalFollowsTheWindingAsCalculateNormalsDoes()
+        {
+            var vertices = new List<Vector3D> { new(0, 0, 0), new(1, 0, 0), new(0, 1, 0) };
+
+            NormalsCalculator.CalculateFaceNormals(vertices, new List<int> { 0, 1, 2 }, out IList<Vector3D> faces);
+
+            // Counter-clockwise seen from +Z.
+            Assert.Equal(new Vector3D(0, 0, 1), Assert.Single(faces));
+        }
+
+        [Fact]
         public void UvCalculator_GivesTheWrappedCornerItsOwnVertex()
         {
             var mesh = new PseudoMesh();
@@ -249,12 +260,16 @@ namespace NewMath.Tests
         public void VolumeCalculator_CountsDistinctUnitCells()
         {
             var calculator = new VolumeCalculator();
+            var cube = new VolumeCalculator();
+            var steps = Enumerable.Range(0, 8).Select(i => -1.75f + 0.5f * i).ToList();
 
-            calculator.AddNewVolume(new List<Vector3D> { new(1.9, -1.9, 0.2), new(1.1, -1.2, 0.9), new(-0.5, 0.5, 0), new(3, 0, 0) });
-            calculator.AddNewVolume(new IntVector3DWrapper(new[] { new Vector3(3.5f, 0.2f, 0.7f), new Vector3(4, 0, 0) }));
+            calculator.AddNewVolume(new List<Vector3D> { new(1.9, -1.9, 0.2), new(1.1, -1.2, 0.9), new(-0.5, 0.5, 0.5), new(0.5, 0.5, 0.5) });
+            cube.AddNewVolume(new IntVector3DWrapper(from x in steps from y in steps from z in steps select new Vector3(x, y, z)));
 
-            // (1, -1, 0) twice, (0, 0, 0), (3, 0, 0) twice, (4, 0, 0).
-            Assert.Equal(4, calculator.TotalVolume);
+            // Cells are rounded down: (1, -2, 0) twice, (-1, 0, 0), (0, 0, 0); the cube [-2, 2]³
+            // sampled every 0.5 fills 4 x 4 x 4 cells.
+            Assert.Equal(3, calculator.TotalVolume);
+            Assert.Equal(64, cube.TotalVolume);
         }
 
         [Fact]
@@ -287,6 +302,11 @@ namespace NewMath.Tests
             Assert.Equal(1, v.Z, 9);
             Assert.Equal(new Vector3D(90, 0, 0), camera.UnityEuler);
             Assert.Equal(Vector3D.Zero, new CameraInfo((ViewDirection)99).UnityEuler);
+
+            // From below, inter turns +Y to -X and the slope (-90°) turns -X to -Z: south is at
+            // the top of the image, as Unity's (270, 0, 0) shows it.
+            Vector3D north = new CameraInfo(ViewDirection.FromBottom).Matrix.Transform(new Vector3D(0, 1, 0));
+            Assert.Equal(-1, north.Z, 9);
         }
 
         [Fact]

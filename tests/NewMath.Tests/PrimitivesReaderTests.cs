@@ -73,7 +73,7 @@ namespace NewMath.Tests
         [Fact]
         public void PlyBlockReadsBackToTheSameLines()
         {
-            var ply = new PlyShapeDefinition(1, new BoxShapeDefinition(1, 1, 2, 3, Vector3D.Zero, Vector3D.Zero).GetMesh(1));
+            var ply = new PlyShapeDefinition(5, new BoxShapeDefinition(1, 1, 2, 3, Vector3D.Zero, Vector3D.Zero).GetMesh(1));
             var lines = ply.CommandString().ToList();
 
             var definitions = PrimitivesReader.ReadDefinitions(lines.Concat(new[] { "1 PlaceSphere 2 0 0 0 0 0 0" })).ToList();

@@ -230,6 +230,25 @@ namespace NewMath.Tests
             Assert.Equal(new[] { 1, 0.2, 0, 0.4 }, channels.Select(c => Math.Round(c, 9)));
         }
 
+        [Fact]
+        public void CircularHolesReadDiameterAndCentreInvariantly()
+        {
+            var body = new Body { CHoles = Cells(1.5, 2.25, 3) };
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var hole = Assert.Single(body.CircularHoles);
+                Assert.Equal(0.75, hole.Radius);
+                Assert.Equal(2.25, hole.Position.X);
+                Assert.Equal(3, hole.Position.Y);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
         // Diameter (radius for the torus) 0.05 gives 8 segments, 5 gives 18, 500 gives 72; the
         // first strip holds a pair per segment plus the closing pair.
         [Theory]

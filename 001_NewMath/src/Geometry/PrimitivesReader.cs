@@ -430,9 +430,7 @@ namespace NewMath.Geometry
                                                 dataLineCount++;
                                                 if (dataLineCount == verticesNumber + 1)
                                                 {
-                                                    // Material ID 1 is passed here; token 0 of the
-                                                    // PlacePly line is not read.
-                                                    objectToMega = new PlyShapeDefinition(1, PlyShapeDefinition.PlacePly(lines));
+                                                    objectToMega = new PlyShapeDefinition(Helper.ToInt(tokens[0]), PlyShapeDefinition.PlacePly(lines));
                                                     lines.Clear();
                                                     break;
                                                 }

@@ -99,8 +99,8 @@ namespace NewMath.Geometry.Mesh
         int index2 = indices[3 * triangle + 1];
         int index3 = indices[3 * triangle + 2];
 
-        // via normal = (pos2 - pos1) x (pos1 - pos3)
-        Vector3D normal = (vertices[index2] - vertices[index1]) * (vertices[index1] - vertices[index3]);
+        // via normal = (pos2 - pos1) x (pos3 - pos1)
+        Vector3D normal = (vertices[index2] - vertices[index1]) * (vertices[index3] - vertices[index1]);
 
         result.Add(normal);
       }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,9 +35,9 @@ namespace NewMath.Geometry.Mesh
         {
             foreach (var vertex in _vertices)
             {
-                // The cast truncates toward zero, so -0.5 and 0.5 both land in cell 0, and values
-                // beyond int range do not fit a cell.
-                yield return new IntVector3D((int) vertex.x, (int) vertex.y, (int) vertex.z);
+                // Rounded down, so -0.5 lands in cell -1 and 0.5 in cell 0; values beyond int
+                // range do not fit a cell.
+                yield return new IntVector3D((int) Math.Floor(vertex.x), (int) Math.Floor(vertex.y), (int) Math.Floor(vertex.z));
             }
         }
 
@@ -68,8 +69,8 @@ namespace NewMath.Geometry.Mesh
         {
             foreach (var vertex in vertices)
             {
-                // Truncation toward zero: (1.9, -1.9, 0.2) becomes cell (1, -1, 0).
-                AddNewVertex((int)vertex.X, (int)vertex.Y, (int)vertex.Z);
+                // Rounded down: (1.9, -1.9, 0.2) becomes cell (1, -2, 0).
+                AddNewVertex((int)Math.Floor(vertex.X), (int)Math.Floor(vertex.Y), (int)Math.Floor(vertex.Z));
             }
         }
 

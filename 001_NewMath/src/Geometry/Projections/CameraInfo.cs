@@ -56,10 +56,8 @@ namespace NewMath.Geometry.Projections
                     this.UnityEuler = new Vector3(90, 0, 0);
                     break;
                 case ViewDirection.FromBottom: 
-                    // The bottom view uses -90 for both angles, not a mirror of the top view's 90
-                    // and 90, so keep the pair together.
                     slope = -90;
-                    inter = -90;
+                    inter = 90;
                     this.UnityEuler = new Vector3(270,0,0);
                     break;
                 case ViewDirection.FromTopSouthWest:

@@ -259,7 +259,7 @@ namespace NewMath.Geometry.Solids
 
 		/// <summary>
 		/// CHoles is read as flat triples of (diameter, x, y). A trailing incomplete triple is
-		/// ignored, and the values go through double.Parse, not Helper.
+		/// ignored.
 		/// </summary>
 		public List<Circle2D> CircularHoles
 		{
@@ -278,8 +278,8 @@ namespace NewMath.Geometry.Solids
 				{
 					list.Add(new Circle2D
 					{
-						Position = new Vector2D(double.Parse(CHoles[i * 3 + 1].NumericValue), double.Parse(CHoles[i * 3 + 2].NumericValue)),
-						Radius = double.Parse(CHoles[i * 3].NumericValue) / 2.0
+						Position = new Vector2D(Helper.ToDouble(CHoles[i * 3 + 1].NumericValue), Helper.ToDouble(CHoles[i * 3 + 2].NumericValue)),
+						Radius = Helper.ToDouble(CHoles[i * 3].NumericValue) / 2.0
 					});
 				}
 				return list;
