@@ -211,7 +211,7 @@ namespace Signaling.Shared
 
         private string BuildModelNameFromPath(string[] segments)
         {
-            var lastSegment = segments.LastOrDefault();
+            var lastSegment = segments.LastOrDefault()?.TrimEnd('/', '\\');
             if (!string.IsNullOrEmpty(lastSegment) && lastSegment != "/" && lastSegment != "\\")
             {
                 return Uri.UnescapeDataString(lastSegment);

@@ -58,14 +58,15 @@ namespace SignalingShared.Tests
             Assert.Empty(result.Warnings);
         }
 
-        [Fact]
-        public async Task ListsWebModelsWithoutVisitingThem()
+        [Theory]
+        [InlineData("https://127.0.0.1/models/Plant%20X+One", "Plant X+One")]
+        [InlineData("https://127.0.0.1/models/Plant/", "Plant")]
+        public async Task ListsWebModelsWithoutVisitingThem(string url, string name)
         {
-            var url = "https://127.0.0.1/models/Plant%20X+One";
             var model = Assert.Single((await Find(false, url)).Models);
 
-            Assert.Equal("Plant X+One", model.name);
-            Assert.Equal(url, model.path);
+            Assert.Equal(name, model.name);
+            Assert.Equal(url.TrimEnd('/'), model.path);
             Assert.Equal(-1, model.size);
         }
 

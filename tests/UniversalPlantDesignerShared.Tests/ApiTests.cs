@@ -164,6 +164,15 @@ namespace UniversalPlantDesignerShared.Tests
         }
 
         [Fact]
+        public void RemovingFromAMissingPortListLeavesAnEmptyList()
+        {
+            PortList.RemovePort(5);
+
+            Assert.Empty(PortList.GetPorts());
+            Assert.Empty(PortList.VerifyPortList());
+        }
+
+        [Fact]
         public void UnreadablePortListIsReportedAndReplaced()
         {
             Assert.Empty(PortList.GetPorts());

@@ -18,6 +18,8 @@ namespace UniversalPlantDesignerShared.Tests
             Assert.Equal(2, d.Count);
             Assert.Equal(1, d["A"]);
             Assert.Equal(new string[] { null, "a" }, d.Select(p => p.Key));
+            Assert.Equal(new string[] { "a", null }, d.Keys);
+            Assert.Equal(new[] { 1, 0 }, d.Values);
             Assert.Throws<ArgumentException>(() => d.Add(null, 5));
             Assert.True(d.Remove(null));
             Assert.False(d.Remove(null));

@@ -34,7 +34,7 @@ namespace UniversalPlantDesignerShared.Tests
             pump.FileDependencies["b.bin"] = new byte[] { 4 };
             pump.Dependencies["valve"] = Make("valve", "valve content");
             root.Dependencies["pu/mp"] = pump;
-            root.Dependencies["PU_MP"] = Make("other", "other content");
+            root.Dependencies["PU\\MP"] = Make("other", "other content");
             var preCloseCalls = 0;
 
             var parsed = Container.Parse(new MemoryStream(Serialize(root, () => preCloseCalls++)));

@@ -70,7 +70,7 @@ namespace UniversalPlantDesignerShared.Tests
             Assert.Equal("file:///a%23b", UriFactory.Create("file:///a#b", true).AbsoluteUri);
             Assert.Equal("http://127.0.0.1/m/?k=v%20w&flag", UriFactory.Create("http://127.0.0.1/m", query).AbsoluteUri);
             Assert.Equal("file:///data/my%20model/", UriFactory.CreateWithoutQueryParams("/data/my%20model").AbsoluteUri);
-            Assert.Equal("http://127.0.0.1/a%2520b", UriFactory.BuildWebServicesModelUri("http://127.0.0.1/a b").AbsoluteUri);
+            Assert.Equal("http://127.0.0.1/a%20b", UriFactory.BuildWebServicesModelUri("http://127.0.0.1/a b").AbsoluteUri);
             Assert.Throws<ArgumentException>(() => UriFactory.CreateWithoutQueryParams("relative"));
         }
 

@@ -145,9 +145,8 @@ namespace UniversalPlantDesignerShared.Api
 
                             try
                             {
-                                // Unparsable content is treated as an empty list, but an empty
-                                // file yields null.
-                                result = JsonConvert.DeserializeObject<List<int>>(json);
+                                // Unparsable content and an empty file are treated as an empty list.
+                                result = JsonConvert.DeserializeObject<List<int>>(json) ?? new List<int>();
                                 break;
                             }
                             catch (Exception)
@@ -195,7 +194,6 @@ namespace UniversalPlantDesignerShared.Api
             var currentPorts = GetPorts();
             if (currentPorts == null || currentPorts.Count == 0)
             {
-                // May return null when the file is empty.
                 return currentPorts;
             }
 

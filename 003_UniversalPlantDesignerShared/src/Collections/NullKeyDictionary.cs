@@ -27,8 +27,8 @@ namespace UniversalPlantDesignerShared.Collections
 		}
 
 		/// <summary>
-		/// A new combined view is built on each call. Parts are ordered by size, so the single null
-		/// key comes after a dictionary holding more than one key and before an empty one.
+		/// A new combined view is built on each call. The null key comes after the other keys, in
+		/// the order of Values.
 		/// </summary>
 		public ICollection<TKey> Keys
 		{
@@ -63,20 +63,20 @@ namespace UniversalPlantDesignerShared.Collections
 		}
 
 		/// <summary>
-		/// This enumeration yields the null key's value first, as GetEnumerator does.
+		/// This enumeration yields the null key's value last, in the order of Keys.
 		/// </summary>
 		public IEnumerable<TValue> Values
 		{
 			get
 			{
-				if (_nullValueSet)
-				{
-					yield return _nullKeyValue;
-				}
-
 				foreach (var value in _dictionary.Values)
 				{
 					yield return value;
+				}
+
+				if (_nullValueSet)
+				{
+					yield return _nullKeyValue;
 				}
 			}
 		}

@@ -133,6 +133,8 @@ namespace UniversalPlantDesignerShared.SerializationContainer
 			{
 				sb.Replace(invalidPathChar, '_');
 			}
+			// On Linux '\\' is a valid file name character, but the zip turns it into a folder.
+			sb.Replace('\\', '_');
 
 			return sb.ToString();
 		}

@@ -81,9 +81,9 @@ namespace UniversalPlantDesignerShared.Utils
         {
             var modelUri = new Uri(modelPath, UriKind.Absolute);
 
-            // The unescaping is done twice and the escaping twice, so the result is always
-            // escaped. resultUri is null if TryCreate fails.
-            Uri.TryCreate(Uri.EscapeUriString(Uri.EscapeUriString(Uri.UnescapeDataString(Uri.UnescapeDataString(modelUri.AbsoluteUri)))), UriKind.Absolute, out var resultUri);
+            // The unescaping is done twice and the escaping once, so the result is escaped
+            // exactly once. resultUri is null if TryCreate fails.
+            Uri.TryCreate(Uri.EscapeUriString(Uri.UnescapeDataString(Uri.UnescapeDataString(modelUri.AbsoluteUri))), UriKind.Absolute, out var resultUri);
 
             return resultUri;
         }
