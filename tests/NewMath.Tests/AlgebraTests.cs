@@ -85,7 +85,8 @@ namespace NewMath.Tests
         {
             var c = new Circle3D(new Vector3D(1, 2, 3), new Vector3D(0, 0, 1), 2);
 
-            Assert.Equal(0.5, c.Equals(c, 1, 1, 0.5), 9);
+            Assert.Equal(1, c.Equals(c, 1, 1, 0.5), 9);
+            Assert.Equal(1, c.Equals(c, 0, 0, 1), 9);
         }
 
         [Fact]
@@ -113,6 +114,16 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void LineToleranceScalesWithLength()
+        {
+            var segment = new Line3D(new Vector3D(0, 0, 0), new Vector3D(0.05, 0, 0)).Intersect(new Line3D(new Vector3D(0.025, -0.025, 1), new Vector3D(0.025, 0.025, 1)));
+
+            AssertNear(new Vector3D(0.025, 0, 0), segment.StartVertex);
+            AssertNear(new Vector3D(0.025, 0, 1), segment.EndVertex);
+            Assert.False(Line3D.Collinear(new Vector3D(0, 0, 0), new Vector3D(0.05, 0, 0), new Vector3D(0, 0.05, 0)));
+        }
+
+        [Fact]
         public void Matrix3DPoseTurnsAndMovesAPoint()
         {
             var v = new Matrix3D(Math.PI / 2, new Vector2D(3, 4)) * new Vector2D(1, 0);
@@ -128,6 +139,14 @@ namespace NewMath.Tests
 
             Assert.Equal(new[] { (2.0, 3.0), (3.0, 2.0), (5.0, 1.0) }, factors.Select(f => (f.Base, f.Power)));
             Assert.Empty(PrimeFactorization.Factorize(1));
+        }
+
+        [Fact]
+        public void PrimeFactorizationHandlesNumbersNearIntMax()
+        {
+            Assert.False(PrimeFactorization.IsPrime(6442450977));
+            Assert.Equal(new[] { (2147483647.0, 1.0) }, PrimeFactorization.Factorize(2147483647).Select(f => (f.Base, f.Power)));
+            Assert.Equal(new[] { (2.0, 1.0), (3.0, 2.0), (7.0, 1.0), (11.0, 1.0), (31.0, 1.0), (151.0, 1.0), (331.0, 1.0) }, PrimeFactorization.Factorize(2147483646).Select(f => (f.Base, f.Power)));
         }
 
         [Theory]

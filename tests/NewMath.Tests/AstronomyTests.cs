@@ -19,6 +19,16 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void SunAzimuthInTheEveningStaysWithinOneTurn()
+        {
+            var place = new Wgs84Coordinates { Latitude = Helper.ToRad(51.5), Longitude = 0 };
+
+            var position = new Sun().SunPosition(new DateTime(2024, 6, 21, 18, 0, 0, DateTimeKind.Utc), place);
+
+            Assert.Equal(284.74, position.Azimuth.ToDeg(), 2);
+        }
+
+        [Fact]
         public void Wgs84AndEcEfRoundTrip()
         {
             var place = new Wgs84Coordinates { Latitude = Helper.ToRad(48.1), Longitude = Helper.ToRad(11.6), Height = 520 };
@@ -54,6 +64,13 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void SiderealTimeStaysWithinOneDay()
+        {
+            Assert.Equal(20.917, new GreenwichMeanSiderealTime(2451545.3).ToLocalMeanSiderealTime(Helper.ToRad(-75)).TotalHours, 3);
+            Assert.Equal(6.63, new GreenwichMeanSiderealTime(2447891.5).ToLocalMeanSiderealTime(0).TotalHours, 2);
+        }
+
+        [Fact]
         public void EclipticToEquatorialAtTheSolstice()
         {
             var ecliptic = new EclipticalCoordinates { Longitude = Helper.ToRad(90), Latitude = 0 };
@@ -62,6 +79,7 @@ namespace NewMath.Tests
 
             Assert.Equal(90, equatorial.RightAscension.ToDeg(), 6);
             Assert.Equal(23.439292, equatorial.Declination.ToDeg(), 5);
+            Assert.Equal(270, new EclipticalCoordinates { Longitude = Helper.ToRad(270), Latitude = 0 }.ToEquatorialCoordinates(2451545.0).RightAscension.ToDeg(), 6);
         }
     }
 }

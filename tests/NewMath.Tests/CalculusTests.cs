@@ -26,6 +26,30 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void EvaluateRanksFunctionsAndDivisionsAsVbAndTrimsQuotedReferences()
+        {
+            Equation.CalculateExpression abc = (e, r) => "'abc'";
+
+            Assert.Equal(Math.Pow(Math.Sin(0.5), 2), Evaluate("sin(0.5) ^ 2").ToDouble(), 12);
+            Assert.Equal(Math.Exp(2), Evaluate("exp(1) ^ 2").ToDouble(), 12);
+            Assert.Equal("9", Evaluate("min(3,7) ^ 2"));
+            Assert.Equal("Error: Not a Number", Evaluate("sqrt(-9)"));
+            Assert.Equal("Error: Division by Zero", Evaluate("-1 / 0"));
+            Assert.Equal("Error: Division by Zero", Evaluate("ln(0)"));
+            Assert.Equal("93", Evaluate("93 / 1"));
+            Assert.Equal("93", Evaluate("186 \\ 2"));
+            Assert.Equal("93", Evaluate("93 \\ 1"));
+            Assert.Equal("1", Evaluate("7 \\ 2 * 2"));
+            Assert.Equal("8", Evaluate("8 \\ 2 / 2"));
+            Assert.Equal("-1", Evaluate("L1 = L2", abc));
+            Assert.Equal("-1", Evaluate("\"abc\" = L1", abc));
+            Assert.Equal("-1", Evaluate("L1 = \"abc\"", abc));
+            Assert.Equal("0", Evaluate("L1 <> \"abc\"", abc));
+            Assert.Equal("-3", Evaluate("int(-2.5)"));
+            Assert.Equal("2", Evaluate("iif(0 * -1, 1, 2)"));
+        }
+
+        [Fact]
         public void DegreeSignConvertsToRadians()
         {
             Assert.Equal(Math.PI / 2, Evaluate("90°").ToDouble(), 12);

@@ -92,9 +92,7 @@ namespace NewMath.Algebra
                 angularDistance = (Helper.ToRad(180) - angularDistance);
             }
 
-            // This equals Radius / otherCircle3D.Radius, so equal radii still subtract
-            // radiusRatioFactor. With a factor of 0.5, the score is then at most 0.5.
-            var radiusRatio = 1.0 / (otherCircle3D.Radius / Radius);
+            var radiusRatio = System.Math.Abs(1.0 - Radius / otherCircle3D.Radius);
 
             var ret = 1.0 - (distance * distanceFactor + angularDistance * angularDistanceFactor + radiusRatio * radiusRatioFactor);
             return ret < 0 ? 0 : ret;

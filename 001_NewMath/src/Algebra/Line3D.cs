@@ -68,7 +68,7 @@ namespace NewMath.Algebra
             double denominator = (d1.X * d1.X + d1.Y * d1.Y + d1.Z * d1.Z) * dot_d2_d2 - dot_d1_d2 * dot_d1_d2;
 
             // 处理平行线段
-            if (Math.Abs(denominator) < epsilon) return null;
+            if (Math.Abs(denominator) < 1e-10 * d1.Magnitude * d1.Magnitude * dot_d2_d2) return null;
             // 计算参数t
             double t = (dot_d_d2 * dot_d1_d2 - dot_d_d1 * dot_d2_d2) / denominator;
             
@@ -109,10 +109,11 @@ namespace NewMath.Algebra
             double xe = vectorBay * vectorBcz - vectorBcy * vectorBaz;
             double xf = vectorBcx * vectorBaz - vectorBax * vectorBcz;
             double xg = vectorBax * vectorBcy - vectorBcx * vectorBay;
-            // The threshold applies to the squared cross product and is not scaled by length.
-            // (0,0,0), (1,0,0), (0,0.005,0) gives 2.5e-5, which counts as collinear.
-            return Math.Abs(Math.Pow(xe, 2) + Math.Pow(xf, 2) +
-                            Math.Pow(xg, 2)) < 0.0001;
+            // The cross product's length is |v2 - v1| times the distance of v3 from the line
+            // through v1 and v2, so v3 counts as collinear within 0.01 of that line: (0,0,0),
+            // (1,0,0), (0,0.005,0) is collinear, (0,0,0), (0.05,0,0), (0,0.05,0) is not.
+            return Math.Sqrt(Math.Pow(xe, 2) + Math.Pow(xf, 2) +
+                             Math.Pow(xg, 2)) < 0.01 * (v2 - v1).Magnitude;
         }
 
         /// <summary>

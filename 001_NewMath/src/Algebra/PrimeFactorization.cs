@@ -31,8 +31,7 @@ namespace NewMath.Algebra
                 // the first exact divisor.
                 for (double t = 3; (t <= sqrt) && !found; t += 2)
                 {
-                    var q = number/t;
-                    if (q == (int)q)
+                    if (number % (long)t == 0)
                         found = true;
                 }
                 flag = !found;
@@ -46,7 +45,7 @@ namespace NewMath.Algebra
             int f = 0;
             int divisor = 2;
             double q = 0;
-            Factor[] lst = new Factor[number+1];//this is as large as when number is prime
+            Factor[] lst = new Factor[32];
             double counted = 0;
             f = number;
             // Divides out the smallest divisors until the remainder is prime or 1. The divisor runs

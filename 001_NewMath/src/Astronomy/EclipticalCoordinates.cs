@@ -30,7 +30,7 @@ namespace NewMath.Astronomy
 
             return new EquatorialCoordinates
             {
-                RightAscension = Math.Atan2(sinL * cosEps - tanB * sinEps, cosL) % Helper.ToRad(360),
+                RightAscension = (Math.Atan2(sinL * cosEps - tanB * sinEps, cosL) + Helper.ToRad(360)) % Helper.ToRad(360),
                 Declination = Math.Asin(sinB * cosEps + cosB * sinEps * sinL)
             };
         }

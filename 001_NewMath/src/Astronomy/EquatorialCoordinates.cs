@@ -24,7 +24,7 @@ namespace NewMath.Astronomy
 
             return new HorizontalCoordinates
             {
-                Azimuth = Math.Atan2(-cosDec * sinH, sinDec * cosLat - cosDec * cosH * sinLat) % Helper.ToRad(360),
+                Azimuth = (Math.Atan2(-cosDec * sinH, sinDec * cosLat - cosDec * cosH * sinLat) + Helper.ToRad(360)) % Helper.ToRad(360),
                 Altitude = Math.Asin(sinDec * sinLat + cosDec * cosH * cosLat)
             };
         }

@@ -15,14 +15,13 @@ namespace NewMath.Astronomy
             // Julian centuries from J2000.0 to the preceding 0h UT.
             var t = (Math.Floor(julianDate - .5) + .5 - 2451545.0) / 36525.0;
 
-            _value = TimeSpan.FromHours((6.697374558 + t * (2400.051336 + t * 0.000025862) + ut * 1.002737909) % 24.0);
+            _value = TimeSpan.FromHours(((6.697374558 + t * (2400.051336 + t * 0.000025862) + ut * 1.002737909) % 24.0 + 24.0) % 24.0);
         }
 
         public TimeSpan ToLocalMeanSiderealTime(double longitude)
         {
-            // longitude is in radians, east positive, at 15° per hour. % keeps the sign, so the
-            // result is negative when the sum is below zero.
-            return TimeSpan.FromHours((_value.TotalHours + Helper.ToDeg(longitude) / 15.0) % 24);
+            // longitude is in radians, east positive, at 15° per hour.
+            return TimeSpan.FromHours(((_value.TotalHours + Helper.ToDeg(longitude) / 15.0) % 24 + 24) % 24);
         }
 
         public double ToLocalMeanSiderealAngle(double longitude)

@@ -40,7 +40,8 @@ namespace NewMath.Calculus
             //not : conditional inverse not
             //+ - : addition, substraction
             //mod : modulo
-            //\ * / : divide, times
+            //\ : integer divide
+            //* / : divide, times
             //^ : power
             //abs : absolute value
             //the following functions are supported :
@@ -334,9 +335,12 @@ namespace NewMath.Calculus
                                                 extractedpriority = 6;
                                                 break;
 
+                                            case "\\":
+                                                extractedpriority = 7;
+                                                break;
+
                                             case "*":
                                             case "/":
-                                            case "\\":
                                                 extractedpriority = 8;
                                                 break;
 
@@ -347,10 +351,10 @@ namespace NewMath.Calculus
                                                 extractedpriority = 10;
                                                 break;
                                             // Function names and any other stacked token rank as
-                                            // 8. They leave before + and - but wait behind ^ and
-                                            // abs.
+                                            // 11, above every operator, so "sin(0.5) ^ 2" squares
+                                            // the sine.
                                             default:
-                                                extractedpriority = 8;
+                                                extractedpriority = 11;
                                                 break;
                                         }
                                         if (extractedpriority < priority)
@@ -500,11 +504,11 @@ namespace NewMath.Calculus
 
                                 case "=":
                                     // Compares as text, so 2 and 2.0 are not equal.
-                                    evaluationStack.Push(evaluationStack.Pop() == evaluationStack.Pop().Trim(Convert.ToChar("'")));
+                                    evaluationStack.Push(evaluationStack.Pop().Trim(Convert.ToChar("'")) == evaluationStack.Pop().Trim(Convert.ToChar("'")));
                                     break;
 
                                 case "<>":
-                                    evaluationStack.Push(!evaluationStack.Pop().Equals(evaluationStack.Pop()));
+                                    evaluationStack.Push(!evaluationStack.Pop().Trim(Convert.ToChar("'")).Equals(evaluationStack.Pop().Trim(Convert.ToChar("'"))));
                                     break;
 
                                 case ">":
@@ -561,7 +565,7 @@ namespace NewMath.Calculus
                                     break;
 
                                 case "int":
-                                    evaluationStack.Push(evaluationStack.PopInt());
+                                    evaluationStack.Push(Math.Floor(evaluationStack.PopDouble()));
                                     break;
 
                                 case "ln":
@@ -577,9 +581,7 @@ namespace NewMath.Calculus
                                     break;
 
                                 case "sqrt":
-                                    // A negative input is made positive first, so sqrt(-9) gives
-                                    // 3.
-                                    evaluationStack.Push(Math.Sqrt(Math.Abs(evaluationStack.PopDouble())));
+                                    evaluationStack.Push(Math.Sqrt(evaluationStack.PopDouble()));
                                     break;
 
                                 case "tan":
@@ -615,14 +617,16 @@ namespace NewMath.Calculus
                                     break;
 
                                 case "\\":
-                                    // Computes left / right and truncates toward zero: 7 \ 2 gives
-                                    // 3, and -7 \ 2 gives -3.
-                                    evaluationStack.Push((int)(1 / (evaluationStack.PopDouble() / evaluationStack.PopDouble())));
+                                    // The right operand comes off first. Computes left / right and
+                                    // truncates toward zero: 7 \ 2 gives 3, and -7 \ 2 gives -3.
+                                    double dtemp3 = evaluationStack.PopDouble();
+                                    evaluationStack.Push((int)(evaluationStack.PopDouble() / dtemp3));
                                     break;
 
                                 case "/":
-                                    // Equal to left / right: "6 3 /" computes 1 / (3 / 6) = 2.
-                                    evaluationStack.Push(1 / (evaluationStack.PopDouble() / evaluationStack.PopDouble()));
+                                    // The right operand comes off first: "6 3 /" computes 6 / 3 = 2.
+                                    dtemp3 = evaluationStack.PopDouble();
+                                    evaluationStack.Push(evaluationStack.PopDouble() / dtemp3);
                                     break;
 
                                 case "^":
@@ -633,13 +637,13 @@ namespace NewMath.Calculus
                                     break;
 
                                 case "iif":
-                                    // The last argument is popped first. Only the exact text "0"
-                                    // as the condition picks it; any other condition picks the
-                                    // middle argument, so iif(0, a, b) gives b.
+                                    // The last argument is popped first. A condition equal to 0
+                                    // (also "-0") picks it; any other condition picks the middle
+                                    // argument, so iif(0, a, b) gives b.
                                     temp2 = evaluationStack.Pop();
                                     temp1 = evaluationStack.Pop();
                                     string ctemp3 = evaluationStack.Pop();
-                                    evaluationStack.Push((ctemp3 == "0" ? temp2 : temp1));
+                                    evaluationStack.Push((Helper.IsNumeric(ctemp3) && Helper.ToDouble(ctemp3) == 0 ? temp2 : temp1));
                                     break;
                                 case "max":
                                     double[] arrMax = new double[2];
@@ -738,7 +742,7 @@ namespace NewMath.Calculus
             {
                 // Runs on every exit, including early returns. The text Infinity and NaN results
                 // are turned into error messages.
-                if (resultString == "Infinity")
+                if (resultString == "Infinity" || resultString == "-Infinity")
                 {
                     resultString = "Error: Division by Zero";
                 }
