@@ -195,7 +195,8 @@ namespace NewMath.Tests
             mesh.VerticesAdd(new Vector3D(0, 1, 0), new Vector3D(0, 0, 1), new Vector2D(0.2, 0.5), Matrix4D.Identity);
             mesh.TrianglesAdd(0, 1, 2);
             mesh.TrianglesAdd(0, 2, 3);
-            mesh.SetColors(new Color32(1, 2, 3, 4));
+            for (byte i = 0; i < 4; i++)
+                mesh.AddColor(new Color32(i, 2, 3, 4));
 
             UvCalculator.FixUVCoordsAtTheBoundaries(mesh);
 
@@ -206,7 +207,7 @@ namespace NewMath.Tests
             Assert.Equal(-0.05, mesh.GetUvs()[5].X, 9);
             Assert.Equal(mesh.GetVertices()[0], mesh.GetVertices()[4]);
             Assert.Equal(mesh.GetVertices()[2], mesh.GetVertices()[5]);
-            Assert.Equal(6, mesh.GetColors().Count);
+            Assert.Equal(new byte[] { 0, 1, 2, 3, 0, 2 }, mesh.GetColors().Select(c => c.r));
             Assert.Equal(6, mesh.GetNormals().Count);
         }
 

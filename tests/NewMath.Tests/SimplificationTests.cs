@@ -62,7 +62,10 @@ namespace NewMath.Tests
             // One tilted normal in a corner gives a mean gradient the flat inner vertices stay
             // well below.
             normals[0] = new Vector3D(1, 0, 1).Normalized;
-            var mesh = new LaserScanMesh(grid.GetVertices(), grid.Triangles, normals);
+            // An unused vertex has no neighbours and so a gradient of 0.
+            var vertices = grid.GetVertices().Append(new Vector3D(20, 20, 0)).ToList();
+            normals.Add(new Vector3D(0, 0, 1));
+            var mesh = new LaserScanMesh(vertices, grid.Triangles, normals);
             int before = mesh.Vertices.Count;
 
             SimplifyNormalDeviation.Simplify(ref mesh, 80);
@@ -84,16 +87,16 @@ namespace NewMath.Tests
         }
 
         [Fact]
-        public void SimplifyNormalDeviation_KeepsAGridWithEqualNormals()
+        public void SimplifyNormalDeviation_SimplifiesAGridWithEqualNormals()
         {
-            PseudoMesh grid = MeshTests.Grid(5);
+            PseudoMesh grid = MeshTests.Grid(8);
             var mesh = new LaserScanMesh(grid.GetVertices(), grid.Triangles, grid.GetNormals());
 
-            SimplifyNormalDeviation.Simplify(ref mesh, 50);
+            SimplifyNormalDeviation.Simplify(ref mesh, 80);
 
-            // Every gradient is 0, so none lies below half the mean.
-            Assert.Equal(25, mesh.Vertices.Count);
-            Assert.Equal(grid.Triangles, mesh.GetRawTriangleIndices());
+            // Every gradient is 0, so each lies at half the mean and inner vertices go until 80%
+            // (51 of 64) are left.
+            Assert.Equal(51, mesh.Vertices.Count);
         }
     }
 }

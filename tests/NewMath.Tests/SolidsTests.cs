@@ -131,6 +131,27 @@ namespace NewMath.Tests
             AssertNear(new Vector3D(10, 0, 0), blocks[2][0]);
             Assert.All(blocks[0], v => Assert.Equal(25, Math.Sqrt(v.Y * v.Y + v.Z * v.Z), 6));
             Assert.All(blocks[2].Skip(1), v => Assert.Equal(10, v.X));
+            // Each far vertex of the strip lies at its near vertex's angle.
+            for (int i = 0; i < blocks[0].Count; i += 2)
+                AssertNear(blocks[0][i] + new Vector3D(10, 0, 0), blocks[0][i + 1]);
+        }
+
+        [Fact]
+        public void ConeSideJoinsEachNearVertexToTheFarVertexAtItsAngle()
+        {
+            var cone = new Cone();
+            cone.L1.NumericValue = "10";
+            cone.D1.NumericValue = "0.05";
+            cone.D2.NumericValue = "0.05";
+
+            var side = Blocks(Gl(cone))[0];
+
+            // 8 segments below a diameter of 0.1: 9 pairs, the first from (0,0.025,0) to
+            // (10,0.025,0).
+            Assert.Equal(18, side.Count);
+            AssertNear(new Vector3D(0, 0.025, 0), side[0]);
+            for (int i = 0; i < side.Count; i += 2)
+                AssertNear(side[i] + new Vector3D(10, 0, 0), side[i + 1]);
         }
 
         [Fact]
@@ -478,6 +499,11 @@ namespace NewMath.Tests
             AssertNear(new Vector3D(1, 2, 3), vertices[0]);
             AssertNear(new Vector3D(1, 12, 3), vertices[1]);
             Assert.All(vertices.Skip(2), v => Assert.Equal(1, new Vector3D(v.X - 1, 0, v.Z - 3).Magnitude, 9));
+            // Every face points outwards: the signed volume is the prism's 3 * 10.
+            var volume = 0.0;
+            for (var t = 0; t < triangles.Count; t += 3)
+                volume += Vector3D.Dot(vertices[triangles[t]], vertices[triangles[t + 1]] * vertices[triangles[t + 2]]) / 6;
+            Assert.Equal(30, volume, 9);
         }
 
         [Fact]

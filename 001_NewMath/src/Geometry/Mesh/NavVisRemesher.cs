@@ -66,8 +66,7 @@ namespace NewMath.Geometry.Mesh
 
       byte* ptr4 = (byte*)(void*)depthMapData.Scan0;
 
-      // The last pixel is not visited, so the final vertex is absent.
-      for (int h = 0; h < depthMapImage.Width * depthMapImage.Height - 1; h++)
+      for (int h = 0; h < depthMapImage.Width * depthMapImage.Height; h++)
         { int k = h / depthMapImage.Width; int n = h - k * depthMapImage.Width;
           // Depth is read from bytes 2 and 5 of each 8-byte pixel; a zero in byte 2 is taken as
           // 255.
@@ -90,9 +89,8 @@ namespace NewMath.Geometry.Mesh
           // differ in size.
           System.Drawing.Color pp = panoramaImage.GetPixel(n * panoramaImage.Width / depthMapImage.Width, k * panoramaImage.Height / depthMapImage.Height);
           mesh.VerticesAdd(new Vector3D(mmX, mmY, mmZ), new Vector3D(0, 0, 1), new UnityEngine.Color32(pp.R, pp.G, pp.B, pp.A), matrix);
-          // Rows 0 and 1 and columns 0 and 1 start no quad; each quad is two triangles joining the
-          // previous row and column.
-          if (k > 1 && n > 1)
+          // Each quad is two triangles joining the previous row and column.
+          if (k > 0 && n > 0)
           {
             mesh.TrianglesAdd((k - 1) * depthMapImage.Width + n - 1, (k - 1) * depthMapImage.Width + n, (k) * depthMapImage.Width + n - 1);
             mesh.TrianglesAdd((k - 1) * depthMapImage.Width + n, (k) * depthMapImage.Width + n, (k) * depthMapImage.Width + n - 1);

@@ -544,7 +544,7 @@ namespace NewMath.Geometry.Mesh
         private static bool IsSimplifyConditionSatisfied(List<TriangleData> triangles, List<LaserScanVertex> vertices, LaserScanVertex thisVertex, double thisDeviation, double mean, bool[] isVertexAbleToSimplify, double simplificationGrade)
         {
             //checks gradient descent and edge angle constraints.
-            if (!(thisDeviation * simplificationGrade < mean))
+            if (!(thisDeviation * simplificationGrade <= mean))
             {
                 // The flag is permanent, so a rejected vertex is never retried even after its
                 // neighbourhood changes.
@@ -588,9 +588,12 @@ namespace NewMath.Geometry.Mesh
                     deviation += normalGradient;
                 }
 
-                // A vertex with no neighbours divides by zero here and gets NaN, which fails the
-                // later less-than test against the mean.
-                deviation /= currentVertex.Neighbors.Count;
+                // A vertex with no neighbours keeps a gradient of zero.
+                if (currentVertex.Neighbors.Count > 0)
+                {
+                    deviation /= currentVertex.Neighbors.Count;
+                }
+
                 normalDeviation[i] = deviation;
                 deviationSum += deviation;
             }

@@ -191,6 +191,13 @@ namespace NewMath.Geometry.Mesh
                 // same length.
                 pseudoMesh.VerticesAdd(vertice, new Vector3D(0, 0 , 0), uv, Matrix4D.Identity);
             }
+
+            // VerticesAdd pads the colours with the last one; the copy takes its vertex's colour.
+            var colors = pseudoMesh.GetColors();
+            if (colors.Count > 0)
+            {
+                colors[indexTriangleNew] = colors[indexVertex];
+            }
             
             indexTriangleNew++;
         }

@@ -34,17 +34,16 @@ namespace NewMath.Geometry.Solids
 			double num4 = Helper.ToDouble(D2.NumericValue) / 2.0;
 			list.Add("glBegin(5)");
 			int num5 = num;
-			// The loop runs to num inclusive, so the strip closes the seam. The far ring leads by
-			// one step (i + 1), which twists the side by one segment.
+			// The loop runs to num inclusive, so the strip closes the seam.
 			for (int i = 0; i <= num5; i++)
 			{
 				double num6 = (double)i / (double)num * 2.0 * Math.PI;
-				double num7 = ((double)i + 1.0) / (double)num * 2.0 * Math.PI;
+				double num7 = (double)i / (double)num * 2.0 * Math.PI;
 				double num8 = Math.Cos(num6) * num3;
 				double num9 = Math.Sin(num6) * num3;
 				double num10 = Math.Cos(num7) * num4;
 				list.Add("glVertex3f(0," + num8.ToString() + "," + num9.ToString() + ")");
-				list.Add("glVertex3f(" + num2.ToString() + "," + num10.ToString() + "," + (Math.Sin((double)(i + 1) / (double)num * 2.0 * Math.PI) * num4).ToString() + ")");
+				list.Add("glVertex3f(" + num2.ToString() + "," + num10.ToString() + "," + (Math.Sin(num7) * num4).ToString() + ")");
 			}
 			list.Add("glEnd()");
 			// Mode 6 is GL_TRIANGLE_FAN. The near cap's sine is negated so its winding runs

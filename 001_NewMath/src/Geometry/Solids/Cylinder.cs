@@ -49,14 +49,14 @@ namespace NewMath.Geometry.Solids
             for (int i = 0; i <= Sections; i++)
             {
                 double Winkel1 = (double)i / Sections * 2 * Math.PI;
-                double Winkel2 = (i + 1.0d) / Sections * 2 * Math.PI;
+                double Winkel2 = (double)i / Sections * 2 * Math.PI;
 
                 double CylinderHeadCircle1_Y = Math.Cos(Winkel1) * Radius1;
                 double CylinderHeadCircle1_Z = Math.Sin(Winkel1) * Radius1;
                 double CylinderHeadCircle2_Y = Math.Cos(Winkel2) * Radius2;
 
                 Result.Add("glVertex3f(0," + CylinderHeadCircle1_Y + "," + (-CylinderHeadCircle1_Z) + ")");
-                Result.Add("glVertex3f(" + L1Value + "," + CylinderHeadCircle2_Y + "," + (-Math.Sin(1.0d * (i + 1) / Sections * 2 * Math.PI) * Radius2) + ")");
+                Result.Add("glVertex3f(" + L1Value + "," + CylinderHeadCircle2_Y + "," + (-Math.Sin(Winkel2) * Radius2) + ")");
             }
             Result.Add("glEnd()");
 
@@ -70,8 +70,7 @@ namespace NewMath.Geometry.Solids
             }
             Result.Add("glEnd()");
 
-            // This end cap fan is centred at (L1,0,0). Its angles start one step ahead, matching
-            // the second vertex of the side strip.
+            // This end cap fan is centred at (L1,0,0).
             Result.Add("glBegin(6)");
             Result.Add("glVertex3f(" + L1Value + ",0,0)");
             for (int i = 0; i <= Sections; i++)

@@ -54,8 +54,8 @@ namespace NewMath.Geometry.Solids.Generation
                 outTriangleIndices.Add(index * 2);
                 outTriangleIndices.Add(index * 2 + 2);
                 outTriangleIndices.Add(1);
-                outTriangleIndices.Add(index * 2 + 1);
                 outTriangleIndices.Add(index * 2 + 2 + 1);
+                outTriangleIndices.Add(index * 2 + 1);
                 outTriangleIndices.Add(index * 2);
                 outTriangleIndices.Add(index * 2 + 1);
                 outTriangleIndices.Add(index * 2 + 2);
@@ -68,8 +68,8 @@ namespace NewMath.Geometry.Solids.Generation
             outTriangleIndices.Add(num1 * 2);
             outTriangleIndices.Add(2);
             outTriangleIndices.Add(1);
-            outTriangleIndices.Add(num1 * 2 + 1);
             outTriangleIndices.Add(3);
+            outTriangleIndices.Add(num1 * 2 + 1);
             outTriangleIndices.Add(num1 * 2);
             outTriangleIndices.Add(num1 * 2 + 1);
             outTriangleIndices.Add(2);
