@@ -118,7 +118,7 @@ namespace NewMath.Tests
             yield return new object[] { new TorusShapeDefinition(1, Math.PI / 2, 1, 1, 5, Zero, Zero), bend + new Vector3D(0, 0, 0.4), new Vector3D(-5, 5, 0) };
             yield return new object[] { new RectangularTorusShapeDefinition(1, Math.PI, 2, 1, 5, Zero, Zero), new Vector3D(5.9, 5, 0), new Vector3D(0, 5, 0) };
             yield return new object[] { new ArcShapeDefinition(1, Math.PI / 2, 5, Zero, Zero), bend, bend + new Vector3D(0, 0, 0.01) };
-            yield return new object[] { new SphericalSegmentShapeDefinition(1, -Math.PI / 2, Math.PI / 2, 2 * Math.PI, 4, 2, Zero, Zero), new Vector3D(1.9, 0, 0), new Vector3D(-0.5, 0, 0) };
+            yield return new object[] { new SphericalSegmentShapeDefinition(1, -Math.PI / 2, Math.PI / 2, 2 * Math.PI, 4, 2, Zero, Zero), new Vector3D(-1.9, 0, 0), new Vector3D(-2.1, 0, 0) };
             yield return new object[] { new Box2DShapeDefinition(1, 4, 2, 0, new Vector2D(0, 0)), new Vector3D(2, -0.5, 7), new Vector3D(2, 1.5, 0) };
         }
 
@@ -140,6 +140,26 @@ namespace NewMath.Tests
             Assert.False(collider.Contains(new Vector3D(5, 1.05, 0), 0));
             Assert.True(collider.Contains(new Vector3D(5, 1.05, 0), 0.1));
             Assert.True(collider.Contains(new Vector3D(-0.05, 0, 0), 0.1));
+        }
+
+        [Fact]
+        public void BendCollidersTakeTheWholeSweepAndTheOffset()
+        {
+            var torus = new TorusShapeDefinition(1, 2 * Math.PI, 1, 1, 5, Zero, Zero).GetCollider();
+            var rectangularTorus = new RectangularTorusShapeDefinition(1, 2 * Math.PI, 2, 1, 5, Zero, Zero).GetCollider();
+            var arc = new ArcShapeDefinition(1, 2 * Math.PI, 5, Zero, Zero).GetCollider();
+            var flatTorus = new TorusShapeDefinition(1, Math.PI / 2, 1, 0.5, 5, Zero, Zero).GetCollider();
+            // Three quarters round a full-turn bend of radius 5 that starts at the origin heading +X.
+            var threeQuarters = new Vector3D(-5, 5, 0);
+
+            Assert.True(torus.Contains(threeQuarters, 0));
+            Assert.True(rectangularTorus.Contains(threeQuarters, 0));
+            Assert.True(arc.Contains(threeQuarters, 0));
+            Assert.True(torus.Contains(new Vector3D(0, 0, 0.55), 0.1));
+            Assert.True(rectangularTorus.Contains(new Vector3D(0, 1.05, 0), 0.1));
+            Assert.True(arc.Contains(new Vector3D(0, 0, 0.05), 0.1));
+            // A tube of aspect ratio 0.5 reaches Z 0.25 only.
+            Assert.False(flatTorus.Contains(new Vector3D(0, 0, 0.4), 0));
         }
 
         [Fact]
@@ -199,6 +219,17 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void Box2DLength1HandleStartsWhereTheBoxStarts()
+        {
+            var box = new Box2DShapeDefinition(1, 4, 2, Math.PI / 2, new Vector2D(10, 0));
+
+            var handle = box.GetLinearHandles().First();
+
+            // The box spans local x 0..4, so the handle of length 4 starts at the translation.
+            AssertNear(new Vector3D(10, 0, 0), handle.Translation);
+        }
+
+        [Fact]
         public void Arc2DAndLinearHandle2DPaths()
         {
             var arc = new Arc2DShapeDefinition(1, Math.PI / 2, 2, 0, new Vector2D(1, 1));
@@ -207,10 +238,11 @@ namespace NewMath.Tests
             var arcPath = arc.GetPath(8).ToList();
             var handlePath = handle.GetPath(8).ToList();
 
-            Assert.Equal(2, arcPath.Count);
+            Assert.Equal(9, arcPath.Count);
+            Assert.All(arcPath, p => Assert.Equal(2, (p - new Vector2D(1, 1)).Magnitude, 9));
             Assert.Equal(3, arcPath[0].X, 9);
-            Assert.Equal(1, arcPath[1].X, 9);
-            Assert.Equal(3, arcPath[1].Y, 9);
+            Assert.Equal(1, arcPath[8].X, 9);
+            Assert.Equal(3, arcPath[8].Y, 9);
             // An unbounded maximum is drawn at 100.
             Assert.Equal(100, handlePath.Max(p => p.X), 9);
             Assert.Equal(handlePath[0], handlePath[^1]);
@@ -223,10 +255,10 @@ namespace NewMath.Tests
 
             var path = handle.GetPath(16).ToList();
 
-            Assert.Equal(6, path.Count);
+            Assert.Equal(7, path.Count);
             Assert.All(path, p => Assert.Equal(1, p.Magnitude, 9));
-            // Each point advances by (π/2) / 6, so the last one is 75° round.
-            Assert.Equal(Math.Cos(Math.PI * 5 / 12), path[5].X, 9);
+            // Each point advances by (π/2) / 6, so the last one is 90° round.
+            Assert.Equal(0, path[6].X, 9);
             Assert.All(path, p => Assert.True(p.X >= -1e-9 && p.Y >= -1e-9));
         }
 
@@ -244,14 +276,15 @@ namespace NewMath.Tests
         }
 
         [Fact]
-        public void TransformTurnsTheRotationAndAddsTheTranslation()
+        public void TransformTurnsTheRotationAndTheTranslation()
         {
             var cylinder = new CylinderShapeDefinition(1, 2, 10, new Vector3D(0, 0, Math.PI / 2), new Vector3D(1, 0, 0));
 
             cylinder.Transform(new Vector3D(0, 0, Math.PI / 2), new Vector3D(0, 5, 0));
 
-            AssertNear(new Vector3D(1, 5, 0), cylinder.Translation);
-            AssertNear(new Vector3D(-9, 5, 0), cylinder.GetCircles().Last().Translation);
+            // (1, 0, 0) turned a quarter about Z is (0, 1, 0).
+            AssertNear(new Vector3D(0, 6, 0), cylinder.Translation);
+            AssertNear(new Vector3D(-10, 6, 0), cylinder.GetCircles().Last().Translation);
         }
 
         [Fact]
@@ -264,6 +297,23 @@ namespace NewMath.Tests
 
             AssertNear(new Vector3D(10, 1, 0), ply.TriangleMesh.GetVertices()[0]);
             Assert.Equal(3, ply.TriangleMesh.Triangles.Count);
+        }
+
+        [Fact]
+        public void PlyKeepsNormalsUvsAndColoursThroughTransformAndCommandString()
+        {
+            var ply = new PlyShapeDefinition(1, PlyShapeDefinition.PlacePly(string.Join("\n",
+                "end_header", "1 0 0 -1 0 0 0 0 255 0 0 255", "0 1 0 -1 0 0 1 0 0 255 0 255", "0 0 1 -1 0 0 0 1 0 0 255 255", "3 0 1 2")));
+
+            ply.Transform(new Vector3D(0, 0, Math.PI / 2), Zero);
+            var read = (PlyShapeDefinition)Geometry.PrimitivesReader.ReadDefinitions(ply.CommandString()).Single();
+
+            Assert.Equal(1, ply.TriangleCount(1));
+            AssertNear(new Vector3D(0, -1, 0), ply.TriangleMesh.GetNormals()[0]);
+            Assert.Equal(3, read.TriangleMesh.GetVertices().Count);
+            AssertNear(new Vector3D(0, -1, 0), read.TriangleMesh.GetNormals()[2]);
+            Assert.Equal(new[] { 0, 255, 0 }, read.TriangleMesh.GetColors().Select(c => (int)c.g));
+            Assert.Equal(new Vector2D(1, 0), read.TriangleMesh.GetUvs()[1]);
         }
 
         [Fact]
@@ -358,6 +408,20 @@ namespace NewMath.Tests
             Assert.Equal(element.TriangleCount(16), Triangles(mesh));
             AssertBounds(new Vector3D(0, -2, -3), new Vector3D(10, 2, 3), mesh.GetBounds(false));
             Assert.True(element.GetCollider().Contains(new Vector3D(5, 0, 0), 0));
+        }
+
+        [Fact]
+        public void EccentricTransitionElementRoundEndAndItsHandlesSitAtTheOffset()
+        {
+            var element = new EccentricTransitionElementShapeDefinition(1, 0, Math.PI / 6, 2, 4, 4, 10, 1, 0.5, Zero, Zero);
+
+            var circle = element.GetCircles().Single();
+
+            // The mesh centres the round end at (Length3, Length4, Length5), tilted by Angle2.
+            AssertNear(new Vector3D(10, 1, 0.5), circle.Translation);
+            AssertNear(new Vector3D(Math.Cos(Math.PI / 6), 0, -Math.Sin(Math.PI / 6)), circle.Normal, 3);
+            AssertNear(new Vector3D(10, 1, 0.5), element.GetAngularHandles().Last().Translation);
+            AssertNear(new Vector3D(10, 0, 0.5), element.GetLinearHandles().First().Translation);
         }
 
         [Fact]

@@ -112,9 +112,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public override IEnumerable<Circle3D> GetCircles()
         {
-            // The circle normal is the local X axis rotated into world space, so the round end is
-            // taken to face along the shape's length.
-            var direction = new Vector3D(1, 0, 0);
+            // The circle normal is the local X axis turned by Angle2 about local Y, as the mesh
+            // tilts the round end, then rotated into world space.
+            var direction = new Vector3D(Math.Cos(Angle2), 0, -Math.Sin(Angle2));
 
             var matrix = new Matrix4D(Rotation, new Vector3D());
             direction = matrix.Transform(direction);
@@ -123,9 +123,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             if (Diameter < 1E-3)
                 yield break;
 
-            // The centre uses only Length3; Length4 and Length5 offset the round end in the corner
-            // points and mesh but not here.
-            yield return new Circle3D(Translation + Length3 * direction, direction, Diameter / 2);
+            yield return new Circle3D(Translation + matrix.Transform(new Vector3D(Length3, Length4, Length5)), direction, Diameter / 2);
         }
 
         public override IEnumerable<Polygon3D> GetEdges()
@@ -157,9 +155,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
             yield return new AngularHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Angle1, string.Empty, rotationMatrix.Transform(Vector3D.Zero), matrix.Transform(Vector3D.Zero));
 
-            // The second angle handle sits at (Length3, 0, 0) locally, ignoring the Length4 and
-            // Length5 offset of the round end.
-            yield return new AngularHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Angle2, string.Empty, rotationMatrix.Transform(Vector3D.Zero), matrix.Transform(new Vector3D(Length3, 0, 0)));
+            yield return new AngularHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Angle2, string.Empty, rotationMatrix.Transform(Vector3D.Zero), matrix.Transform(new Vector3D(Length3, Length4, Length5)));
         }
         
         public override IEnumerable<LinearHandleShapeDefinition> GetLinearHandles()
@@ -170,7 +166,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             var half = Diameter / 2;
 
             // Radius handle at the round end, its direction turned 90 degrees about Z.
-            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, half, string.Empty, rotationMatrix.Transform(new Vector3D(0, 0, Helper.ToRad(90))), matrix.Transform(new Vector3D(Length3, -half, 0)));
+            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, half, string.Empty, rotationMatrix.Transform(new Vector3D(0, 0, Helper.ToRad(90))), matrix.Transform(new Vector3D(Length3, -half + Length4, Length5)));
 
             yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Length3, string.Empty, rotationMatrix.Transform(new Vector3D(0, 0, 0)), matrix.Transform(new Vector3D(0, 0, 0)));
 

@@ -98,8 +98,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         /// <summary>
         /// Bakes the transform into the vertices: rotate about the origin first, then add the
-        /// translation. Normals are copied unrotated and per-vertex colours and texture coordinates
-        /// are not carried over.
+        /// translation. Normals are rotated; per-vertex colours and texture coordinates are carried
+        /// over.
         /// </summary>
         public override void Transform(Vector3D rotation, Vector3D translation)
         {
@@ -111,7 +111,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                 v2.Add(transformation0.Transform(vertex) + translation);
             }
             TriangleMesh = new PseudoMesh(v2, TriangleMesh.Triangles
-                , TriangleMesh.GetNormals().ToList(), null, null);
+                , TriangleMesh.GetNormals().Select(n => transformation0.Rotate(n)).ToList(), TriangleMesh.GetUvs(), TriangleMesh.GetColors());
         }
 
         /// <summary>
@@ -143,6 +143,14 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                     {
                         switch (pair.Length)
                         {
+                            // Twelve fields are position, normal, a 2D texture coordinate and RGBA,
+                            // as PlyFileSaver writes a mesh with uvs and colours.
+                            case 12:
+                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(pair[0]), Helper.ToDouble(pair[1]), Helper.ToDouble(pair[2])),
+                                                 new Vector3D(Helper.ToDouble(pair[3]), Helper.ToDouble(pair[4]), Helper.ToDouble(pair[5])),
+                                                 (UnityEngine.Color32)new UnityEngine.Color(Helper.ToFloat(pair[8]) / 255f, Helper.ToFloat(pair[9]) / 255f, Helper.ToFloat(pair[10]) / 255f, Helper.ToFloat(pair[11]) / 255f), IdentityTransform);
+                                mesh.AddUv(new Vector2D(Helper.ToDouble(pair[6]), Helper.ToDouble(pair[7])));
+                                break;
                             // Ten fields are read as position, normal and RGBA; colour components
                             // on a 0–255 scale are divided by 255 to build a Color before
                             // conversion to Color32.
@@ -204,7 +212,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public override int TriangleCount(int quality)
         {
-            return TriangleMesh.Triangles.Count;
+            return TriangleMesh.Triangles.Count / 3;
         }
     }
 }

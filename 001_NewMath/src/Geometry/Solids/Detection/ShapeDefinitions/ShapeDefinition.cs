@@ -135,13 +135,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             var m2 = new Matrix4D(rotation, translation);
             var m1 = new Matrix4D(this.Rotation, this.Translation);
 
-            // m2 is applied after the current pose; only the angles are taken back from the
-            // combined matrix.
+            // m2 is applied after the current pose.
             var combined = m2 * m1;
 
             this.Rotation = combined.Angles();
-            // Translation is added directly and is not rotated by the new rotation.
-            this.Translation = this.Translation + translation;
+            this.Translation = m2.Transform(this.Translation);
         }
     }
 }

@@ -22,13 +22,13 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         }
 
         /// <summary>
-        /// The offset argument does not enter this test. Only the fixed wall width widens the band.
+        /// The offset widens the band on each side of its fixed wall width.
         /// </summary>
         public override bool Contains( Vector3D vector3D, double offset)
         {
-            // The band's full thickness is 0.01, so points must lie within ±0.005 of the local Z =
-            // 0 plane.
-            double wall = 0.01;
+            // The band's full thickness is 0.01 plus the offset on each side, so with no offset
+            // points must lie within ±0.005 of the local Z = 0 plane.
+            double wall = 0.01 + 2 * offset;
             var newPoint = this._inverse.Transform(vector3D);
             if (newPoint.Z < -wall / 2 || newPoint.Z > wall/2)
             {
@@ -36,8 +36,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
             }
 
             // This gives the half-width of the band's circular cross-section at this Z. For
-            // example, Z = 0 gives 0.005 and Z = ±0.005 gives 0. The Z check above keeps the
-            // square root argument from going negative.
+            // example, with no offset Z = 0 gives 0.005 and Z = ±0.005 gives 0. The Z check above
+            // keeps the square root argument from going negative.
             var zoffset = Math.Sqrt(Math.Pow(wall / 2, 2) - Math.Pow(newPoint.Z, 2));
 
             // The arc centre sits at (0, Radius) in local coordinates, so the arc passes through
@@ -56,15 +56,16 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
                 return false;
             }
 
-            // The angle is measured from the local origin's direction around the centre. It ranges
-            // from -π to π and is compared with Angle, which is taken as radians.
+            // The angle is measured from the local origin's direction around the centre. A
+            // negative angle is taken a full turn on, so it ranges from 0 to 2π, and is compared
+            // with Angle, which is taken as radians.
             var angle = Math.Atan2(vector.X,-vector.Y);
-            if (angle > this._arcShapeDefinition.Angle)
+            if (angle < 0)
             {
-                return false;
+                angle += 2 * Math.PI;
             }
 
-            if (angle < 0)
+            if (angle > this._arcShapeDefinition.Angle)
             {
                 return false;
             }

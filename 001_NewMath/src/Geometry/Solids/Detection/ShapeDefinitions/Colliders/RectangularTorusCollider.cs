@@ -22,8 +22,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         }
 
         /// <summary>
-        /// The offset widens the Z range and the outer radius only. The inner radius limit ignores
-        /// it.
+        /// The offset widens the Z range and both radius limits.
         /// </summary>
         public override bool Contains( Vector3D vector3D, double offset)
         {
@@ -39,7 +38,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
 
             // Points closer to the centre than Radius - Length1/2 lie in the hole. For example,
             // Radius 5 and Length1 2 reject distances below 4.
-            if (vector.Magnitude < this._rectangularTorusShapeDefinition.Radius - this._rectangularTorusShapeDefinition.Length1/2)
+            if (vector.Magnitude + offset < this._rectangularTorusShapeDefinition.Radius - this._rectangularTorusShapeDefinition.Length1/2)
             {
                 return false;
             }
@@ -50,14 +49,15 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
             }
 
             // The angle is measured around the centre, starting from the local origin direction.
-            // It ranges from -π to π, and only 0..Angle in radians is accepted.
+            // A negative angle is taken a full turn on, so it ranges from 0 to 2π, and only
+            // 0..Angle in radians is accepted.
             var angle = Math.Atan2(vector.X,-vector.Y);
-            if (angle > this._rectangularTorusShapeDefinition.Angle)
+            if (angle < 0)
             {
-                return false;
+                angle += 2 * Math.PI;
             }
 
-            if (angle < 0)
+            if (angle > this._rectangularTorusShapeDefinition.Angle)
             {
                 return false;
             }

@@ -1,3 +1,4 @@
+using System;
 using NewMath.Algebra;
 using NewMath.Geometry.Solids.Detection.ShapeDefinitions.Base;
 using NewMath.Geometry.Solids.Extensions;
@@ -5,8 +6,8 @@ using NewMath.Geometry.Solids.Extensions;
 namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
 {
     /// <summary>
-    /// Segment lying on the local +X side. X is rescaled so the test becomes a sphere check with
-    /// radius Diameter/2.
+    /// Segment between the local X of Angle1 and of Angle2. X is rescaled so the test becomes a
+    /// sphere check with radius Diameter/2.
     /// </summary>
     public class SphericalSegmentCollider : Collider
     {
@@ -26,7 +27,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         public override bool Contains( Vector3D vector3D, double offset)
         {
             var newPoint = this._inverse.Transform(vector3D);
-            if (newPoint.X < -offset)
+            if (newPoint.X < this._sphericalSegmentShapeDefinition.Radius * Math.Sin(this._sphericalSegmentShapeDefinition.Angle1) - offset || newPoint.X > this._sphericalSegmentShapeDefinition.Radius * Math.Sin(this._sphericalSegmentShapeDefinition.Angle2) + offset)
             {
                 return false;
             }

@@ -22,19 +22,21 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         }
 
         /// <summary>
-        /// The offset is not used here, so the test is exact to the tube surface.
+        /// The offset widens the tube radius.
         /// </summary>
         public override bool Contains( Vector3D vector3D, double offset)
         {
             var newPoint = this._inverse.Transform(vector3D);
-            if (newPoint.Z < -this._torusShapeDefinition.Diameter / 2 || newPoint.Z > this._torusShapeDefinition.Diameter / 2)
+            // The mesh scales the tube's Z by AspectRatio1, so Z is scaled back to a round section.
+            newPoint.Z = newPoint.Z / this._torusShapeDefinition.AspectRatio1;
+            if (newPoint.Z < -(this._torusShapeDefinition.Diameter / 2 + offset) || newPoint.Z > this._torusShapeDefinition.Diameter / 2 + offset)
             {
                 return false;
             }
 
             // This gives the tube's half-width in the XY plane at height Z. The Z check above
             // keeps the square root argument non-negative.
-            var zoffset = Math.Sqrt(Math.Pow(this._torusShapeDefinition.Diameter / 2, 2) - Math.Pow(newPoint.Z, 2));
+            var zoffset = Math.Sqrt(Math.Pow(this._torusShapeDefinition.Diameter / 2 + offset, 2) - Math.Pow(newPoint.Z, 2));
 
             var vector = new Vector3D(newPoint.X, newPoint.Y - this._torusShapeDefinition.Radius, 0);
 
@@ -48,15 +50,16 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
                 return false;
             }
 
-            // The angle is measured around the centre from the local origin direction. It ranges
-            // from -π to π, and only 0..Angle in radians is accepted.
+            // The angle is measured around the centre from the local origin direction. A negative
+            // angle is taken a full turn on, so it ranges from 0 to 2π, and only 0..Angle in
+            // radians is accepted.
             var angle = Math.Atan2(vector.X,-vector.Y);
-            if (angle > this._torusShapeDefinition.Angle)
+            if (angle < 0)
             {
-                return false;
+                angle += 2 * Math.PI;
             }
 
-            if (angle < 0)
+            if (angle > this._torusShapeDefinition.Angle)
             {
                 return false;
             }

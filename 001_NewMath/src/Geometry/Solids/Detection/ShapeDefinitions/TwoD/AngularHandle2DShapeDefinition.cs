@@ -118,11 +118,12 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
         public override IEnumerable<Vector2D> GetPath(int quality)
         {
             var transform = new Matrix4D(Rotation, Translation);
-            // The number of points is scaled by the share of a full turn, times 1.5, with at least
-            // one point. For example, quality 16 and angle PI gives round(12) = 12 steps.
+            // The number of steps is scaled by the share of a full turn, times 1.5, with at least
+            // one step, and steps + 1 points run from 0 to the angle. For example, quality 16 and
+            // angle PI gives round(12) = 12 steps.
             int steps = (int)Math.Max(Math.Round(quality * _angle / (2 * Math.PI) * 1.5), 1);
 
-            for (int i = 0; i < steps; i++)
+            for (int i = 0; i <= steps; i++)
             {
                 // Each point advances by _angle / steps. The points lie on a unit circle before the
                 // transform.

@@ -212,29 +212,22 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
             throw new NotImplementedException();
         }
 
-        /// <summary>
-        /// Yields only the two end points of the arc, start then end, with no points in between,
-        /// and quality is ignored.
-        /// </summary>
         public override IEnumerable<Algebra.Vector2D> GetPath(int quality)
         {
             var matrix = new Algebra.Matrix4D(Rotation,
                                               Translation);
 
-            // The start lies on the local X axis at distance Radius, so an angle of zero gives
-            // identical start and end points.
-            Algebra.Vector3D start = matrix.Transform(new Algebra.Vector3D(Radius,
-                                                                           0.0));
-
-            // With Angle = π/2 and Radius = 2, the local end point is (0, 2) before rotation and
+            // quality + 1 points run along the arc from the local X axis at distance Radius. With
+            // Angle = π/2 and Radius = 2, the local end point is (0, 2) before rotation and
             // translation.
-            Algebra.Vector3D end = matrix.Transform(new Algebra.Vector3D(Math.Cos(Angle) * Radius,
-                                                                         Math.Sin(Angle) * Radius));
+            for (int i = 0; i <= quality; i++)
+            {
+                Algebra.Vector3D point = matrix.Transform(new Algebra.Vector3D(Math.Cos(i * Angle / quality) * Radius,
+                                                                               Math.Sin(i * Angle / quality) * Radius));
 
-            yield return new Algebra.Vector2D(start.X,
-                                              start.Y);
-            yield return new Algebra.Vector2D(end.X,
-                                              end.Y);
+                yield return new Algebra.Vector2D(point.X,
+                                                  point.Y);
+            }
         }
         public override Algebra.Vector3D GetCenter()
         {

@@ -205,7 +205,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.TwoD
                 length: Length1,
                 usesParameter: string.Empty,
                 rotation: Rotation,
-                translation: matrix.Transform(new Algebra.Vector3D(-Length1 / 2.0, 0.0, 0.0)));
+                translation: Translation);
 
             // Rotating first by the box rotation and then by 90° about Z aims this handle along
             // the box's local Y axis.
