@@ -123,6 +123,29 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void DetectShape_ConeMeshWithoutTip_IsNoCylinder()
+        {
+            // Both ends fit a circle, but of radii 0.2 and 0.18.
+            var result = Detect(ConeShapeDefinition.PlaceCone(0.4, 0.36, 1.5, 0.3, 0.4, 0.5, 1, 2, 3, 16, true, null));
+
+            Assert.IsType<PlyShapeDefinition>(result[1]);
+        }
+
+        [Fact]
+        public void DetectShape_RevitPipe_SkipsTheBoundsCheckOnlyForTheMeshItFitted()
+        {
+            // The thin cone has no caps for the revit detection; its end radii 0.015 and 0.023 fit
+            // a cylinder of the narrow end, which the cone's bounds reject.
+            var cone = ConeShapeDefinition.PlaceCone(0.03, 0.046, 1.5, 0, 0, 0, 1, 2, 3, 16, false, null);
+
+            var result = new DetectionBody().DetectShape(new List<PseudoMesh> { Cylinder(), cone }, DetectionMode.Primitives, Guid.Empty, "revitpipe", default, 0.1);
+
+            Assert.Equal(3, result.Count);
+            Assert.IsNotType<PlyShapeDefinition>(result[1]);
+            Assert.IsType<PlyShapeDefinition>(result[2]);
+        }
+
+        [Fact]
         public void DetectShape_LumpyMesh_FallsBackToPly()
         {
             var vertices = new List<Vector3D>

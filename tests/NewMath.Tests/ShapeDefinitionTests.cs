@@ -143,6 +143,24 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void DefinitionsWhoseColliderThrowsOfferNone()
+        {
+            var body = new Geometry.Solids.Body { TransformationMatrix = Matrix4D.Identity };
+            var shapes = new ShapeDefinition[]
+            {
+                new LineShapeDefinition(body), new CircleShapeDefinition(body), new CableConnectorShapeDefinition(body),
+                new CableTrayConnectorShapeDefinition(body), new CentreOfGravityShapeDefinition(body),
+                new ConduitConnectorShapeDefinition(body), new ControlPointShapeDefinition(body), new DatumPointShapeDefinition(body),
+                new ElbowPipingConnectorShapeDefinition(body), new FoundationConnectorShapeDefinition(body),
+                new HangerConnectorShapeDefinition(body), new HvacConnectorShapeDefinition(body), new LinearHandleShapeDefinition(body),
+                new AngularHandleShapeDefinition(body), new OperatorShapeDefinition(body), new PipingConnectorShapeDefinition(body),
+                new SmartPipingConnectorShapeDefinition(body), new PointShapeDefinition(body), new SmartControlPointShapeDefinition(body),
+            };
+
+            Assert.All(shapes, s => Assert.False(s.SupportsCollider, s.GetType().Name));
+        }
+
+        [Fact]
         public void CylinderCirclesEdgesAndCornerPoints()
         {
             var cylinder = new CylinderShapeDefinition(1, 4, 10, Zero, new Vector3D(1, 0, 0));
@@ -302,6 +320,21 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void PolygonObjectFromABodyMovesItsOutlinesLikeTheBody()
+        {
+            List<Geometry.Solids.TreeCell> Cells(params string[] values) => values.Select(v => new Geometry.Solids.TreeCell { NumericValue = v }).ToList();
+            var body = new Geometry.Solids.Body { Vertices = Cells("0", "0", "0", "1", "0", "0", "0", "1", "0"), Vertices2 = Cells("0", "0", "1", "1", "0", "1", "0", "1", "1") };
+            body.TransformationMatrix3 = new Matrix4D(0, 0, 0, 0, 0, 5);
+
+            var mesh = new PolygonObjectShapeDefinition(body).GetMesh(1);
+
+            // As Solids/PolygonObject draws it: the first outline moved to Z 5, the second at Z 1.
+            AssertNear(new Vector3D(0, 0, 5), mesh.GetVertices()[0]);
+            AssertNear(new Vector3D(0, 0, 1), mesh.GetVertices()[1]);
+            AssertBounds(new Vector3D(0, 0, 1), new Vector3D(1, 1, 5), mesh.GetBounds(false));
+        }
+
+        [Fact]
         public void EccentricCircularConeShiftsItsFarEnd()
         {
             // ra = 2, rb = 1: offsets of 1 are concentric, offsets of 0 drop the far centre by 1.
@@ -327,6 +360,26 @@ namespace NewMath.Tests
 
             Assert.Equal(32, Triangles(mesh));
             AssertBounds(new Vector3D(0, -1, -1), new Vector3D(0, 1, 1), mesh.GetBounds(false));
+        }
+
+        [Fact]
+        public void PipingConnectorBreakSealTakesItsGrooveWidthAndWallFromTheBody()
+        {
+            var body = new Geometry.Solids.Body { TransformationMatrix = Matrix4D.Identity };
+            body.TerminationClass.NumericValue = "100";
+            body.PipingOutsideDiameter.NumericValue = "100";
+            body.PipingInsideDiameter.NumericValue = "90";
+            body.FlangeOrHubOutsideDiameter.NumericValue = "120";
+            body.WallThicknessOrGrooveSetback.NumericValue = "2";
+            body.FlangeOrMechanicalGrooveWidth.NumericValue = "10";
+
+            var mesh = new PipingConnectorShapeDefinition(body).GetMesh(8);
+
+            // The seal is 10 thick along X (the profile is swept towards -X) and reaches in to
+            // radius 1, half the wall thickness.
+            Assert.Equal(-10, mesh.GetBounds(false).Min.X, 6);
+            Assert.Equal(0, mesh.GetBounds(false).Max.X, 6);
+            Assert.Equal(1, mesh.GetVertices().Min(v => Math.Sqrt(v.Y * v.Y + v.Z * v.Z)), 6);
         }
 
         [Fact]

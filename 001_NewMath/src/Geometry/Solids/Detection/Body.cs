@@ -81,6 +81,7 @@ namespace NewMath.Geometry.Solids.Detection
             bool flag7 = true;
             foreach (PseudoMesh mesh in meshes)
             {
+                flag4 = false;
                 // A single colour entry with index 1 is added ahead of the first mesh, taken from
                 // that mesh; black is used when it has no colour.
                 if (flag7)
@@ -100,7 +101,8 @@ namespace NewMath.Geometry.Solids.Detection
                     // match, so changing the order changes which shape wins.
                     flag8 = RevitDetection(mesh, ref shapeDefinitionList, flag3, name, allowedRelativeDeviation);
                     // A fit from the revit detection on a name beginning with "revit" sets flag4,
-                    // which skips the bounds check below; a later torus match clears it again.
+                    // which skips the bounds check below for this mesh only; a later torus match
+                    // clears it again.
                     if (flag8 && name.ToLowerInvariant().StartsWith("revit"))
                         flag4 = true;
                     if (!flag8)

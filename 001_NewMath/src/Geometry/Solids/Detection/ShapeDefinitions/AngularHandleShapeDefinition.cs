@@ -130,6 +130,14 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             }
         }
 
+        public override bool SupportsCollider
+        {
+            get
+            {
+                return false;
+            }
+        }
+
         public override bool SupportsBounds
         {
             get

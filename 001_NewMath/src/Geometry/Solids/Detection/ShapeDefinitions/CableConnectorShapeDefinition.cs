@@ -8,7 +8,7 @@ using UnityEngine;
 namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 {
     /// <summary>
-    /// Connector that has only a display mesh and a collider. Every Supports flag except mesh
+    /// Connector that has only a display mesh. Every Supports flag except mesh
     /// generation is false, and the query methods throw, so callers must check the flags first.
     /// </summary>
     public class CableConnectorShapeDefinition : ShapeDefinition
@@ -57,6 +57,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public override bool SupportsHandles => false;
 
         public override bool SupportsMeshGeneration => true;
+
+        public override bool SupportsCollider => false;
 
         public override IEnumerable<string> CommandString()
         {

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 {
     /// <summary>
-    /// Tray connector that behaves like CableConnectorShapeDefinition: mesh and collider only. All
+    /// Tray connector that behaves like CableConnectorShapeDefinition: mesh only. All
     /// other queries throw, so callers must gate on the Supports flags.
     /// </summary>
     public class CableTrayConnectorShapeDefinition : ShapeDefinition
@@ -55,6 +55,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public override bool SupportsMidPoints => false;
 
         public override bool SupportsMeshGeneration => true;
+
+        public override bool SupportsCollider => false;
 
         public override bool SupportsBounds => false;
 

@@ -49,6 +49,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		/// offers.
 		/// </summary>
 		public override bool SupportsMeshGeneration => true;
+		public override bool SupportsCollider => false;
 		public override bool SupportsBounds => false;
 		public override bool SupportsCenter => false;
 

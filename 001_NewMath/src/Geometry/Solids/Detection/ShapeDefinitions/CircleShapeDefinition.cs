@@ -44,6 +44,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		public override bool SupportsCornerPoints => false;
 		public override bool SupportsMidPoints => true;
 		public override bool SupportsMeshGeneration => true;
+		public override bool SupportsCollider => false;
 		public override bool SupportsBounds => false;
 		public override bool SupportsCenter => true;
 

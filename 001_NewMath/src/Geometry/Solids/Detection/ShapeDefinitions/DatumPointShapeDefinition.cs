@@ -45,6 +45,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         /// calling the other members, which throw.
         /// </summary>
         public override bool SupportsMeshGeneration { get { return true; } }
+        public override bool SupportsCollider { get { return false; } }
         public override bool SupportsBounds { get { return false; } }
         public override bool SupportsCenter { get { return false; } }
 

@@ -56,6 +56,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public override bool SupportsMeshGeneration => true;
 
+        public override bool SupportsCollider => false;
+
         public override bool SupportsBounds => false;
 
         public override bool SupportsCenter => false;

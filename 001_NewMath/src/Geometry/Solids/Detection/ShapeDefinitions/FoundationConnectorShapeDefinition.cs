@@ -59,6 +59,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public override bool SupportsCornerPoints { get { return false; } }
         public override bool SupportsMidPoints { get { return false; } }
         public override bool SupportsMeshGeneration { get { return true; } }
+        public override bool SupportsCollider { get { return false; } }
         public override bool SupportsBounds { get { return false; } }
         public override bool SupportsCenter { get { return false; } }
 

@@ -30,6 +30,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
 
         public override bool SupportsMeshGeneration => true;
 
+        public override bool SupportsCollider => false;
+
         public override bool SupportsBounds => true;
 
         public override bool SupportsCenter => false;

@@ -28,9 +28,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         private readonly double FlangeOrMechanicalGrooveWidth;
         private readonly double Length;
         /// <summary>
-        /// Reads the dimensional parameters from the body; par0, WallThicknessOrGrooveSetback and
-        /// FlangeOrMechanicalGrooveWidth are always zero here, so profiles that use them collapse
-        /// those offsets.
+        /// Reads the dimensional parameters from the body; par0 is always zero here.
         /// </summary>
         public PipingConnectorShapeDefinition(Solids.Body body)
         {
@@ -43,8 +41,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             PipingOutsideDiameter = Helper.ToDouble(body.PipingOutsideDiameter.NumericValue);
             RaisedFaceOrSocketDiameter = Helper.ToDouble(body.RaisedFaceOrSocketDiameter.NumericValue);
             SeatingOrGrooveOrSocketDepth = Helper.ToDouble(body.SeatingOrGrooveOrSocketDepth.NumericValue);
-            WallThicknessOrGrooveSetback = 0;
-            FlangeOrMechanicalGrooveWidth =  0;
+            WallThicknessOrGrooveSetback = Helper.ToDouble(body.WallThicknessOrGrooveSetback.NumericValue);
+            FlangeOrMechanicalGrooveWidth = Helper.ToDouble(body.FlangeOrMechanicalGrooveWidth.NumericValue);
 
             Name = body.Name;
             Path = body.Path;
@@ -79,6 +77,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public override bool SupportsMidPoints => false;
 
         public override bool SupportsMeshGeneration => true;
+
+        public override bool SupportsCollider => false;
 
         public override bool SupportsBounds => false;
 
@@ -168,8 +168,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                         Translation.X, Translation.Y, Translation.Z, par, quality, Color);
 
                 case 100: // break seal
-                    // With par0 and the groove width both zero, several of these points share
-                    // axial position zero, so the seal has no axial thickness.
+                    // par0 is zero, so the seal runs axially from 0 to the groove width; with
+                    // width 10 it is 10 thick.
                     par = new[]
                     {
                         0,

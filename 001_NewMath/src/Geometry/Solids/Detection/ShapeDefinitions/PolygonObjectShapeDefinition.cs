@@ -43,10 +43,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Vertices2 = vertices2;
         }
 
-        /// <summary>
-        /// This constructor leaves Vertices1 and Vertices2 null, so GetMesh, CommandString and
-        /// TriangleCount would throw for such an instance.
-        /// </summary>
         public PolygonObjectShapeDefinition(Solids.Body body)
         {
             Visible = body.Visible;
@@ -54,6 +50,17 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Name = body.Name;
             Path = body.Path;
             Aspect = body.Aspect;
+            Vertices1 = new List<Vector3D>();
+            Vertices2 = new List<Vector3D>();
+            // body.Vertices and body.Vertices2 are flat X,Y,Z sequences; as in Solids/PolygonObject
+            // the first outline is moved by TransformationMatrix3 and the second by
+            // TransformationMatrix2.
+            for (var i = 0; i < body.Vertices.Count / 3; i++)
+                Vertices1.Add(body.TransformationMatrix3.Transform(new Vector3D(Helper.ToDouble(body.Vertices[i * 3].NumericValue),
+                    Helper.ToDouble(body.Vertices[i * 3 + 1].NumericValue), Helper.ToDouble(body.Vertices[i * 3 + 2].NumericValue))));
+            for (var i = 0; i < body.Vertices2.Count / 3; i++)
+                Vertices2.Add(body.TransformationMatrix2.Transform(new Vector3D(Helper.ToDouble(body.Vertices2[i * 3].NumericValue),
+                    Helper.ToDouble(body.Vertices2[i * 3 + 1].NumericValue), Helper.ToDouble(body.Vertices2[i * 3 + 2].NumericValue))));
         }
 
         public override Collider GetCollider()

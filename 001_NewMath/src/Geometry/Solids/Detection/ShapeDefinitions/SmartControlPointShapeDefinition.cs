@@ -9,7 +9,7 @@ using UnityEngine;
 namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 {
     /// <summary>
-    /// A control point is drawn as a small sphere; only the mesh and collider are provided, and
+    /// A control point is drawn as a small sphere; only the mesh is provided, and
     /// most other members throw.
     /// </summary>
     public class SmartControlPointShapeDefinition : ShapeDefinition
@@ -43,6 +43,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public override bool SupportsCornerPoints => false;
         public override bool SupportsMidPoints => false;
         public override bool SupportsMeshGeneration => true;
+        public override bool SupportsCollider => false;
         public override bool SupportsBounds => false;
         public override bool SupportsCenter => false;
 

@@ -70,11 +70,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
         }
       }
 
-      // Both ends must fit a circle within 0.01, although only the null result is used.
+      // Both ends must fit a circle within 0.01, and their radii must agree within 0.01.
       var lc = Circle3D.FromPoints(leftV, 0.01);
       var rc = Circle3D.FromPoints(rightV, 0.01);
 
-      if (lc == null || rc == null)
+      if (lc == null || rc == null || Math.Abs(lc.Radius - rc.Radius) > 0.01)
         return false;
 
       if (Math.Abs(mainDirection.Magnitude ) < 0.001)
