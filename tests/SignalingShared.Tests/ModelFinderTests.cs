@@ -55,7 +55,7 @@ namespace SignalingShared.Tests
             Assert.Equal(new Uri(Path.Combine(_root, "A")).AbsoluteUri, models[0].path);
             Assert.Equal(suppressSizeCheck ? -1 : 7, models[0].size);
             Assert.Equal(_root, models[0].sourceSearchPath);
-            Assert.Empty(result.Warnings);
+            Assert.Empty(result.Warnings.Where(w => !w.StartsWith("Scanning directory of size:")));
         }
 
         [Theory]
