@@ -13,6 +13,11 @@ namespace Signaling.Shared
         protected readonly IdentityServiceConnectionSettings Settings;
         protected readonly IIdentityServiceLogger Logger;
         protected string IdentityServerUrl;
+        /// <summary>
+        /// The handler for this connection's HttpClient, which GetHttpClient builds on; it holds
+        /// the certificate setting, so the setting reaches no other connection.
+        /// </summary>
+        protected readonly HttpClientHandler Handler = new HttpClientHandler();
         public abstract string Token { get; protected set; }
         public abstract DateTime ExpiryDate { get; protected set; }
         public abstract Task<string> GetTokenAsync();
@@ -33,10 +38,10 @@ namespace Signaling.Shared
             Settings = settings;
             Logger = logger;
 
-            // Ignore the certificate error when configured to do so.
+            // Ignore the certificate error when configured to do so, for this connection only.
             if (Settings.IgnoreCertificateErrors)
             {
-                ServicePointManager.ServerCertificateValidationCallback =
+                Handler.ServerCertificateCustomValidationCallback =
                     (sender, certificate, chain, errors) => true;
             }
         }

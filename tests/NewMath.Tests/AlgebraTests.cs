@@ -69,6 +69,10 @@ namespace NewMath.Tests
             Assert.Equal(2, circle.Radius, 9);
             AssertNear(new Vector3D(1, 2, 3), circle.Translation);
             Assert.Equal(1, Math.Abs(circle.Normal.Z), 9);
+
+            // The second point lies opposite the first, so the normal comes from the third.
+            var upright = Circle3D.FromPoints(new List<Vector3D> { new Vector3D(2, 0, 0), new Vector3D(-2, 0, 0), new Vector3D(0, 0, 2), new Vector3D(0, 0, -2) }, 0.01);
+            Assert.Equal(1, Math.Abs(upright.Normal.Y), 9);
         }
 
         [Fact]

@@ -20,6 +20,8 @@ namespace NewMath.Tests
         [InlineData("5 mm", "0.005")]
         [InlineData("1 / 0", "Error: Division by Zero")]
         [InlineData("\"a b\"", "a b")]
+        [InlineData("1 OR 1 AND 0", "1")]
+        [InlineData("iif(1, \"a,(b)\", \"c\")", "a,(b)")]
         public void EvaluateGivesTheResultAsText(string text, string expected)
         {
             Assert.Equal(expected, Evaluate(text));

@@ -249,6 +249,17 @@ namespace NewMath.Tests
         }
 
         [Fact]
+        public void HandlesMadeFromValuesHaveVisibleMarkers()
+        {
+            var linear = new Box2DShapeDefinition(1, 4, 2, 0, new Vector2D(0, 0)).GetLinearHandles().First().GetMesh(12).GetBounds(false);
+            var angular = new AngularHandleShapeDefinition(1, 0, Math.PI, Math.PI / 2, "", Zero, Zero).GetMesh(12).GetBounds(false);
+
+            // At scale 1 the markers are 0.1 wide.
+            Assert.Equal(0.1, linear.Size.Y, 6);
+            Assert.Equal(0.1, angular.Size.X, 6);
+        }
+
+        [Fact]
         public void Arc2DAndLinearHandle2DPaths()
         {
             var arc = new Arc2DShapeDefinition(1, Math.PI / 2, 2, 0, new Vector2D(1, 1));

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using NewMath.Algebra;
 using NewMath.Geometry.Mesh;
+using NewMath.Geometry.Mesh.Simplification;
+using NewMath.Geometry.Triangles;
 using UnityEngine;
 using Xunit;
 
@@ -97,6 +99,32 @@ namespace NewMath.Tests
             // Every gradient is 0, so each lies at half the mean and inner vertices go until 80%
             // (51 of 64) are left.
             Assert.Equal(51, mesh.Vertices.Count);
+        }
+
+        [Fact]
+        public void Edge_IsFoundInEitherOrderAndComparesWithNull()
+        {
+            var edges = new List<Edge> { new Edge(3, 1) };
+            var map = new Dictionary<Edge, int> { { edges[0], 0 } };
+
+            Assert.Same(edges[0], Edge.GetOrCreateEdge(edges, map, 1, 3, out bool isNew, out int index));
+            Assert.False(isNew);
+            Assert.False(edges[0] == null);
+            Assert.True(edges[0] != null);
+            Assert.False(edges[0].Equals((Edge)null));
+        }
+
+        [Fact]
+        public void Vertex_FlatNeighbourhoodCostsNothingDespiteANullFace()
+        {
+            var v = new[] { new Vertex(new Vector3D(0, 0, 0)), new Vertex(new Vector3D(2, 0, 0)), new Vertex(new Vector3D(0, 2, 0)), new Vertex(new Vector3D(2, 2, 0)) };
+            new Triangle3D(v[0], v[1], v[2]);
+            new Triangle3D(v[1], v[3], v[2]);
+            v[1].Faces.Add(null);
+
+            v[1].ComputeEdgeCost();
+
+            Assert.Equal(0, v[1].Distance);
         }
     }
 }

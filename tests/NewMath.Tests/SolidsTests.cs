@@ -16,11 +16,12 @@ namespace NewMath.Tests
 {
     public class SolidsTests
     {
-        // The bodies write numbers with the current culture; the tests read them invariantly.
-        private static T Invariant<T>(Func<T> write)
+        // The bodies write numbers invariantly whatever the current culture, so the tests write
+        // them under one with decimal commas and read them invariantly.
+        private static T UnderDecimalCommas<T>(Func<T> write)
         {
             var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             try
             {
                 return write();
@@ -31,7 +32,7 @@ namespace NewMath.Tests
             }
         }
 
-        private static string Gl(Body body) => Invariant(body.ToString);
+        private static string Gl(Body body) => UnderDecimalCommas(body.ToString);
 
         private static double[] Numbers(string line)
         {
@@ -426,7 +427,7 @@ namespace NewMath.Tests
             var renderer = new Renderer(1);
             var translation = new Vector3D(1, 2, 3);
 
-            var lines = Invariant(() =>
+            var lines = UnderDecimalCommas(() =>
             {
                 renderer.PushMatrix();
                 renderer.MultiplyMatrix(new Vector3D(0, 0, 90), ref translation);
@@ -459,7 +460,7 @@ namespace NewMath.Tests
             points[pointCount - 1] = points[0];
             var line = "2 PlaceShape " + string.Join(" ", points.Select(p => FormattableString.Invariant($"{p.X} {p.Y} {p.Z}")));
 
-            var lines = Invariant(() => new Shape(line).ToString).Split('\n');
+            var lines = UnderDecimalCommas(() => new Shape(line).ToString).Split('\n');
 
             Assert.Equal("glPushMatrix()", lines.First());
             Assert.Equal("glPopMatrix()", lines.Last());
@@ -472,8 +473,8 @@ namespace NewMath.Tests
         {
             var points = new[] { new Vector3D(0, 0, 0), new Vector3D(1.5, 0, 0), new Vector3D(0, 2, 0), new Vector3D(0, 0, 0) };
 
-            var written = Invariant(() => new Shape((Aspects)2, points, new Color32(10, 20, 30, 255)).ToString);
-            var lines = Invariant(() => new Shape(written).ToString).Split('\n');
+            var written = UnderDecimalCommas(() => new Shape((Aspects)2, points, new Color32(10, 20, 30, 255)).ToString);
+            var lines = UnderDecimalCommas(() => new Shape(written).ToString).Split('\n');
 
             Assert.Equal("'Color: 255102030" + Environment.NewLine + "2 PlaceShape 0 0 0 1.5 0 0 0 2 0 0 0 0", written);
             Assert.Equal(new[] { "glVertex3f(0,0,0)", "glVertex3f(1.5,0,0)", "glVertex3f(0,2,0)" }, lines.Where(l => l.StartsWith("glVertex3f")));

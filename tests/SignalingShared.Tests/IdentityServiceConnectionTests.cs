@@ -24,8 +24,8 @@ namespace SignalingShared.Tests
             public int TokenRequests;
             public string NextToken = "token";
 
-            public Connection(string signalingUrl, IIdentityServiceLogger logger)
-                : base(new IdentityServiceConnectionSettings { SignalingUrl = signalingUrl }, logger)
+            public Connection(string signalingUrl, IIdentityServiceLogger logger, bool ignoreCertificateErrors = false)
+                : base(new IdentityServiceConnectionSettings { SignalingUrl = signalingUrl, IgnoreCertificateErrors = ignoreCertificateErrors }, logger)
             {
             }
 
@@ -47,7 +47,7 @@ namespace SignalingShared.Tests
 
             protected override HttpClient GetHttpClient()
             {
-                return new HttpClient();
+                return new HttpClient(Handler, false);
             }
         }
 
@@ -68,6 +68,20 @@ namespace SignalingShared.Tests
                 // a known url is not fetched again
                 Assert.Equal(expected, await connection.FetchIdentityServerUrlAsync());
                 Assert.Equal(expected ? 1 : 2, server.Requests);
+            }
+        }
+
+        [Fact]
+        public async Task IgnoringCertificateErrorsStaysWithTheConnection()
+        {
+            using (var server = new SignalingServerHost("https://127.0.0.1/id"))
+            {
+                var connection = new Connection(server.Url, new RecordingLogger(), ignoreCertificateErrors: true);
+
+                Assert.True(await connection.FetchIdentityServerUrlAsync());
+#pragma warning disable SYSLIB0014
+                Assert.Null(ServicePointManager.ServerCertificateValidationCallback);
+#pragma warning restore SYSLIB0014
             }
         }
 

@@ -120,6 +120,36 @@ namespace UniversalPlantDesignerShared.Tests
         }
 
         [Fact]
+        public void ViewerBrieflyGoneIsConnectedAgainOnItsPort()
+        {
+            var consumer = new ApiConsumer();
+            int port;
+            using (var viewer = new ViewerApiHost())
+            {
+                port = viewer.Port;
+                consumer.OpenConnection(port);
+                Assert.True(SpinWait.SpinUntil(() => viewer.Connections == 1, 5000));
+            }
+            // The first attempt to open the connection again finds nothing listening.
+            Assert.True(SpinWait.SpinUntil(() => !consumer.LastKnownConnectionState, 5000));
+            Thread.Sleep(300);
+
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            try
+            {
+                var accept = listener.AcceptTcpClientAsync();
+                Assert.True(accept.Wait(5000));
+                consumer.CloseConnection();
+                accept.Result.Dispose();
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void NoViewerOnThePortFailsToOpen()
         {
             var consumer = new ApiConsumer();

@@ -144,8 +144,9 @@ namespace NewMath.Algebra
             Vector3D zeroNormal = default(Vector3D);
             var setZeroNormal = false;
 
-            // The first kept point sets zeroPoint and the second sets zeroNormal. setZeroNormal is
-            // tested first so the first point is not paired with itself.
+            // The first kept point sets zeroPoint and the next one not in line with it through the
+            // center sets zeroNormal. setZeroNormal is tested first so the first point is not
+            // paired with itself.
             var step = crossPoints.Count / Helper.ToRad(360);
             foreach (var v in crossPoints)
             {
@@ -153,7 +154,7 @@ namespace NewMath.Algebra
                 {
                     var dif = v - translation;
                     zeroNormal = zeroPoint * dif;
-                    setZeroNormal = false;
+                    setZeroNormal = System.Math.Sin(zeroPoint.AngleTo(dif)) < 0.01;
                 }
                 if (setZeroPoint)
                 {

@@ -92,11 +92,16 @@ namespace NewMath.Calculus
                     // Puts a space before each degree sign so that it splits off as its own token.
                     _equation = _equation.Replace("°", " °");
 
-                    _equation = _equation.Replace("(", " ( ");
-                    _equation = _equation.Replace(")", " ) ");
-                    // Each comma closes one argument group and opens the next. "max(a,b)" becomes
-                    // "max ( a ) ( b )", so every argument reaches the output before the function.
-                    _equation = _equation.Replace(",", " ) ( ");
+                    // Only the parts outside quoted text (the even parts between double quotes)
+                    // are split. Each comma closes one argument group and opens the next.
+                    // "max(a,b)" becomes "max ( a ) ( b )", so every argument reaches the output
+                    // before the function.
+                    string[] quotedParts = _equation.Split('"');
+                    for (int i = 0; i <= quotedParts.GetUpperBound(0); i += 2)
+                    {
+                        quotedParts[i] = quotedParts[i].Replace("(", " ( ").Replace(")", " ) ").Replace(",", " ) ( ");
+                    }
+                    _equation = string.Join("\"", quotedParts);
 
                     // Split(' ') yields an empty token for every extra space, so
                     // runs are collapsed. Three passes reduce a run of up to eight spaces to one.
@@ -301,7 +306,7 @@ namespace NewMath.Calculus
                                     }
                                     else
                                     {
-                                        switch (extractedToken)
+                                        switch (extractedToken.ToLowerInvariant())
                                         {
                                             case "<>":
                                             case "&":

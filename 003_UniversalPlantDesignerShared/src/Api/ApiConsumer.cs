@@ -137,7 +137,12 @@ namespace UniversalPlantDesignerShared.Api
         private void ResetConnection()
         {
             CloseConnection();
-            OpenConnection();
+            // The server may be briefly unavailable after closing the connection, so opening it
+            // again is retried for up to ten seconds.
+            for (int attempt = 0; attempt < 100 && !TryOpenConnection(Port); attempt++)
+            {
+                Thread.Sleep(100);
+            }
         }
 
         public void OpenConnection(int port)
@@ -177,12 +182,13 @@ namespace UniversalPlantDesignerShared.Api
             }
             catch (Exception)
             {
+                tcpClient.Close();
                 return false;
             }
         }
 
         /// <summary>
-        /// If the TCP client is running, closes the TCP client and sets the socket client reference to null.
+        /// Closes the TCP client, once a running one has no unread data, and sets the socket client reference to null.
         /// </summary>
         public void CloseConnection()
         {
@@ -202,6 +208,10 @@ namespace UniversalPlantDesignerShared.Api
                     _tcpClient.Close();
                     _tcpClient = null;
                 }
+
+                // A client that already reports not connected is released as well.
+                _tcpClient?.Close();
+                _tcpClient = null;
             }
             catch
             {

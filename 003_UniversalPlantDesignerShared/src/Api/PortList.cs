@@ -181,6 +181,7 @@ namespace UniversalPlantDesignerShared.Api
             }
             catch (Exception)
             {
+                tcpClient.Close();
                 return false;
             }
         }

@@ -204,7 +204,7 @@ namespace UniversalPlantDesignerShared.Collections
 
 		public bool Remove(KeyValuePair<TKey, TValue> item)
 		{
-			return Remove(item.Key);
+			return Contains(item) && Remove(item.Key);
 		}
 
 		/// <summary>

@@ -233,8 +233,8 @@ public class BezierSpline
 				break;
 			}
 			PointF[] splinePoints;
-			// Fixed buffer: at 22 samples per span, more than 4545 spans would overrun it.
-			splinePoints = new PointF[100001];
+			// 22 samples per span, and there are fewer spans than the num control points.
+			splinePoints = new PointF[num * 22];
 			// Integer knots 0 … num + degree give every span a width of 1, sampled in steps of
 			// 1/21.
 			double[] array4 = new double[num + degree + 1];

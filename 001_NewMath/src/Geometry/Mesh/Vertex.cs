@@ -99,7 +99,7 @@ namespace NewMath.Geometry.Mesh
 
             // use the triangle facing most away from the sides
             // to determine our curvature term
-            foreach (var face in Faces)
+            foreach (var face in Faces.Where(f => f != null))
             {
                 // With no side faces this stays 1, so an edge with no shared triangles costs its
                 // full length.

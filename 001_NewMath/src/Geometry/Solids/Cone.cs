@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -27,8 +28,8 @@ namespace NewMath.Geometry.Solids
 			}
 			list.Add("glPushMatrix()");
 			// Unlike Box, these values are not rounded and use the current culture's ToString.
-			list.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} {" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} {" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} {" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
-			list.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
+			list.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[4].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[8].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[12].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[1].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[5].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[9].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[13].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[2].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[6].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[10].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[14].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[3].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[7].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[11].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
+			list.Add("glColor4d(" + (Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
 			double num2 = Helper.ToDouble(L1.NumericValue);
 			double num3 = Helper.ToDouble(D1.NumericValue) / 2.0;
 			double num4 = Helper.ToDouble(D2.NumericValue) / 2.0;
@@ -42,8 +43,8 @@ namespace NewMath.Geometry.Solids
 				double num8 = Math.Cos(num6) * num3;
 				double num9 = Math.Sin(num6) * num3;
 				double num10 = Math.Cos(num7) * num4;
-				list.Add("glVertex3f(0," + num8.ToString() + "," + num9.ToString() + ")");
-				list.Add("glVertex3f(" + num2.ToString() + "," + num10.ToString() + "," + (Math.Sin(num7) * num4).ToString() + ")");
+				list.Add("glVertex3f(0," + num8.ToString(CultureInfo.InvariantCulture) + "," + num9.ToString(CultureInfo.InvariantCulture) + ")");
+				list.Add("glVertex3f(" + num2.ToString(CultureInfo.InvariantCulture) + "," + num10.ToString(CultureInfo.InvariantCulture) + "," + (Math.Sin(num7) * num4).ToString(CultureInfo.InvariantCulture) + ")");
 			}
 			list.Add("glEnd()");
 			// Mode 6 is GL_TRIANGLE_FAN. The near cap's sine is negated so its winding runs
@@ -54,16 +55,16 @@ namespace NewMath.Geometry.Solids
 			for (int i = 0; i <= num11; i++)
 			{
 				double num12 = Math.Cos((double)i / (double)num * 2.0 * Math.PI) * num3;
-				list.Add("glVertex3f(0," + num12.ToString() + "," + (-Math.Sin((double)i / (double)num * 2.0 * Math.PI) * num3).ToString() + ")");
+				list.Add("glVertex3f(0," + num12.ToString(CultureInfo.InvariantCulture) + "," + (-Math.Sin((double)i / (double)num * 2.0 * Math.PI) * num3).ToString(CultureInfo.InvariantCulture) + ")");
 			}
 			list.Add("glEnd()");
 			list.Add("glBegin(6)");
-			list.Add("glVertex3f(" + num2.ToString() + ",0,0)");
+			list.Add("glVertex3f(" + num2.ToString(CultureInfo.InvariantCulture) + ",0,0)");
 			int num13 = num;
 			for (int i = 0; i <= num13; i++)
 			{
 				double num14 = Math.Cos((double)(i + 1) / (double)num * 2.0 * Math.PI) * num4;
-				list.Add("glVertex3f(" + num2.ToString() + "," + num14.ToString() + "," + (Math.Sin((double)(i + 1) / (double)num * 2.0 * Math.PI) * num4).ToString() + ")");
+				list.Add("glVertex3f(" + num2.ToString(CultureInfo.InvariantCulture) + "," + num14.ToString(CultureInfo.InvariantCulture) + "," + (Math.Sin((double)(i + 1) / (double)num * 2.0 * Math.PI) * num4).ToString(CultureInfo.InvariantCulture) + ")");
 			}
 			list.Add("glEnd()");
 			list.Add("glPopMatrix()");

@@ -1,6 +1,7 @@
 using NewMath.Algebra;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -34,8 +35,8 @@ namespace NewMath.Geometry.Solids
             Result.Add("glPushMatrix()");
             // The column-major array is written row by row: indices 0, 4, 8 and 12 form the first
             // group. Each entry is rounded to 4 decimals.
-            Result.Add("glMultMatrixd({" + Math.Round(TransformationMatrix[0], 4) + "," + Math.Round(TransformationMatrix[4], 4) + "," + Math.Round(this.TransformationMatrix[8], 4) + "," + Math.Round(this.TransformationMatrix[12], 4) + "}{" + Math.Round(this.TransformationMatrix[1], 4) + "," + Math.Round(this.TransformationMatrix[5], 4) + "," + Math.Round(this.TransformationMatrix[9], 4) + "," + Math.Round(this.TransformationMatrix[13], 4) + "}{" + Math.Round(this.TransformationMatrix[2], 4) + "," + Math.Round(this.TransformationMatrix[6], 4) + "," + Math.Round(this.TransformationMatrix[10], 4) + "," + Math.Round(this.TransformationMatrix[14], 4) + "}{" + Math.Round(this.TransformationMatrix[3], 4) + "," + Math.Round(this.TransformationMatrix[7], 4) + "," + Math.Round(this.TransformationMatrix[11], 4) + "," + Math.Round(this.TransformationMatrix[15], 4) + "})");
-            Result.Add("glColor4d(" + (this.Color.r / 255.0) + "," + (this.Color.g / 255.0) + "," + (this.Color.b / 255.0) + "," + (this.Color.a / 255.0) + ")");
+            Result.Add("glMultMatrixd({" + Math.Round(TransformationMatrix[0], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(TransformationMatrix[4], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[8], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[12], 4).ToString(CultureInfo.InvariantCulture) + "}{" + Math.Round(this.TransformationMatrix[1], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[5], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[9], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[13], 4).ToString(CultureInfo.InvariantCulture) + "}{" + Math.Round(this.TransformationMatrix[2], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[6], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[10], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[14], 4).ToString(CultureInfo.InvariantCulture) + "}{" + Math.Round(this.TransformationMatrix[3], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[7], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[11], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[15], 4).ToString(CultureInfo.InvariantCulture) + "})");
+            Result.Add("glColor4d(" + (this.Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
 
             double L1Value = Helper.ToDouble(this.L1.NumericValue);
             double Radius1 = Helper.ToDouble(this.D1.NumericValue) / 2d;
@@ -55,8 +56,8 @@ namespace NewMath.Geometry.Solids
                 double CylinderHeadCircle1_Z = Math.Sin(Winkel1) * Radius1;
                 double CylinderHeadCircle2_Y = Math.Cos(Winkel2) * Radius2;
 
-                Result.Add("glVertex3f(0," + CylinderHeadCircle1_Y + "," + (-CylinderHeadCircle1_Z) + ")");
-                Result.Add("glVertex3f(" + L1Value + "," + CylinderHeadCircle2_Y + "," + (-Math.Sin(Winkel2) * Radius2) + ")");
+                Result.Add("glVertex3f(0," + CylinderHeadCircle1_Y.ToString(CultureInfo.InvariantCulture) + "," + (-CylinderHeadCircle1_Z).ToString(CultureInfo.InvariantCulture) + ")");
+                Result.Add("glVertex3f(" + L1Value.ToString(CultureInfo.InvariantCulture) + "," + CylinderHeadCircle2_Y.ToString(CultureInfo.InvariantCulture) + "," + (-Math.Sin(Winkel2) * Radius2).ToString(CultureInfo.InvariantCulture) + ")");
             }
             Result.Add("glEnd()");
 
@@ -66,17 +67,17 @@ namespace NewMath.Geometry.Solids
             for (int i = 0; i <= Sections; i++)
             {
                 double CylinderHeadCircle1_Y = Math.Cos((double)i / Sections * 2 * Math.PI) * Radius1;
-                Result.Add("glVertex3f(0," + CylinderHeadCircle1_Y + "," + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1) + ")");
+                Result.Add("glVertex3f(0," + CylinderHeadCircle1_Y.ToString(CultureInfo.InvariantCulture) + "," + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1).ToString(CultureInfo.InvariantCulture) + ")");
             }
             Result.Add("glEnd()");
 
             // This end cap fan is centred at (L1,0,0).
             Result.Add("glBegin(6)");
-            Result.Add("glVertex3f(" + L1Value + ",0,0)");
+            Result.Add("glVertex3f(" + L1Value.ToString(CultureInfo.InvariantCulture) + ",0,0)");
             for (int i = 0; i <= Sections; i++)
             {
                 double CylinderHeadCircle2_Y = Math.Cos(1.0d * (i + 1) / Sections * 2 * Math.PI) * Radius2;
-                Result.Add("glVertex3f(" + L1Value + "," + CylinderHeadCircle2_Y + "," + (-Math.Sin(1.0d * (i + 1) / Sections * 2 * Math.PI) * Radius2) + ")");
+                Result.Add("glVertex3f(" + L1Value.ToString(CultureInfo.InvariantCulture) + "," + CylinderHeadCircle2_Y.ToString(CultureInfo.InvariantCulture) + "," + (-Math.Sin(1.0d * (i + 1) / Sections * 2 * Math.PI) * Radius2).ToString(CultureInfo.InvariantCulture) + ")");
             }
             Result.Add("glEnd()");
 

@@ -1,6 +1,7 @@
 using NewMath.Algebra;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -41,8 +42,8 @@ namespace NewMath.Geometry.Solids
 
             Result.Add("glPushMatrix()");
 
-            Result.Add("glMultMatrixd({" + Math.Round(this.TransformationMatrix[0], 4) + "," + Math.Round(this.TransformationMatrix[4], 4) + "," + Math.Round(this.TransformationMatrix[8], 4) + "," + Math.Round(this.TransformationMatrix[12], 4) + "}{" + Math.Round(this.TransformationMatrix[1], 4) + "," + Math.Round(this.TransformationMatrix[5], 4) + "," + Math.Round(this.TransformationMatrix[9], 4) + "," + Math.Round(this.TransformationMatrix[13], 4) + "}{" + Math.Round(this.TransformationMatrix[2], 4) + "," + Math.Round(this.TransformationMatrix[6], 4) + "," + Math.Round(this.TransformationMatrix[10], 4) + "," + Math.Round(this.TransformationMatrix[14], 4) + "}{" + Math.Round(this.TransformationMatrix[3], 4) + "," + Math.Round(this.TransformationMatrix[7], 4) + "," + Math.Round(this.TransformationMatrix[11], 4) + "," + Math.Round(this.TransformationMatrix[15], 4) + "})");
-            Result.Add("glColor4d(" + (this.Color.r / 255.0) + "," + (this.Color.g / 255.0) + "," + (this.Color.b / 255.0) + "," + (this.Color.a / 255.0) + ")");
+            Result.Add("glMultMatrixd({" + Math.Round(this.TransformationMatrix[0], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[4], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[8], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[12], 4).ToString(CultureInfo.InvariantCulture) + "}{" + Math.Round(this.TransformationMatrix[1], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[5], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[9], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[13], 4).ToString(CultureInfo.InvariantCulture) + "}{" + Math.Round(this.TransformationMatrix[2], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[6], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[10], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[14], 4).ToString(CultureInfo.InvariantCulture) + "}{" + Math.Round(this.TransformationMatrix[3], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[7], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[11], 4).ToString(CultureInfo.InvariantCulture) + "," + Math.Round(this.TransformationMatrix[15], 4).ToString(CultureInfo.InvariantCulture) + "})");
+            Result.Add("glColor4d(" + (this.Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
 
             // A and b are the Z and Y shifts of the far centre, applied negated below. For
             // example, with D1=200, D2=100 and L2=20, b = 100-50-20 = 30, so the far centre sits
@@ -57,8 +58,8 @@ namespace NewMath.Geometry.Solids
             {
                 // Cos goes to Y, and Sin is split between X and Z by the tilt. With A1=0 the
                 // circle lies in the YZ plane.
-                Result.Add("glVertex3f(" + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1 * Math.Sin(A1Value)) + "," + (Math.Cos((double)i / Sections * 2 * Math.PI) * Radius1) + "," + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1 * Math.Cos(A1Value)) + ")");
-                Result.Add("glVertex3f(" + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius2 * Math.Sin(A2Value) + L1Value) + "," + (Math.Cos((double)i / Sections * 2 * Math.PI) * Radius2 - b) + "," + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius2 * Math.Cos(A2Value) - A) + ")");
+                Result.Add("glVertex3f(" + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1 * Math.Sin(A1Value)).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos((double)i / Sections * 2 * Math.PI) * Radius1).ToString(CultureInfo.InvariantCulture) + "," + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1 * Math.Cos(A1Value)).ToString(CultureInfo.InvariantCulture) + ")");
+                Result.Add("glVertex3f(" + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius2 * Math.Sin(A2Value) + L1Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos((double)i / Sections * 2 * Math.PI) * Radius2 - b).ToString(CultureInfo.InvariantCulture) + "," + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius2 * Math.Cos(A2Value) - A).ToString(CultureInfo.InvariantCulture) + ")");
             }
             Result.Add("glEnd()");
 
@@ -68,17 +69,17 @@ namespace NewMath.Geometry.Solids
             {
                 // The start cap negates the X and Z terms, so this fan runs round the circle in
                 // the opposite direction to the strip.
-                Result.Add("glVertex3f(" + (-Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1 * Math.Sin(A1Value)) + "," + (Math.Cos((double)i / Sections * 2 * Math.PI) * Radius1) + "," + (-Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1 * Math.Cos(A1Value)) + ")");
+                Result.Add("glVertex3f(" + (-Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1 * Math.Sin(A1Value)).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos((double)i / Sections * 2 * Math.PI) * Radius1).ToString(CultureInfo.InvariantCulture) + "," + (-Math.Sin((double)i / Sections * 2 * Math.PI) * Radius1 * Math.Cos(A1Value)).ToString(CultureInfo.InvariantCulture) + ")");
             }
             Result.Add("glEnd()");
 
 
             Result.Add("glBegin(6)");
             // The fan centre equals the far circle centre (L1, -b, -A).
-            Result.Add("glVertex3f(" + L1Value + "," + (-b) + "," + (-A) + ")");
+            Result.Add("glVertex3f(" + L1Value.ToString(CultureInfo.InvariantCulture) + "," + (-b).ToString(CultureInfo.InvariantCulture) + "," + (-A).ToString(CultureInfo.InvariantCulture) + ")");
             for (int i = Sections; i >= 0; i += -1)
             {
-                Result.Add("glVertex3f(" + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius2 * Math.Sin(A2Value) + L1Value) + "," + (Math.Cos((double)i / Sections * 2 * Math.PI) * Radius2 - b) + "," + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius2 * Math.Cos(A2Value) - A) + ")");
+                Result.Add("glVertex3f(" + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius2 * Math.Sin(A2Value) + L1Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos((double)i / Sections * 2 * Math.PI) * Radius2 - b).ToString(CultureInfo.InvariantCulture) + "," + (Math.Sin((double)i / Sections * 2 * Math.PI) * Radius2 * Math.Cos(A2Value) - A).ToString(CultureInfo.InvariantCulture) + ")");
             }
             Result.Add("glEnd()");
 

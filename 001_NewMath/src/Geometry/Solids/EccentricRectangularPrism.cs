@@ -1,6 +1,7 @@
 using NewMath.Algebra;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -26,15 +27,15 @@ namespace NewMath.Geometry.Solids
 
             Result.Add("glPushMatrix()");
             // Matrix entries here are written unrounded, unlike Cylinder and the cone.
-            Result.Add("glMultMatrixd( { " + TransformationMatrix[0] + "," + TransformationMatrix[4] + "," + TransformationMatrix[8] + "," + TransformationMatrix[12] + "} {" + TransformationMatrix[1] + "," + TransformationMatrix[5] + "," + TransformationMatrix[9] + "," + TransformationMatrix[13] + "} {" + TransformationMatrix[2] + "," + TransformationMatrix[6] + "," + TransformationMatrix[10] + "," + TransformationMatrix[14] + "} {" + TransformationMatrix[3] + "," + TransformationMatrix[7] + "," + TransformationMatrix[11] + "," + TransformationMatrix[15] + "} )");
-            Result.Add("glColor4d(" + (this.Color.r / 255.0) + "," + (this.Color.g / 255.0) + "," + (this.Color.b / 255.0) + "," + (this.Color.a / 255.0) + ")");
+            Result.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[4].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[8].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[12].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[1].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[5].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[9].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[13].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[2].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[6].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[10].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[14].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[3].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[7].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[11].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
+            Result.Add("glColor4d(" + (this.Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (this.Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
 
             // Near face: four corners in strip order form two triangles.
             Result.Add("glBegin(5)");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d) + "," + (L1Value / 2d) + "," + (Math.Cos(A1Value) * -L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d) + "," + (-L1Value / 2d) + "," + (Math.Cos(A1Value) * -L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d) + "," + (L1Value / 2d) + "," + (Math.Cos(A1Value) * L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d) + "," + (-L1Value / 2d) + "," + (Math.Cos(A1Value) * L2Value / 2d) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
             Result.Add("glEnd()");
 
 
@@ -43,40 +44,40 @@ namespace NewMath.Geometry.Solids
             // example, L2=100, L4=60, L7=0 and A2=0 give Z from -50 to 10 against the near face's
             // -50 to 50.
             Result.Add("glBegin(5)");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L6Value) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L3Value + L6Value) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L6Value) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L3Value + L6Value) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L3Value + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L3Value + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
             Result.Add("glEnd()");
 
             // This and the following strips join matching corners of the two faces: bottom
             // (Y=-L1/2), top, +Z side and -Z side.
             Result.Add("glBegin(5)");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d) + "," + (-L1Value / 2d) + "," + (Math.Cos(A1Value) * -L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L6Value) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d) + "," + (-L1Value / 2d) + "," + (Math.Cos(A1Value) * L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L6Value) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
             Result.Add("glEnd()");
 
             Result.Add("glBegin(5)");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d) + "," + (L1Value / 2d) + "," + (Math.Cos(A1Value) * L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L3Value + L6Value) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d) + "," + (L1Value / 2d) + "," + (Math.Cos(A1Value) * -L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L3Value + L6Value) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L3Value + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L3Value + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
             Result.Add("glEnd()");
 
             Result.Add("glBegin(5)");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d) + "," + (L1Value / 2d) + "," + (Math.Cos(A1Value) * L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d) + "," + (-L1Value / 2d) + "," + (Math.Cos(A1Value) * L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L3Value + L6Value) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L6Value) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L3Value + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
             Result.Add("glEnd()");
 
             Result.Add("glBegin(5)");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d) + "," + (-L1Value / 2d) + "," + (Math.Cos(A1Value) * -L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d) + "," + (L1Value / 2d) + "," + (Math.Cos(A1Value) * -L2Value / 2d) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L6Value) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
-            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value) + "," + (-L1Value / 2d + L3Value + L6Value) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (L1Value / 2d).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A1Value) * -L2Value / 2d).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
+            Result.Add("glVertex3f(" + (Math.Sin(A2Value) * -L4Value / 2d + L5Value).ToString(CultureInfo.InvariantCulture) + "," + (-L1Value / 2d + L3Value + L6Value).ToString(CultureInfo.InvariantCulture) + "," + (Math.Cos(A2Value) * -L4Value / 2d + L4Value / 2d - L2Value / 2d + L7Value).ToString(CultureInfo.InvariantCulture) + ")");
             Result.Add("glEnd()");
 
             Result.Add("glPopMatrix()");

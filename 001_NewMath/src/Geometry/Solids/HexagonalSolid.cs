@@ -2,6 +2,7 @@ using NewMath.Algebra;
 using NewMath.Geometry.BezierSplines;
 using NewMath.Geometry.Triangles;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -21,8 +22,8 @@ namespace NewMath.Geometry.Solids
             Strings.Add("glPushMatrix()");
             // Each brace group takes every fourth element (0,4,8,12 then 1,5,9,13, and so on), so
             // element k lands in group k mod 4, not in storage order.
-            Strings.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} {" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} {" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} {" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
-            Strings.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
+            Strings.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[4].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[8].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[12].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[1].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[5].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[9].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[13].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[2].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[6].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[10].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[14].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[3].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[7].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[11].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
+            Strings.Add("glColor4d(" + (Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
             int p = 1;
             double l4Value = Helper.ToDouble(L4.NumericValue);
             // Regular hexagon with circumradius l4Value, so each side is also l4Value; for l4Value
@@ -63,10 +64,10 @@ namespace NewMath.Geometry.Solids
                 // top i + 1 splits the side rectangle into two triangles, so swapping lines
                 // changes the faces.
                 Strings.Add("glBegin(5)");
-                Strings.Add("glVertex3f(0," + points2d[i].X.ToString() + "," + points2d[i].Y.ToString() + ")");
-                Strings.Add("glVertex3f(0," + points2d[i + 1].X.ToString() + "," + points2d[i + 1].Y.ToString() + ")");
-                Strings.Add("glVertex3f(" + points[i].X.ToString() + "," + points[i].Y.ToString() + "," + points[i].Z.ToString() + ")");
-                Strings.Add("glVertex3f(" + points[i + 1].X.ToString() + "," + points[i + 1].Y.ToString() + "," + points[i + 1].Z.ToString() + ")");
+                Strings.Add("glVertex3f(0," + points2d[i].X.ToString(CultureInfo.InvariantCulture) + "," + points2d[i].Y.ToString(CultureInfo.InvariantCulture) + ")");
+                Strings.Add("glVertex3f(0," + points2d[i + 1].X.ToString(CultureInfo.InvariantCulture) + "," + points2d[i + 1].Y.ToString(CultureInfo.InvariantCulture) + ")");
+                Strings.Add("glVertex3f(" + points[i].X.ToString(CultureInfo.InvariantCulture) + "," + points[i].Y.ToString(CultureInfo.InvariantCulture) + "," + points[i].Z.ToString(CultureInfo.InvariantCulture) + ")");
+                Strings.Add("glVertex3f(" + points[i + 1].X.ToString(CultureInfo.InvariantCulture) + "," + points[i + 1].Y.ToString(CultureInfo.InvariantCulture) + "," + points[i + 1].Z.ToString(CultureInfo.InvariantCulture) + ")");
                 Strings.Add("glEnd()");
             }
 
@@ -77,25 +78,25 @@ namespace NewMath.Geometry.Solids
             // Mode 6 is a triangle fan centred on the top cap at (l1Value, 0, 0). The last vertex
             // repeats the first rim vertex so the fan closes.
             Strings.Add("glBegin(6)");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + ",0,0)");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[2].Point1.X.ToString() + "," + triangles.Triangles[2].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[3].Point1.X.ToString() + "," + triangles.Triangles[3].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[4].Point1.X.ToString() + "," + triangles.Triangles[4].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[4].Point2.X.ToString() + "," + triangles.Triangles[4].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[3].Point2.X.ToString() + "," + triangles.Triangles[3].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[0].Point1.X.ToString() + "," + triangles.Triangles[0].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[2].Point1.X.ToString() + "," + triangles.Triangles[2].Point1.Y.ToString() + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + ",0,0)");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[4].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[4].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[4].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[4].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[0].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[0].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
             Strings.Add("glEnd()");
             // Same fan as the top cap, but at x = 0 for the bottom cap.
             Strings.Add("glBegin(6)");
             Strings.Add("glVertex3f(0, 0, 0)");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point1.X.ToString() + "," + triangles.Triangles[2].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[3].Point1.X.ToString() + "," + triangles.Triangles[3].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[4].Point1.X.ToString() + "," + triangles.Triangles[4].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[4].Point2.X.ToString() + "," + triangles.Triangles[4].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[3].Point2.X.ToString() + "," + triangles.Triangles[3].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[0].Point1.X.ToString() + "," + triangles.Triangles[0].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point1.X.ToString() + "," + triangles.Triangles[2].Point1.Y.ToString() + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[3].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[4].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[4].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[4].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[4].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[3].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[0].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[0].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
             Strings.Add("glEnd()");
             // Matches the push at the start so the transform and colour do not carry into the next
             // body's commands.

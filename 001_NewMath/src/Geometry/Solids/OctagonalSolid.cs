@@ -2,6 +2,7 @@ using NewMath.Algebra;
 using NewMath.Geometry.BezierSplines;
 using NewMath.Geometry.Triangles;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -19,8 +20,8 @@ namespace NewMath.Geometry.Solids
             List<string> Strings = new List<string>();
             double l1Value = Helper.ToDouble(L1.NumericValue);
             Strings.Add("glPushMatrix()");
-            Strings.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} {" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} {" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} {" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
-            Strings.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
+            Strings.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[4].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[8].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[12].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[1].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[5].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[9].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[13].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[2].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[6].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[10].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[14].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[3].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[7].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[11].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
+            Strings.Add("glColor4d(" + (Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
             // p is kept in the range 1 to 3 before it reaches the spline.
             int p = 1;
             if (p < 1)
@@ -68,10 +69,10 @@ namespace NewMath.Geometry.Solids
                 // Strip order bottom i, bottom i + 1, top i, top i + 1 gives the two triangles of
                 // each side rectangle.
                 Strings.Add("glBegin(5)");
-                Strings.Add("glVertex3f(0," + points2d[i].X.ToString() + "," + points2d[i].Y.ToString() + ")");
-                Strings.Add("glVertex3f(0," + points2d[i + 1].X.ToString() + "," + points2d[i + 1].Y.ToString() + ")");
-                Strings.Add("glVertex3f(" + points[i].X.ToString() + "," + points[i].Y.ToString() + "," + points[i].Z.ToString() + ")");
-                Strings.Add("glVertex3f(" + points[i + 1].X.ToString() + "," + points[i + 1].Y.ToString() + "," + points[i + 1].Z.ToString() + ")");
+                Strings.Add("glVertex3f(0," + points2d[i].X.ToString(CultureInfo.InvariantCulture) + "," + points2d[i].Y.ToString(CultureInfo.InvariantCulture) + ")");
+                Strings.Add("glVertex3f(0," + points2d[i + 1].X.ToString(CultureInfo.InvariantCulture) + "," + points2d[i + 1].Y.ToString(CultureInfo.InvariantCulture) + ")");
+                Strings.Add("glVertex3f(" + points[i].X.ToString(CultureInfo.InvariantCulture) + "," + points[i].Y.ToString(CultureInfo.InvariantCulture) + "," + points[i].Z.ToString(CultureInfo.InvariantCulture) + ")");
+                Strings.Add("glVertex3f(" + points[i + 1].X.ToString(CultureInfo.InvariantCulture) + "," + points[i + 1].Y.ToString(CultureInfo.InvariantCulture) + "," + points[i + 1].Z.ToString(CultureInfo.InvariantCulture) + ")");
                 Strings.Add("glEnd()");
             }
 
@@ -82,29 +83,29 @@ namespace NewMath.Geometry.Solids
             // Fan centred on the top cap at (l1Value, 0, 0); it starts and ends at the same rim
             // vertex to close.
             Strings.Add("glBegin(6)");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + ",0,0)");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[1].Point1.X.ToString() + "," + triangles.Triangles[1].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[2].Point1.X.ToString() + "," + triangles.Triangles[2].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[3].Point1.X.ToString() + "," + triangles.Triangles[3].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[5].Point1.X.ToString() + "," + triangles.Triangles[5].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[6].Point1.X.ToString() + "," + triangles.Triangles[6].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[6].Point2.X.ToString() + "," + triangles.Triangles[6].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[5].Point2.X.ToString() + "," + triangles.Triangles[5].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[2].Point2.X.ToString() + "," + triangles.Triangles[2].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(" + l1Value.ToString() + "," + triangles.Triangles[1].Point1.X.ToString() + "," + triangles.Triangles[1].Point1.Y.ToString() + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + ",0,0)");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[1].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[1].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[5].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[5].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[6].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[6].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[6].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[6].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[5].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[5].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(" + l1Value.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[1].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[1].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
             Strings.Add("glEnd()");
             // Same fan mirrored onto the bottom cap at x = 0.
             Strings.Add("glBegin(6)");
             Strings.Add("glVertex3f(0, 0, 0)");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[1].Point1.X.ToString() + "," + triangles.Triangles[1].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point1.X.ToString() + "," + triangles.Triangles[2].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[3].Point1.X.ToString() + "," + triangles.Triangles[3].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[5].Point1.X.ToString() + "," + triangles.Triangles[5].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[6].Point1.X.ToString() + "," + triangles.Triangles[6].Point1.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[6].Point2.X.ToString() + "," + triangles.Triangles[6].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[5].Point2.X.ToString() + "," + triangles.Triangles[5].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point2.X.ToString() + "," + triangles.Triangles[2].Point2.Y.ToString() + ")");
-            Strings.Add("glVertex3f(0," + triangles.Triangles[1].Point1.X.ToString() + "," + triangles.Triangles[1].Point1.Y.ToString() + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[1].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[1].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[3].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[3].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[5].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[5].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[6].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[6].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[6].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[6].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[5].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[5].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[2].Point2.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[2].Point2.Y.ToString(CultureInfo.InvariantCulture) + ")");
+            Strings.Add("glVertex3f(0," + triangles.Triangles[1].Point1.X.ToString(CultureInfo.InvariantCulture) + "," + triangles.Triangles[1].Point1.Y.ToString(CultureInfo.InvariantCulture) + ")");
             Strings.Add("glEnd()");
             // Balances the push so the transform stays local to this body.
             Strings.Add("glPopMatrix()");

@@ -1,6 +1,7 @@
 using NewMath.Algebra;
 using NewMath.Smart3D;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -37,8 +38,8 @@ namespace NewMath.Geometry.Solids
                 Matrix4D m1 = TransformationMatrix2;
                 Matrix4D m2 = TransformationMatrix3;
                 Strings.Add("glPushMatrix()");
-                Strings.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} {" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} {" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} {" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
-                Strings.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
+                Strings.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[4].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[8].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[12].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[1].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[5].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[9].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[13].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[2].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[6].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[10].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[14].ToString(CultureInfo.InvariantCulture) + "} {" + TransformationMatrix[3].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[7].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[11].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
+                Strings.Add("glColor4d(" + (Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
                 // One strip alternating the first and second outline point by point forms the band
                 // joining the two outlines.
                 Strings.Add("glBegin(5)");
@@ -55,15 +56,15 @@ namespace NewMath.Geometry.Solids
                     otherVector3D.TransformBy(m1);
                     SecondVertices[i] = otherVector3D;
 
-                    Strings.Add("glVertex3f(" + Vertices1[i].X.ToString() + "," + Vertices1[i].Y.ToString() + "," + Vertices1[i].Z.ToString() + ")");
-                    Strings.Add("glVertex3f(" + SecondVertices[i].X.ToString() + "," + SecondVertices[i].Y.ToString() + "," + SecondVertices[i].Z.ToString() + ")");
+                    Strings.Add("glVertex3f(" + Vertices1[i].X.ToString(CultureInfo.InvariantCulture) + "," + Vertices1[i].Y.ToString(CultureInfo.InvariantCulture) + "," + Vertices1[i].Z.ToString(CultureInfo.InvariantCulture) + ")");
+                    Strings.Add("glVertex3f(" + SecondVertices[i].X.ToString(CultureInfo.InvariantCulture) + "," + SecondVertices[i].Y.ToString(CultureInfo.InvariantCulture) + "," + SecondVertices[i].Z.ToString(CultureInfo.InvariantCulture) + ")");
                 }
 
                 // The first pair is repeated to close the band into a loop.
                 if (Vertices1.Count > 2)
                 {
-                    Strings.Add("glVertex3f(" + Vertices1[0].X.ToString() + "," + Vertices1[0].Y.ToString() + "," + Vertices1[0].Z.ToString() + ")");
-                    Strings.Add("glVertex3f(" + SecondVertices[0].X.ToString() + "," + SecondVertices[0].Y.ToString() + "," + SecondVertices[0].Z.ToString() + ")");
+                    Strings.Add("glVertex3f(" + Vertices1[0].X.ToString(CultureInfo.InvariantCulture) + "," + Vertices1[0].Y.ToString(CultureInfo.InvariantCulture) + "," + Vertices1[0].Z.ToString(CultureInfo.InvariantCulture) + ")");
+                    Strings.Add("glVertex3f(" + SecondVertices[0].X.ToString(CultureInfo.InvariantCulture) + "," + SecondVertices[0].Y.ToString(CultureInfo.InvariantCulture) + "," + SecondVertices[0].Z.ToString(CultureInfo.InvariantCulture) + ")");
                 }
 
                 Strings.Add("glEnd()");

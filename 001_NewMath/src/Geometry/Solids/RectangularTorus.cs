@@ -1,5 +1,6 @@
 using NewMath.Algebra;
 using NewMath.Smart3D;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -19,9 +20,9 @@ namespace NewMath.Geometry.Solids
             buffer.Add("glPushMatrix()");
             // The matrix is written one row per brace group, taking elements 0,4,8,12 then
             // 1,5,9,13 and so on, so a column-major array prints as rows.
-            buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} " + "{" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} " + "{" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} " + "{" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
+            buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[4].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[8].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[12].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[1].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[5].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[9].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[13].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[2].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[6].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[10].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[14].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[3].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[7].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[11].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
 
-            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
+            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
 
             int i;
             double angle, angle_prev;
@@ -51,7 +52,7 @@ namespace NewMath.Geometry.Solids
                 x = System.Math.Cos(angle);
                 y = System.Math.Sin(angle);
 
-                buffer.Add("glBegin(" + 5.ToString() + ")");
+                buffer.Add("glBegin(" + 5.ToString(CultureInfo.InvariantCulture) + ")");
                 // The loop runs DETAIL_ANGLE+1 times, so each strip holds 2*(DETAIL_ANGLE+1)
                 // vertices and closes at the final angle.
                 for (i = DETAIL_ANGLE; i >= 0; i += -1)
@@ -61,24 +62,24 @@ namespace NewMath.Geometry.Solids
                     y_prev = System.Math.Sin(angle_prev);
                     if (k == 0)
                     {
-                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
-                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + (-(L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + ((L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
 
                     }
                     else if (k == 1)
                     {
-                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
-                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + (-(L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + ((L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
                     }
                     else if (k == 2)
                     {
-                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
-                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + ((L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + ((L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
                     }
                     else if (k == 3)
                     {
-                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
-                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + (-(L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                        buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + (-(L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
                     }
                     angle = angle_prev;
                     x = x_prev;
@@ -100,20 +101,20 @@ namespace NewMath.Geometry.Solids
                 // i == DETAIL_ANGLE cap uses the current point, which is the start angle.
                 if (i == 1)
                 {
-                    buffer.Add("glBegin(" + 5.ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x_prev * (R1 - (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 - (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x_prev * (R1 - (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 - (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x_prev * (R1 + (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 + (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x_prev * (R1 + (L1 / 2.0))).ToString() + "," + (-y_prev * (R1 + (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glBegin(" + 5.ToString(CultureInfo.InvariantCulture) + ")");
+                    buffer.Add("glVertex3f(" + (x_prev * (R1 - (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y_prev * (R1 - (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + (-(L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                    buffer.Add("glVertex3f(" + (x_prev * (R1 - (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y_prev * (R1 - (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + ((L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                    buffer.Add("glVertex3f(" + (x_prev * (R1 + (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y_prev * (R1 + (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + (-(L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                    buffer.Add("glVertex3f(" + (x_prev * (R1 + (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y_prev * (R1 + (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + ((L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
                     buffer.Add("glEnd()");
                 }
                 else if (i == DETAIL_ANGLE)
                 {
-                    buffer.Add("glBegin(" + 5.ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + (-(L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString() + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
-                    buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString() + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString() + "," + ((L2 / 2.0)).ToString() + ")");
+                    buffer.Add("glBegin(" + 5.ToString(CultureInfo.InvariantCulture) + ")");
+                    buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + (-(L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                    buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + (-(L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                    buffer.Add("glVertex3f(" + (x * (R1 - (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 - (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + ((L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
+                    buffer.Add("glVertex3f(" + (x * (R1 + (L1 / 2.0))).ToString(CultureInfo.InvariantCulture) + "," + (-y * (R1 + (L1 / 2.0)) + R1).ToString(CultureInfo.InvariantCulture) + "," + ((L2 / 2.0)).ToString(CultureInfo.InvariantCulture) + ")");
                     buffer.Add("glEnd()");
                 }
                 angle = angle_prev;

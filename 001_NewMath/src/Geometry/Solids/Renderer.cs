@@ -2,6 +2,7 @@ using NewMath.Algebra;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -36,12 +37,12 @@ namespace NewMath.Geometry.Solids
 
         public void Normal3(Vector3D vector)
         {
-            OpenGlBuffer.Add("glNormal3f(" + vector.X + ", " + vector.Y + ", " + vector.Z + ")");
+            OpenGlBuffer.Add("glNormal3f(" + vector.X.ToString(CultureInfo.InvariantCulture) + ", " + vector.Y.ToString(CultureInfo.InvariantCulture) + ", " + vector.Z.ToString(CultureInfo.InvariantCulture) + ")");
         }
 
         public void Normal3(double x, double y, double z)
         {
-            OpenGlBuffer.Add("glNormal3f(" + x + ", " + y + ", " + z + ")");
+            OpenGlBuffer.Add("glNormal3f(" + x.ToString(CultureInfo.InvariantCulture) + ", " + y.ToString(CultureInfo.InvariantCulture) + ", " + z.ToString(CultureInfo.InvariantCulture) + ")");
         }
 
         public void Edge(int value)
@@ -78,12 +79,12 @@ namespace NewMath.Geometry.Solids
         {
             // Vertices are rounded to 3 decimals, while normals and matrices are written
             // unrounded.
-            OpenGlBuffer.Add("glVertex3f(" + System.Math.Round(vector.X, 3) + "," + System.Math.Round(vector.Y, 3) + "," + System.Math.Round(vector.Z, 3) + ")");
+            OpenGlBuffer.Add("glVertex3f(" + System.Math.Round(vector.X, 3).ToString(CultureInfo.InvariantCulture) + "," + System.Math.Round(vector.Y, 3).ToString(CultureInfo.InvariantCulture) + "," + System.Math.Round(vector.Z, 3).ToString(CultureInfo.InvariantCulture) + ")");
         }
 
         public void MultiplyMatrix(double[] matrix)
         {
-            OpenGlBuffer.Add("glMultMatrixd( { " + matrix[0] + ", " + matrix[4] + ", " + matrix[8] + ", " + matrix[12] + "} {" + matrix[1] + ", " + matrix[5] + ", " + matrix[9] + ", " + matrix[13] + "} {" + matrix[2] + ", " + matrix[6] + ", " + matrix[10] + ", " + matrix[14] + "} {" + matrix[3] + ", " + matrix[7] + ", " + matrix[11] + ", " + matrix[15] + "} )");
+            OpenGlBuffer.Add("glMultMatrixd( { " + matrix[0].ToString(CultureInfo.InvariantCulture) + ", " + matrix[4].ToString(CultureInfo.InvariantCulture) + ", " + matrix[8].ToString(CultureInfo.InvariantCulture) + ", " + matrix[12].ToString(CultureInfo.InvariantCulture) + "} {" + matrix[1].ToString(CultureInfo.InvariantCulture) + ", " + matrix[5].ToString(CultureInfo.InvariantCulture) + ", " + matrix[9].ToString(CultureInfo.InvariantCulture) + ", " + matrix[13].ToString(CultureInfo.InvariantCulture) + "} {" + matrix[2].ToString(CultureInfo.InvariantCulture) + ", " + matrix[6].ToString(CultureInfo.InvariantCulture) + ", " + matrix[10].ToString(CultureInfo.InvariantCulture) + ", " + matrix[14].ToString(CultureInfo.InvariantCulture) + "} {" + matrix[3].ToString(CultureInfo.InvariantCulture) + ", " + matrix[7].ToString(CultureInfo.InvariantCulture) + ", " + matrix[11].ToString(CultureInfo.InvariantCulture) + ", " + matrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
         }
 
         /// <summary>
@@ -105,8 +106,8 @@ namespace NewMath.Geometry.Solids
 
         public void Color(Color color)
         {
-            OpenGlBuffer.Add(string.Format("glMaterialfv(1032,4608, {{ {0}, {1}, {2}, 1.000000 }} )", (color.R / 255.0), (color.G / 255.0), color.B / 255.0));
-            OpenGlBuffer.Add(string.Format("glMaterialfv(1032,4609, {{ {0}, {1}, {2}, 1.000000 }} )", (0.75 * color.R / 255), (0.75 * color.G / 255), 0.75 * color.B / 255));
+            OpenGlBuffer.Add(string.Format(CultureInfo.InvariantCulture, "glMaterialfv(1032,4608, {{ {0}, {1}, {2}, 1.000000 }} )", (color.R / 255.0), (color.G / 255.0), color.B / 255.0));
+            OpenGlBuffer.Add(string.Format(CultureInfo.InvariantCulture, "glMaterialfv(1032,4609, {{ {0}, {1}, {2}, 1.000000 }} )", (0.75 * color.R / 255), (0.75 * color.G / 255), 0.75 * color.B / 255));
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using NewMath.Algebra;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -21,9 +22,9 @@ namespace NewMath.Geometry.Solids
             arcAngle = -(arcAngle + Helper.ToRad(90));
 
             buffer.Add("glPushMatrix()");
-            buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} " + "{" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} " + "{" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} " + "{" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
+            buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[4].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[8].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[12].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[1].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[5].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[9].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[13].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[2].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[6].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[10].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[14].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[3].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[7].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[11].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
 
-            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
+            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
 
             int DETAIL_LEVEL = 72;
             // As in the other primitives, the first matching test wins: 8 below 0.1, 18 below 10,
@@ -51,7 +52,7 @@ namespace NewMath.Geometry.Solids
                 // poles.
                 if ((i != 0) && (i != DETAIL_ANGLE2 - 1))
                 {
-                    buffer.Add("glBegin(" + 5.ToString() + ")");
+                    buffer.Add("glBegin(" + 5.ToString(CultureInfo.InvariantCulture) + ")");
                     for (int j = 1; j <= DETAIL_ANGLE + 1; j++)
                     {
                         double angleRad = startAngle2 + ((j - 1) * (arcAngle - startAngle2) / DETAIL_ANGLE);
@@ -62,18 +63,18 @@ namespace NewMath.Geometry.Solids
                         double x1 = d1 * cosA;
                         double y1 = d1 * sinA;
 
-                        buffer.Add("glVertex3f(" + (c1 * yLength).ToString() + "," + (-x1 * xLength).ToString() + "," + (y1 * xLength).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (c1 * yLength).ToString(CultureInfo.InvariantCulture) + "," + (-x1 * xLength).ToString(CultureInfo.InvariantCulture) + "," + (y1 * xLength).ToString(CultureInfo.InvariantCulture) + ")");
 
                         double x2 = d2 * cosA;
                         double y2 = d2 * sinA;
 
-                        buffer.Add("glVertex3f(" + (c2 * yLength).ToString() + "," + (-x2 * xLength).ToString() + "," + (y2 * xLength).ToString() + ")");
+                        buffer.Add("glVertex3f(" + (c2 * yLength).ToString(CultureInfo.InvariantCulture) + "," + (-x2 * xLength).ToString(CultureInfo.InvariantCulture) + "," + (y2 * xLength).ToString(CultureInfo.InvariantCulture) + ")");
                     }
                 }
                 else
                 {
 
-                    buffer.Add("glBegin(" + 6.ToString() + ")");
+                    buffer.Add("glBegin(" + 6.ToString(CultureInfo.InvariantCulture) + ")");
                     // In the last band, the first vertex emitted is on the upper ring, and the
                     // rest follow the lower ring. The first band does the reverse.
                     if (i == (DETAIL_ANGLE2 - 1))
@@ -90,11 +91,11 @@ namespace NewMath.Geometry.Solids
 
                             if (j == 1)
                             {
-                                buffer.Add("glVertex3f(" + (c2 * yLength).ToString() + "," + (-x2 * xLength).ToString() + "," + (y2 * xLength).ToString() + ")");
+                                buffer.Add("glVertex3f(" + (c2 * yLength).ToString(CultureInfo.InvariantCulture) + "," + (-x2 * xLength).ToString(CultureInfo.InvariantCulture) + "," + (y2 * xLength).ToString(CultureInfo.InvariantCulture) + ")");
                             }
                             double x1 = d1 * cosA;
                             double y1 = d1 * sinA;
-                            buffer.Add("glVertex3f(" + (c1 * yLength).ToString() + "," + (-x1 * xLength).ToString() + "," + (y1 * xLength).ToString() + ")");
+                            buffer.Add("glVertex3f(" + (c1 * yLength).ToString(CultureInfo.InvariantCulture) + "," + (-x1 * xLength).ToString(CultureInfo.InvariantCulture) + "," + (y1 * xLength).ToString(CultureInfo.InvariantCulture) + ")");
                         }
                     }
                     else
@@ -110,11 +111,11 @@ namespace NewMath.Geometry.Solids
                             double y1 = d1 * sinA;
                             if (j == 1)
                             {
-                                buffer.Add("glVertex3f(" + (c1 * yLength).ToString() + "," + (-x1 * xLength).ToString() + "," + (y1 * xLength).ToString() + ")");
+                                buffer.Add("glVertex3f(" + (c1 * yLength).ToString(CultureInfo.InvariantCulture) + "," + (-x1 * xLength).ToString(CultureInfo.InvariantCulture) + "," + (y1 * xLength).ToString(CultureInfo.InvariantCulture) + ")");
                             }
                             double x2 = d2 * cosA;
                             double y2 = d2 * sinA;
-                            buffer.Add("glVertex3f(" + (c2 * yLength).ToString() + "," + (-x2 * xLength).ToString() + "," + (y2 * xLength).ToString() + ")");
+                            buffer.Add("glVertex3f(" + (c2 * yLength).ToString(CultureInfo.InvariantCulture) + "," + (-x2 * xLength).ToString(CultureInfo.InvariantCulture) + "," + (y2 * xLength).ToString(CultureInfo.InvariantCulture) + ")");
                         }
                     }
 

@@ -1,5 +1,6 @@
 using NewMath.Algebra;
 using NewMath.Smart3D;
+using System.Globalization;
 
 namespace NewMath.Geometry.Solids
 {
@@ -26,9 +27,9 @@ namespace NewMath.Geometry.Solids
             arcAngle = -(arcAngle + Helper.ToRad(90));
 
             buffer.Add("glPushMatrix()");
-            buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString() + "," + TransformationMatrix[4].ToString() + "," + TransformationMatrix[8].ToString() + "," + TransformationMatrix[12].ToString() + "} " + "{" + TransformationMatrix[1].ToString() + "," + TransformationMatrix[5].ToString() + "," + TransformationMatrix[9].ToString() + "," + TransformationMatrix[13].ToString() + "} " + "{" + TransformationMatrix[2].ToString() + "," + TransformationMatrix[6].ToString() + "," + TransformationMatrix[10].ToString() + "," + TransformationMatrix[14].ToString() + "} " + "{" + TransformationMatrix[3].ToString() + "," + TransformationMatrix[7].ToString() + "," + TransformationMatrix[11].ToString() + "," + TransformationMatrix[15].ToString() + "} )");
+            buffer.Add("glMultMatrixd( { " + TransformationMatrix[0].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[4].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[8].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[12].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[1].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[5].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[9].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[13].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[2].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[6].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[10].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[14].ToString(CultureInfo.InvariantCulture) + "} " + "{" + TransformationMatrix[3].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[7].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[11].ToString(CultureInfo.InvariantCulture) + "," + TransformationMatrix[15].ToString(CultureInfo.InvariantCulture) + "} )");
 
-            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString() + "," + (Color.g / 255.0).ToString() + "," + (Color.b / 255.0).ToString() + "," + (Color.a / 255.0).ToString() + ")");
+            buffer.Add("glColor4d(" + (Color.r / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.g / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.b / 255.0).ToString(CultureInfo.InvariantCulture) + "," + (Color.a / 255.0).ToString(CultureInfo.InvariantCulture) + ")");
 
             int DETAIL_LEVEL = 72;
             if (Helper.ToDouble(this.D1.NumericValue) < 0.1) DETAIL_LEVEL = 8;
@@ -37,7 +38,7 @@ namespace NewMath.Geometry.Solids
             DETAIL_ANGLE = DETAIL_LEVEL;
             // Abs allows A2 to be below A1. The band steps still use the signed difference, so the
             // sweep direction follows A1 to A2.
-            DETAIL_ANGLE2 = System.Convert.ToInt32((Helper.ToDeg(System.Math.Abs(endAngle - startAngle)) / 10) * (DETAIL_LEVEL / 36.0));
+            DETAIL_ANGLE2 = System.Math.Max(1, System.Convert.ToInt32((Helper.ToDeg(System.Math.Abs(endAngle - startAngle)) / 10) * (DETAIL_LEVEL / 36.0)));
             if (DETAIL_ANGLE < 0) DETAIL_ANGLE = -DETAIL_ANGLE;
             for (i = 0; i <= (DETAIL_ANGLE2 - 1); i++)
             {
@@ -49,7 +50,7 @@ namespace NewMath.Geometry.Solids
                 var c2 = System.Math.Sin(k);
                 double d2 = System.Math.Cos(k);
 
-                buffer.Add("glBegin(" + 5.ToString() + ")");
+                buffer.Add("glBegin(" + 5.ToString(CultureInfo.InvariantCulture) + ")");
                 for (int i2 = 1; i2 <= DETAIL_ANGLE + 1; i2++)
                 {
                     double bf = startAngle2 + ((i2 - 1) * (arcAngle - startAngle2) / DETAIL_ANGLE);
@@ -57,10 +58,10 @@ namespace NewMath.Geometry.Solids
                     var c = System.Math.Sin(bf);
                     x = d2 * d;
                     y = d2 * c;
-                    buffer.Add("glVertex3f(" + (c2 * y_length).ToString() + "," + (-x * z).ToString() + "," + (y * z).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (c2 * y_length).ToString(CultureInfo.InvariantCulture) + "," + (-x * z).ToString(CultureInfo.InvariantCulture) + "," + (y * z).ToString(CultureInfo.InvariantCulture) + ")");
                     x = d1 * d;
                     y = d1 * c;
-                    buffer.Add("glVertex3f(" + (c1 * y_length).ToString() + "," + (-x * z).ToString() + "," + (y * z).ToString() + ")");
+                    buffer.Add("glVertex3f(" + (c1 * y_length).ToString(CultureInfo.InvariantCulture) + "," + (-x * z).ToString(CultureInfo.InvariantCulture) + "," + (y * z).ToString(CultureInfo.InvariantCulture) + ")");
                 }
                 buffer.Add("glEnd()");
             }

@@ -190,7 +190,7 @@ namespace NewMath.Geometry.Triangles
 			num3 = Math.Sqrt(num3);
 			if (num3.Equals(0.0))
 			{
-				value = Helper.ToRad(90.0);
+				num = Helper.ToRad(90.0);
 			}
 			else
 			{

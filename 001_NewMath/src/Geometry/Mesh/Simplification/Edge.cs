@@ -136,7 +136,7 @@ namespace NewMath.Geometry.Mesh.Simplification
         /// <param name="other">The other object.</param>
         /// <returns>bool for equality of both edges.</returns>
         public bool Equals(Edge other)
-            => Start == other.Start && End == other.End;
+            => !(other is null) && Start == other.Start && End == other.End;
 
         /// <summary> Check the equality. </summary>
         /// <param name="obj">The other object.</param>
@@ -164,14 +164,14 @@ namespace NewMath.Geometry.Mesh.Simplification
         /// <param name="right">The right.</param>
         /// <returns>bool for equality of both edges.</returns>
         public static bool operator ==(Edge left, Edge right)
-            => left.Equals(right);
+            => left is null ? right is null : left.Equals(right);
 
         /// <summary>Checks whether both edge are not equal.</summary>
         /// <param name="left">The left.</param>
         /// <param name="right">The right.</param>
         /// <returns>bool for equality of both edges.</returns>
         public static bool operator !=(Edge left, Edge right)
-            => !left.Equals(right);
+            => !(left == right);
 
         #endregion
     }

@@ -44,10 +44,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         }
 
         /// <summary>
-        /// GlobalScale is not set by this constructor, so it stays 0.
+        /// GlobalScale is set to 1 by this constructor, so the handle mesh has its unscaled sizes.
         /// </summary>
         public AngularHandleShapeDefinition(int aspect, double angle1Minimum, double angle1Maximum, double angle, string usesParameter, Vector3D rotation, Vector3D translation)
         {
+            GlobalScale = 1;
             Aspect = aspect;
             Angle1Maximum = angle1Maximum;
             Angle1Minimum = angle1Minimum;

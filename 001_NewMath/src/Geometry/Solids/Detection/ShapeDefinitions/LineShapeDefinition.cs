@@ -282,8 +282,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
         }
 
         public override int TriangleCount(int quality) {
-            // Two triangles per vertex. This is not derived from the tube mesh PlaceLine builds.
-            return Vertices.Count * 2;
+            // Six triangles per segment, the sides of the three-sided tube PlaceLine builds.
+            return System.Math.Max(Vertices.Count - 1, 0) * 6;
         }
     }
 }

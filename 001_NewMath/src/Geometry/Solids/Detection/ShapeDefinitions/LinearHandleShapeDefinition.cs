@@ -31,11 +31,12 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
         }
 
         /// <summary>
-        /// This constructor leaves Name, Path, Color and GlobalScale at their defaults. A mesh
-        /// built from it therefore has its marker radii scaled by zero.
+        /// This constructor leaves Name, Path and Color at their defaults and sets GlobalScale to 1,
+        /// so a mesh built from it has its marker radii at their unscaled sizes.
         /// </summary>
         public LinearHandleShapeDefinition(int aspect, double length1Minimum, double length1Maximum, double length, string usesParameter,
                                            Vector3D rotation, Vector3D translation) {
+            GlobalScale = 1;
             Aspect = aspect;
             Length1Maximum = length1Maximum;
             Length1Minimum = length1Minimum;
