@@ -47,6 +47,7 @@ namespace NewMath.Tests
             Assert.Equal("-1", Evaluate("\"abc\" = L1", abc));
             Assert.Equal("-1", Evaluate("L1 = \"abc\"", abc));
             Assert.Equal("0", Evaluate("L1 <> \"abc\"", abc));
+            Assert.Equal("1", Evaluate("iif(T1 = \"DN 50\", 1, 2)", (e, r) => "'DN 50'"));
             Assert.Equal("-3", Evaluate("int(-2.5)"));
             Assert.Equal("2", Evaluate("iif(0 * -1, 1, 2)"));
         }

@@ -55,7 +55,9 @@ namespace NewMath.Tests
                 "1 PlaceExtrudedText 0.5 0.1 0 0 90 10 20 30",
                 "Text with spaces",
                 "3 PlaceUnion 0 0 90 10 20 30",
+                "3 PlaceUnion 0 0 0 5 0 0",
                 "3 PlaceBox 1 1 1 0 0 0 0 0 0",
+                "3 EndUnion",
                 "3 PlaceSphere 2 0 0 0 5 0 0",
                 "3 EndUnion",
             };

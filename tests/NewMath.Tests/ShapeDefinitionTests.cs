@@ -387,13 +387,15 @@ namespace NewMath.Tests
             List<Geometry.Solids.TreeCell> Cells(params string[] values) => values.Select(v => new Geometry.Solids.TreeCell { NumericValue = v }).ToList();
             var body = new Geometry.Solids.Body { Vertices = Cells("0", "0", "0", "1", "0", "0", "0", "1", "0"), Vertices2 = Cells("0", "0", "1", "1", "0", "1", "0", "1", "1") };
             body.TransformationMatrix3 = new Matrix4D(0, 0, 0, 0, 0, 5);
+            body.TransformationMatrix = new Matrix4D(0, 0, 0, 100, 0, 0);
 
             var mesh = new PolygonObjectShapeDefinition(body).GetMesh(1);
 
-            // As Solids/PolygonObject draws it: the first outline moved to Z 5, the second at Z 1.
-            AssertNear(new Vector3D(0, 0, 5), mesh.GetVertices()[0]);
-            AssertNear(new Vector3D(0, 0, 1), mesh.GetVertices()[1]);
-            AssertBounds(new Vector3D(0, 0, 1), new Vector3D(1, 1, 5), mesh.GetBounds(false));
+            // As Solids/PolygonObject draws it: the first outline moved to Z 5, the second at Z 1,
+            // both placed by the body at X 100.
+            AssertNear(new Vector3D(100, 0, 5), mesh.GetVertices()[0]);
+            AssertNear(new Vector3D(100, 0, 1), mesh.GetVertices()[1]);
+            AssertBounds(new Vector3D(100, 0, 1), new Vector3D(101, 1, 5), mesh.GetBounds(false));
         }
 
         [Fact]
@@ -476,7 +478,7 @@ namespace NewMath.Tests
         }
 
         [Fact]
-        public void EccentricTransitionElementRoundEndAndItsHandlesSitAtTheOffset()
+        public void EccentricTransitionElementRoundEndAndItsHandlesSitAtTheOffsetAndTurnWithIt()
         {
             var element = new EccentricTransitionElementShapeDefinition(1, 0, Math.PI / 6, 2, 4, 4, 10, 1, 0.5, Zero, Zero);
 
@@ -487,6 +489,27 @@ namespace NewMath.Tests
             AssertNear(new Vector3D(Math.Cos(Math.PI / 6), 0, -Math.Sin(Math.PI / 6)), circle.Normal, 3);
             AssertNear(new Vector3D(10, 1, 0.5), element.GetAngularHandles().Last().Translation);
             AssertNear(new Vector3D(10, 0, 0.5), element.GetLinearHandles().First().Translation);
+
+            // Turned a quarter about Z, the Length3 handle turns with the element.
+            var turned = new EccentricTransitionElementShapeDefinition(1, 0, 0, 2, 4, 4, 10, 0, 0, new Vector3D(0, 0, Math.PI / 2), Zero);
+            AssertNear(new Vector3D(0, 0, Math.PI / 2), turned.GetLinearHandles().ElementAt(1).Rotation);
+        }
+
+        [Fact]
+        public void ExtrudedSolidMeshFacesOutward()
+        {
+            var profile = new List<Vector2D> { new Vector2D(0, 0), new Vector2D(2, 0), new Vector2D(2, 1), new Vector2D(0, 1) };
+
+            var mesh = new ExtrudedSolidShapeDefinition(1, 0, 5, profile, Zero, Zero).GetMesh(8);
+
+            // Walls and caps all face outwards: the signed volume is the prism's 2 * 1 * 5, and the
+            // first wall, on the edge at Z 1, has its normal along +Z.
+            var v = mesh.GetVertices();
+            var volume = 0.0;
+            for (var t = 0; t < mesh.Triangles.Count; t += 3)
+                volume += Vector3D.Dot(v[mesh.Triangles[t]], v[mesh.Triangles[t + 1]] * v[mesh.Triangles[t + 2]]) / 6;
+            Assert.Equal(10, volume, 9);
+            AssertNear(new Vector3D(0, 0, 1), mesh.GetNormals()[0]);
         }
 
         [Fact]

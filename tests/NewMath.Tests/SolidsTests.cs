@@ -17,11 +17,11 @@ namespace NewMath.Tests
     public class SolidsTests
     {
         // The bodies write numbers invariantly whatever the current culture, so the tests write
-        // them under one with decimal commas and read them invariantly.
+        // them under one with decimal commas and its own minus sign and read them invariantly.
         private static T UnderDecimalCommas<T>(Func<T> write)
         {
             var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
             try
             {
                 return write();
@@ -377,7 +377,7 @@ namespace NewMath.Tests
         [Fact]
         public void SphericalSegmentCommandWritesDiameterAndDirectionAngles()
         {
-            var command = SphericalSegment.SuperSymbolCommand((Aspects)3, 2, 5, 10, 20, 30, new Vector3D(-0.6, 0.6, Math.Sqrt(0.28)), new Vector3D(1, 2, 3));
+            var command = UnderDecimalCommas(() => SphericalSegment.SuperSymbolCommand((Aspects)3, 2, 5, 10, 20, 30, new Vector3D(-0.6, 0.6, Math.Sqrt(0.28)), new Vector3D(1, 2, 3)));
 
             var p = Tokens(command, "PlaceSphericalSegment");
 

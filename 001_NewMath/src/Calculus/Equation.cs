@@ -691,10 +691,10 @@ namespace NewMath.Calculus
 
                                 default:
                                     // A token quoted at both ends is text and is pushed without
-                                    // its double quotes.
+                                    // its double quotes, with its spaces back in place of tabs.
                                     if (splitEquation[i].Substring(0, 1) == "\"" & splitEquation[i].LastIndexOf("\"", StringComparison.Ordinal) == splitEquation[i].Length - 1)
                                     {
-                                        evaluationStack.Push(splitEquation[i].Trim(Convert.ToChar("\"")));
+                                        evaluationStack.Push(splitEquation[i].Trim(Convert.ToChar("\"")).Replace("\t", " "));
                                     }
                                     else
                                     {

@@ -442,17 +442,23 @@ namespace NewMath.Geometry
 
                                 case "PlaceUnion":
                                     {
-                                        // Collects lines up to the first one that contains
-                                        // "EndUnion" anywhere in its text. That line is consumed
-                                        // but not kept. Without such a line, all remaining input
-                                        // goes into the union.
+                                        // Collects lines up to the one that contains "EndUnion"
+                                        // anywhere in its text and closes this union; a nested
+                                        // union's lines are kept whole. That line is consumed but
+                                        // not kept. Without such a line, all remaining input goes
+                                        // into the union.
                                         List<string> lines2 = new List<string>();
+                                        int nestedUnions = 0;
                                         while (enumerator.MoveNext())
                                         {
                                             var line2 = enumerator.Current;
-                                            if (line2.Contains("EndUnion"))
+                                            if (line2.Contains("EndUnion") && nestedUnions-- == 0)
                                             {
                                                 break;
+                                            }
+                                            if (line2.Contains("PlaceUnion"))
+                                            {
+                                                nestedUnions++;
                                             }
 
                                             lines2.Add(line2);

@@ -175,7 +175,7 @@ namespace UniversalPlantDesignerShared.Collections {
         }
 
         public bool Remove(KeyValuePair<TKey?, TValue> item) {
-            return Remove(item.Key);
+            return Contains(item) && Remove(item.Key);
         }
         /// <summary>
         /// The null key adds one to the count. For example, 3 ordinary keys plus a set null key

@@ -1,6 +1,7 @@
 using NewMath.Algebra;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace NewMath.Geometry.Solids
@@ -361,8 +362,8 @@ namespace NewMath.Geometry.Solids
 
         /// <summary>
         /// Appends each parameter with a space. NaN becomes 0.001, and values are rounded to 3
-        /// places and written back through ref. Commas become dots, so a culture using decimal
-        /// commas still produces output like "cmd 1.5 2".
+        /// places and written back through ref. Numbers are written invariantly (and commas become
+        /// dots), so any culture produces output like "cmd 1.5 -2".
         /// </summary>
         public static string CommandString(string text, ref double[] parameters)
 		{
@@ -375,7 +376,7 @@ namespace NewMath.Geometry.Solids
 					parameters[i] = 0.001;
 				}
 				parameters[i] = Math.Round(parameters[i], 3);
-				str = string.Format("{0} {1}", str, parameters[i]);
+				str = string.Format(CultureInfo.InvariantCulture, "{0} {1}", str, parameters[i]);
 			}
 			str = str.Replace(",", ".");
 			return str;

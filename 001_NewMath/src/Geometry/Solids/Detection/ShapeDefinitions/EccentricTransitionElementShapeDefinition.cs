@@ -153,9 +153,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             var matrix = new Matrix4D(Rotation, Translation);
             var rotationMatrix = new Matrix4D(Rotation, Vector3D.Zero);
 
-            yield return new AngularHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Angle1, string.Empty, rotationMatrix.Transform(Vector3D.Zero), matrix.Transform(Vector3D.Zero));
+            yield return new AngularHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Angle1, string.Empty, (rotationMatrix * new Matrix4D(Vector3D.Zero, Vector3D.Zero)).Angles(), matrix.Transform(Vector3D.Zero));
 
-            yield return new AngularHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Angle2, string.Empty, rotationMatrix.Transform(Vector3D.Zero), matrix.Transform(new Vector3D(Length3, Length4, Length5)));
+            yield return new AngularHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Angle2, string.Empty, (rotationMatrix * new Matrix4D(Vector3D.Zero, Vector3D.Zero)).Angles(), matrix.Transform(new Vector3D(Length3, Length4, Length5)));
         }
         
         public override IEnumerable<LinearHandleShapeDefinition> GetLinearHandles()
@@ -166,13 +166,13 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             var half = Diameter / 2;
 
             // Radius handle at the round end, its direction turned 90 degrees about Z.
-            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, half, string.Empty, rotationMatrix.Transform(new Vector3D(0, 0, Helper.ToRad(90))), matrix.Transform(new Vector3D(Length3, -half + Length4, Length5)));
+            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, half, string.Empty, (rotationMatrix * new Matrix4D(new Vector3D(0, 0, Helper.ToRad(90)), Vector3D.Zero)).Angles(), matrix.Transform(new Vector3D(Length3, -half + Length4, Length5)));
 
-            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Length3, string.Empty, rotationMatrix.Transform(new Vector3D(0, 0, 0)), matrix.Transform(new Vector3D(0, 0, 0)));
+            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Length3, string.Empty, (rotationMatrix * new Matrix4D(new Vector3D(0, 0, 0), Vector3D.Zero)).Angles(), matrix.Transform(new Vector3D(0, 0, 0)));
 
-            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Length2, string.Empty, rotationMatrix.Transform(new Vector3D(0, 0, Helper.ToRad(90))), matrix.Transform(new Vector3D(0, 0, 0)));
+            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Length2, string.Empty, (rotationMatrix * new Matrix4D(new Vector3D(0, 0, Helper.ToRad(90)), Vector3D.Zero)).Angles(), matrix.Transform(new Vector3D(0, 0, 0)));
 
-            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Length1, string.Empty, rotationMatrix.Transform(new Vector3D(0, Helper.ToRad(90), 0)), matrix.Transform(new Vector3D(0, 0, 0)));
+            yield return new LinearHandleShapeDefinition(Aspect, 0, double.PositiveInfinity, Length1, string.Empty, (rotationMatrix * new Matrix4D(new Vector3D(0, Helper.ToRad(90), 0), Vector3D.Zero)).Angles(), matrix.Transform(new Vector3D(0, 0, 0)));
         }
         
         public override IEnumerable<Vector3D> GetCornerPoints()

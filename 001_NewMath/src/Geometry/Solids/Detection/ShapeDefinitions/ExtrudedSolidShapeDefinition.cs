@@ -337,20 +337,22 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                         var v11 = new Vector3D(l1, p1.X, p1.Y);
 
                         // One normal is shared by all four vertices of the quad, so each wall
-                        // segment is shaded flat rather than smoothed across corners.
-                        var normal = (v00 - v10).Normalized * (v01 - v10).Normalized;
+                        // segment is shaded flat rather than smoothed across corners. The
+                        // tessellator's outer loops run anticlockwise and its holes clockwise, so
+                        // this normal points out of the solid.
+                        var normal = (v01 - v10).Normalized * (v00 - v10).Normalized;
 
                         mesh.VerticesAdd(v10, normal, matrix);
                         mesh.VerticesAdd(v00, normal, matrix);
                         mesh.VerticesAdd(v01, normal, matrix);
                         mesh.VerticesAdd(v11, normal, matrix);
 
-                        // Two triangles, (v10, v00, v01) and (v00, v11, v01), split the quad along
-                        // its diagonal.
-                        mesh.TrianglesAdd(verticesStart + i * 4 + 0, verticesStart + i * 4 + 1,
-                            verticesStart + i * 4 + 2, true, false, true);
-                        mesh.TrianglesAdd(verticesStart + i * 4 + 1, verticesStart + i * 4 + 3,
-                            verticesStart + i * 4 + 2, false, true, true);
+                        // Two triangles, (v10, v01, v00) and (v00, v01, v11), split the quad along
+                        // its diagonal and face the way the normal points.
+                        mesh.TrianglesAdd(verticesStart + i * 4 + 0, verticesStart + i * 4 + 2,
+                            verticesStart + i * 4 + 1, true, false, true);
+                        mesh.TrianglesAdd(verticesStart + i * 4 + 1, verticesStart + i * 4 + 2,
+                            verticesStart + i * 4 + 3, false, true, true);
                     }
                 }
 

@@ -54,13 +54,13 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             Vertices2 = new List<Vector3D>();
             // body.Vertices and body.Vertices2 are flat X,Y,Z sequences; as in Solids/PolygonObject
             // the first outline is moved by TransformationMatrix3 and the second by
-            // TransformationMatrix2.
+            // TransformationMatrix2, and both then by the body's TransformationMatrix.
             for (var i = 0; i < body.Vertices.Count / 3; i++)
-                Vertices1.Add(body.TransformationMatrix3.Transform(new Vector3D(Helper.ToDouble(body.Vertices[i * 3].NumericValue),
-                    Helper.ToDouble(body.Vertices[i * 3 + 1].NumericValue), Helper.ToDouble(body.Vertices[i * 3 + 2].NumericValue))));
+                Vertices1.Add(body.TransformationMatrix.Transform(body.TransformationMatrix3.Transform(new Vector3D(Helper.ToDouble(body.Vertices[i * 3].NumericValue),
+                    Helper.ToDouble(body.Vertices[i * 3 + 1].NumericValue), Helper.ToDouble(body.Vertices[i * 3 + 2].NumericValue)))));
             for (var i = 0; i < body.Vertices2.Count / 3; i++)
-                Vertices2.Add(body.TransformationMatrix2.Transform(new Vector3D(Helper.ToDouble(body.Vertices2[i * 3].NumericValue),
-                    Helper.ToDouble(body.Vertices2[i * 3 + 1].NumericValue), Helper.ToDouble(body.Vertices2[i * 3 + 2].NumericValue))));
+                Vertices2.Add(body.TransformationMatrix.Transform(body.TransformationMatrix2.Transform(new Vector3D(Helper.ToDouble(body.Vertices2[i * 3].NumericValue),
+                    Helper.ToDouble(body.Vertices2[i * 3 + 1].NumericValue), Helper.ToDouble(body.Vertices2[i * 3 + 2].NumericValue)))));
         }
 
         public override Collider GetCollider()
