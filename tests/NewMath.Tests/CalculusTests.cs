@@ -21,7 +21,7 @@ namespace NewMath.Tests
         [InlineData("1 / 0", "Error: Division by Zero")]
         [InlineData("\"a b\"", "a b")]
         [InlineData("1 OR 1 AND 0", "1")]
-        [InlineData("iif(1, \"a,(b)\", \"c\")", "a,(b)")]
+        [InlineData("iif(1, \"a,(b°\", \"c\")", "a,(b°")]
         public void EvaluateGivesTheResultAsText(string text, string expected)
         {
             Assert.Equal(expected, Evaluate(text));

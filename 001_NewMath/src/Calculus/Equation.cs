@@ -89,17 +89,15 @@ namespace NewMath.Calculus
                         }
                     }
 
-                    // Puts a space before each degree sign so that it splits off as its own token.
-                    _equation = _equation.Replace("°", " °");
-
                     // Only the parts outside quoted text (the even parts between double quotes)
-                    // are split. Each comma closes one argument group and opens the next.
+                    // are split. A degree sign gets a space before it so that it splits off as its
+                    // own token. Each comma closes one argument group and opens the next.
                     // "max(a,b)" becomes "max ( a ) ( b )", so every argument reaches the output
                     // before the function.
                     string[] quotedParts = _equation.Split('"');
                     for (int i = 0; i <= quotedParts.GetUpperBound(0); i += 2)
                     {
-                        quotedParts[i] = quotedParts[i].Replace("(", " ( ").Replace(")", " ) ").Replace(",", " ) ( ");
+                        quotedParts[i] = quotedParts[i].Replace("°", " °").Replace("(", " ( ").Replace(")", " ) ").Replace(",", " ) ( ");
                     }
                     _equation = string.Join("\"", quotedParts);
 
@@ -154,15 +152,21 @@ namespace NewMath.Calculus
                         int leftParenthesesCount = 0;
                         int rightParenthesesCount = 0;
 
+                        // Parentheses inside quoted text are not counted, as they were not split.
+                        isInString = false;
                         for (int i = 0; i <= _equation.Length - 1; i++)
                         {
                             switch (_equation[i])
                             {
-                                case '(':
+                                case '"':
+                                    isInString = !isInString;
+                                    break;
+
+                                case '(' when !isInString:
                                     leftParenthesesCount++;
                                     break;
 
-                                case ')':
+                                case ')' when !isInString:
                                     rightParenthesesCount++;
                                     break;
                             }
