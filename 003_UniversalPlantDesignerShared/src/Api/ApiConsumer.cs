@@ -43,16 +43,16 @@ namespace UniversalPlantDesignerShared.Api
                 Thread.Sleep(100);
             }
 
-            var responseBuffer = Encoding.UTF8.GetBytes(command.Serialize());
+            var commandBytes = Encoding.UTF8.GetBytes(command.Serialize());
 
             var networkStream = _tcpClient.GetStream();
 
             // Each message is framed by a 4-byte big-endian length prefix, so a 300-byte payload
             // is sent as 00 00 01 2C followed by the 300 bytes.
-            var commandLength = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(responseBuffer.Length));
+            var commandLength = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(commandBytes.Length));
 
             networkStream.Write(commandLength, 0, commandLength.Length);
-            networkStream.Write(responseBuffer, 0, responseBuffer.Length);
+            networkStream.Write(commandBytes, 0, commandBytes.Length);
         }
 
         protected virtual void OnResponseReceived(ResponseReceivedEventArgs e)
@@ -98,22 +98,22 @@ namespace UniversalPlantDesignerShared.Api
                                 _tcpMessageBuffer.RemoveRange(0, messageLength);
                                 messagesApplied = true;
 
-                                var obj = DeserializeResultObject(response);
-                                var requestId = obj.RequestId;
+                                var resultObject = DeserializeResultObject(response);
+                                var requestId = resultObject.RequestId;
                                 // The pending callback runs and is removed under the lock, so it
                                 // cannot race with the timeout removing the same request id.
                                 lock (_results)
                                 {
                                     if (_results.ContainsKey(requestId))
                                     {
-                                        _results[requestId](obj);
+                                        _results[requestId](resultObject);
                                         _results.Remove(requestId);
                                     }
                                 }
 
                                 OnResponseReceived(new ResponseReceivedEventArgs()
                                 {
-                                    Result = obj
+                                    Result = resultObject
                                 });
                             }
                         }
