@@ -112,13 +112,13 @@ namespace UniversalPlantDesignerShared.Utils
         /// </summary>
         public static string FixInvalidPaths(string modelPath)
         {
-            var regex1 = new Regex("^http/", RegexOptions.IgnoreCase);
-            var regex2 = new Regex("^https/", RegexOptions.IgnoreCase);
-            if (regex1.IsMatch(modelPath))
+            var httpWithoutColon = new Regex("^http/", RegexOptions.IgnoreCase);
+            var httpsWithoutColon = new Regex("^https/", RegexOptions.IgnoreCase);
+            if (httpWithoutColon.IsMatch(modelPath))
             {
                 modelPath = "http:/" + modelPath.Substring(5);
             }
-            else if (regex2.IsMatch(modelPath))
+            else if (httpsWithoutColon.IsMatch(modelPath))
             {
                 modelPath = "https:/" + modelPath.Substring(6);
             }
