@@ -32,11 +32,11 @@ namespace UniversalPlantDesignerShared.Utils
             return false;
         }
 
-        public bool TryParseColorFromExcel(int i, out Color color)
+        public bool TryParseColorFromExcel(int row, out Color color)
         {
             // GetColumnIndex gives -1 when the column is missing, and then no row ever has a
             // colour.
-            if (this._colorColumnIndex == -1)
+            if (_colorColumnIndex == -1)
             {
                 color = new Color();
 
@@ -45,8 +45,8 @@ namespace UniversalPlantDesignerShared.Utils
 
             // Text in the cell is tried first. The cell's own colour is used only if the text
             // fails.
-            return TryParseColor(this._content.GetValue(i, this._colorColumnIndex), out color)
-                    || this._content.TryGetColor(i, this._colorColumnIndex, out color);
+            return TryParseColor(_content.GetValue(row, _colorColumnIndex), out color)
+                    || _content.TryGetColor(row, _colorColumnIndex, out color);
         }
 
         private readonly int _colorColumnIndex;
