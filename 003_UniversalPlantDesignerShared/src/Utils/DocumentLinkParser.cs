@@ -75,34 +75,33 @@ namespace UniversalPlantDesignerShared.Utils
                 }
 
                 var color = new Color();
-                var querySuccessfull = false;
+                var foundColor = false;
 
-                string condition = null;
+                string name = null;
                 switch (parts.Length)
                 {
                     case 4:
-                        condition = parts[2];
-                        querySuccessfull = ColorParser.TryParseColor(parts[3], out color);
+                        name = parts[2];
+                        foundColor = ColorParser.TryParseColor(parts[3], out color);
 
                         break;
                     case 3:
-                        condition = parts[2];
+                        name = parts[2];
 
                         break;
                     // With two parts, the first part becomes both the name and the url.
                     case 2:
 
-                        condition = parts[0];
+                        name = parts[0];
 
                         break;
                     default:
                         break;
                 }
 
-                // The argument order is (name, url, query). Here condition is passed as the name,
-                // parts[0] as the url and parts[1] as the query, so "a|b|c" gives name "c", url
-                // "a", query "b".
-                result.AddLine(new LinkParserLink(condition, parts[0], parts[1], querySuccessfull ? color : (Color?)null));
+                // The argument order is (name, url, query). Here parts[0] is passed as the url and
+                // parts[1] as the query, so "a|b|c" gives name "c", url "a", query "b".
+                result.AddLine(new LinkParserLink(name, parts[0], parts[1], foundColor ? color : (Color?)null));
             }
 
             return result;
