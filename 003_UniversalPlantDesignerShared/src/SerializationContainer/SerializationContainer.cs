@@ -190,33 +190,32 @@ namespace UniversalPlantDesignerShared.SerializationContainer
 				containerFolderCount = Math.Min(containerFolderCount + 2, folderNames.Count);
 			}
 
-			int containersCount = folderNames.Count - containerFolderCount;
+			int internalFolderCount = folderNames.Count - containerFolderCount;
 
 
-			var retVal = new PathInfo()
+			return new PathInfo()
 			{
 				FileName = fileName,
-				ContainerPath = String.Join(Path.DirectorySeparatorChar.ToString(), folderNames.Take(folderNames.Count - containersCount).ToArray()),
-				InternalPath = String.Join(Path.DirectorySeparatorChar.ToString(), folderNames.ToArray().Skip(folderNames.Count - containersCount).ToArray()),
+				ContainerPath = String.Join(Path.DirectorySeparatorChar.ToString(), folderNames.Take(folderNames.Count - internalFolderCount).ToArray()),
+				InternalPath = String.Join(Path.DirectorySeparatorChar.ToString(), folderNames.ToArray().Skip(folderNames.Count - internalFolderCount).ToArray()),
 			};
-			return retVal;
 		}
 
 		public static SerializationContainer Parse(Stream stream)
 		{
-			var zipFile = new SerializationContainer();
+			var rootContainer = new SerializationContainer();
 
-			var zipFileContent = (ZipFile)null;
+			ZipFile zipFile = null;
 			try
 			{
-				zipFileContent = new ZipFile(stream);
+				zipFile = new ZipFile(stream);
 
 				var tree = new Dictionary<string, SerializationContainer>()
 				{
-					{ "", zipFile}
+					{ "", rootContainer}
 				};
 
-				foreach (ZipEntry entry in zipFileContent)
+				foreach (ZipEntry entry in zipFile)
 				{
 					if (!entry.IsFile)
 						continue;
@@ -230,7 +229,7 @@ namespace UniversalPlantDesignerShared.SerializationContainer
 						tree.Add(pathInfo.ContainerPath, currentDirectoryEntry);
 					}
 
-					Stream inputStream = zipFileContent.GetInputStream(entry);
+					Stream inputStream = zipFile.GetInputStream(entry);
 
 					// Entries under a nested container are never classified here, because their
 					// ContainerPath already points at that container.
@@ -286,7 +285,7 @@ namespace UniversalPlantDesignerShared.SerializationContainer
 			}
 			finally
 			{
-				zipFileContent?.Close();
+				zipFile?.Close();
 				// The input stream is disposed whether or not parsing succeeds; callers cannot
 				// reuse it.
 				stream.Dispose();
@@ -294,11 +293,11 @@ namespace UniversalPlantDesignerShared.SerializationContainer
 
 			// Only the root's info.json is checked; a nested container without one is returned
 			// with a null Info.
-			if (zipFile.Info == null)
+			if (rootContainer.Info == null)
 			{
 				throw new ArgumentException("Invalid container format");
 			}
-			return zipFile;
+			return rootContainer;
 		}
 
 		private static string GetKey(PathInfo pathInfo, string folderName)
