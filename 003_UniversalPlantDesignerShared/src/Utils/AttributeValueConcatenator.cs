@@ -35,8 +35,7 @@ namespace UniversalPlantDesignerShared.Utils
             int lastIndex = 0;
             foreach (Match match in matches)
             {
-                string delimiter = "";
-                delimiter = definition.Substring(lastIndex, match.Index - lastIndex);
+                string delimiter = definition.Substring(lastIndex, match.Index - lastIndex);
                 if (delimiter.Length > 0)
                 {
                     terms.Add(new Delimiter(delimiter));
@@ -70,9 +69,9 @@ namespace UniversalPlantDesignerShared.Utils
 
         private readonly IAttributeValueConcatenatorTerm[] _terms;
 
-        public string GetValue(IDictionary<string, string> value)
+        public string GetValue(IDictionary<string, string> attributeValues)
         {
-            return _terms.Select(t => t.GetValue(value)).Aggregate("", (term, term1) => term + term1);
+            return _terms.Select(t => t.GetValue(attributeValues)).Aggregate("", (joined, part) => joined + part);
         }
 
         public IEnumerable<string> RelevantAttributes => _terms.Select(t => t as Attribute).Where(a => a != null).Select(a => a.AttributeName);

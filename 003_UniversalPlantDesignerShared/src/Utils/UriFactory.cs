@@ -29,8 +29,7 @@ namespace UniversalPlantDesignerShared.Utils
 
         public static string EscapeHashtag(string path)
         {
-            path = path.Replace("#", "%23");
-            return path;
+            return path.Replace("#", "%23");
         }
 
         public static Uri Create(string path, QueryParameters queryArgs)
