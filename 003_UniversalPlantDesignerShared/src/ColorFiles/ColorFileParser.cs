@@ -230,7 +230,7 @@ namespace UniversalPlantDesignerShared.ColorFiles
 		private IList<ColorDefinition> GetValidLines(IEnumerable<string> allLines, out int skippedCount)
 		{
 			skippedCount = 0;
-			var condToColor = new List<ColorDefinition>();
+			var colorDefinitions = new List<ColorDefinition>();
 			// Blank and whitespace-only lines are dropped here and are not counted as skipped.
 			var validLines = allLines.Where(l => l != null && l.Trim().Length > 0);
 			foreach (var validLine in validLines)
@@ -272,10 +272,10 @@ namespace UniversalPlantDesignerShared.ColorFiles
 				ParseAspects(aspectString, new[] { ';' }, out IList<string> aspects);
 				string condition = parts[1];
 
-				condToColor.Add(new ColorDefinition(color, aspects, condition, ""));
+				colorDefinitions.Add(new ColorDefinition(color, aspects, condition, ""));
 			}
 
-			return condToColor;
+			return colorDefinitions;
 		}
 	}
 
