@@ -60,7 +60,7 @@ namespace NewMath.Calculus
                     return _equation;
                 }
                 // A leading single quote marks literal text: "'abc" returns "abc" without parsing.
-                if (!Convert.ToBoolean(_equation[0] == '\''))
+                if (_equation[0] != '\'')
                 {
                     _infixStack = new StringStack();
                     _output = "";
@@ -602,67 +602,67 @@ namespace NewMath.Calculus
                                     break;
 
                                 case "rnd":
-                                    var seed1 = new Random();
+                                    var random = new Random();
                                     // Gives a whole number from 0 up to one less than the
                                     // argument, so rnd(6) gives 0 to 5. A new Random is created on
                                     // every call.
-                                    evaluationStack.Push(seed1.Next(0, Convert.ToInt16(evaluationStack.Pop())));
+                                    evaluationStack.Push(random.Next(0, Convert.ToInt16(evaluationStack.Pop())));
                                     break;
 
                                 case "&":
-                                    string temp2 = evaluationStack.Pop();
-                                    string temp1 = evaluationStack.Pop();
+                                    string right = evaluationStack.Pop();
+                                    string left = evaluationStack.Pop();
                                     // Joins two values as text and removes single quotes around
                                     // each.
-                                    evaluationStack.Push(temp1.Trim(Convert.ToChar("'")) + temp2.Trim(Convert.ToChar("'")));
+                                    evaluationStack.Push(left.Trim(Convert.ToChar("'")) + right.Trim(Convert.ToChar("'")));
                                     break;
 
                                 case "mod":
-                                    double temp3 = evaluationStack.PopDouble();
-                                    double temp4 = evaluationStack.PopDouble();
+                                    double divisor = evaluationStack.PopDouble();
+                                    double dividend = evaluationStack.PopDouble();
                                     // The result keeps the sign of the left operand: -7 mod 3
                                     // gives -1.
-                                    evaluationStack.Push(temp4 % temp3);
+                                    evaluationStack.Push(dividend % divisor);
                                     break;
 
                                 case "\\":
                                     // The right operand comes off first. Computes left / right and
                                     // truncates toward zero: 7 \ 2 gives 3, and -7 \ 2 gives -3.
-                                    double dtemp3 = evaluationStack.PopDouble();
-                                    evaluationStack.Push((int)(evaluationStack.PopDouble() / dtemp3));
+                                    double denominator = evaluationStack.PopDouble();
+                                    evaluationStack.Push((int)(evaluationStack.PopDouble() / denominator));
                                     break;
 
                                 case "/":
                                     // The right operand comes off first: "6 3 /" computes 6 / 3 = 2.
-                                    dtemp3 = evaluationStack.PopDouble();
-                                    evaluationStack.Push(evaluationStack.PopDouble() / dtemp3);
+                                    denominator = evaluationStack.PopDouble();
+                                    evaluationStack.Push(evaluationStack.PopDouble() / denominator);
                                     break;
 
                                 case "^":
                                     // The exponent comes off first: "2 3 ^" gives 8.
-                                    double ptemp3 = evaluationStack.PopDouble();
-                                    double ptemp4 = evaluationStack.PopDouble();
-                                    evaluationStack.Push(Math.Pow(ptemp4, ptemp3));
+                                    double exponent = evaluationStack.PopDouble();
+                                    double powerBase = evaluationStack.PopDouble();
+                                    evaluationStack.Push(Math.Pow(powerBase, exponent));
                                     break;
 
                                 case "iif":
                                     // The last argument is popped first. A condition equal to 0
                                     // (also "-0") picks it; any other condition picks the middle
                                     // argument, so iif(0, a, b) gives b.
-                                    temp2 = evaluationStack.Pop();
-                                    temp1 = evaluationStack.Pop();
-                                    string ctemp3 = evaluationStack.Pop();
-                                    evaluationStack.Push((Helper.IsNumeric(ctemp3) && Helper.ToDouble(ctemp3) == 0 ? temp2 : temp1));
+                                    right = evaluationStack.Pop();
+                                    left = evaluationStack.Pop();
+                                    string condition = evaluationStack.Pop();
+                                    evaluationStack.Push((Helper.IsNumeric(condition) && Helper.ToDouble(condition) == 0 ? right : left));
                                     break;
                                 case "max":
                                     double[] arrMax = new double[2];
                                     arrMax[0] = evaluationStack.PopDouble();
-                                    temp1 = evaluationStack.Pop();
+                                    left = evaluationStack.Pop();
                                     // An empty second value means there was only one argument, so
                                     // the first popped value alone is the result.
-                                    if (!string.IsNullOrEmpty(temp1))
+                                    if (!string.IsNullOrEmpty(left))
                                     {
-                                        arrMax[1] = Helper.ToDouble(temp1);
+                                        arrMax[1] = Helper.ToDouble(left);
                                     }
                                     else
                                     {
@@ -674,10 +674,10 @@ namespace NewMath.Calculus
                                 case "min":
                                     double[] arrMin = new double[2];
                                     arrMin[0] = evaluationStack.PopDouble();
-                                    temp1 = evaluationStack.Pop();
-                                    if (!string.IsNullOrEmpty(temp1))
+                                    left = evaluationStack.Pop();
+                                    if (!string.IsNullOrEmpty(left))
                                     {
-                                        arrMin[1] = Helper.ToDouble(temp1);
+                                        arrMin[1] = Helper.ToDouble(left);
                                     }
                                     else
                                     {
