@@ -12,17 +12,17 @@ namespace NewMath.Algebra
 
         public static bool IsPrime(long number)
         {
-            bool flag;
+            bool isPrime;
             var found = false;
             // Numbers below 2 (1, 0 and negatives) are not prime.
             if (number < 2)
             {
-                flag = false;
+                isPrime = false;
             }
             // The only even number treated as prime is 2.
             else if ((number & 1) == 0)
             {
-                flag = number == 2;
+                isPrime = number == 2;
             }
             else
             {
@@ -34,14 +34,14 @@ namespace NewMath.Algebra
                     if (number % (long)t == 0)
                         found = true;
                 }
-                flag = !found;
+                isPrime = !found;
             }
-            return flag;
+            return isPrime;
         }
         public static Factor[] Factorize(int number)
         {
             // Index of the last entry used; the first factor found goes to index 0.
-            int flag_counter = -1;
+            int lastIndex = -1;
             int f = 0;
             int divisor = 2;
             double q = 0;
@@ -58,13 +58,13 @@ namespace NewMath.Algebra
                 {
                     // Repeats of the same divisor raise its power instead of adding a new entry.
                     if (divisor == counted)
-                        lst[flag_counter].Power += 1;
+                        lst[lastIndex].Power += 1;
                     else
                     {
                         counted = divisor;
-                        flag_counter++;
-                        lst[flag_counter].Base = divisor;
-                        lst[flag_counter].Power = 1;
+                        lastIndex++;
+                        lst[lastIndex].Base = divisor;
+                        lst[lastIndex].Power = 1;
                     }
                     f /= divisor;
                 }
@@ -78,16 +78,16 @@ namespace NewMath.Algebra
                 // For 18: 2 is divided out, then 3 leaves f = 3, which equals the last base, so 3
                 // gets power 2.
                 if (f == counted)
-                    lst[flag_counter].Power += 1;
+                    lst[lastIndex].Power += 1;
                 else
                 {
-                    flag_counter++;
-                    lst[flag_counter].Base = f;
-                    lst[flag_counter].Power = 1;
+                    lastIndex++;
+                    lst[lastIndex].Base = f;
+                    lst[lastIndex].Power = 1;
                 }
             }
             // Trims the array down to the entries that were used.
-            Array.Resize(ref lst, flag_counter + 1);
+            Array.Resize(ref lst, lastIndex + 1);
             return lst;
         }
     }

@@ -23,11 +23,11 @@ namespace NewMath.Excel
         {
             switch (color)
             {
-            case int value1:
-                return ConvertFromExcel(value1);
-            case long value2:
+            case int intColor:
+                return ConvertFromExcel(intColor);
+            case long longColor:
                 // The long is narrowed unchecked, so values outside the int range wrap.
-                return ConvertFromExcel((int)value2);
+                return ConvertFromExcel((int)longColor);
             // Any other type, including null, gives null.
             default:
                 return null;

@@ -9,17 +9,17 @@ public class Converter
 	/// </summary>
 	public static string ByteArrayToHex(byte[] value)
 	{
-		char[] array = new char[checked((uint)(value.Length * 2))];
+		char[] hexDigits = new char[checked((uint)(value.Length * 2))];
 		checked
 		{
 			for (int i = 0; i <= value.Length - 1; i++)
 			{
 				byte b = Convert.ToByte(value[i] >> 4);
-				array[i * 2] = Convert.ToChar((ushort)((b > 9) ? (b + 55) : (b + 48)));
+				hexDigits[i * 2] = Convert.ToChar((ushort)((b > 9) ? (b + 55) : (b + 48)));
 				b = Convert.ToByte(value[i] & 0xF);
-				array[i * 2 + 1] = Convert.ToChar((ushort)((b > 9) ? (b + 55) : (b + 48)));
+				hexDigits[i * 2 + 1] = Convert.ToChar((ushort)((b > 9) ? (b + 55) : (b + 48)));
 			}
-			return new string(array);
+			return new string(hexDigits);
 		}
 	}
 
@@ -29,8 +29,8 @@ public class Converter
 	/// </summary>
 	public static byte[] HexToByteArray(string value)
 	{
-		byte[] array = new byte[value.Length / 2];
-		int num = 0;
+		byte[] bytes = new byte[value.Length / 2];
+		int byteIndex = 0;
 		for (int i = 0; i < value.Length; i++)
 		{
 			byte b = Convert.ToByte(value[i]);
@@ -38,9 +38,9 @@ public class Converter
 			i++;
 			byte b2 = Convert.ToByte(value[i]);
 			b2 = ((b2 <= 96) ? ((b2 <= 64) ? ((byte)(b2 - 48)) : ((byte)(b2 - 55))) : ((byte)(b2 - 87)));
-			array[num] = Convert.ToByte((b << 4) + b2);
-			num++;
+			bytes[byteIndex] = Convert.ToByte((b << 4) + b2);
+			byteIndex++;
 		}
-		return array;
+		return bytes;
 	}
 }
