@@ -74,9 +74,8 @@ namespace NewMath.Algebra
 
             // Pitch comes from the normalized Z and is rounded to 4 decimals, and yaw from the XY
             // direction. Roll stays 0 because a circle looks the same around its normal.
-            var rot = new Vector3D(0, System.Math.Round(-System.Math.Asin(normal.Normalized.Z), 4), angle);
+            Rotation = new Vector3D(0, System.Math.Round(-System.Math.Asin(normal.Normalized.Z), 4), angle);
 
-            Rotation = rot;
             Translation = translation;
         }
 

@@ -99,8 +99,8 @@ namespace NewMath.Algebra {
 
         public bool Intersect(Line3D line, out Vector3D intersectedVertex) {
             intersectedVertex = Vector3D.Zero;
-            Vector3D vector3D = line.EndVertex - line.StartVertex;
-            double normalInLine = Vector3D.Dot(Normal, vector3D);
+            Vector3D direction = line.EndVertex - line.StartVertex;
+            double normalInLine = Vector3D.Dot(Normal, direction);
             // A segment parallel to the plane never intersects it here, even if it lies in the
             // plane.
             if (System.Math.Abs(normalInLine) < double.Epsilon) {
@@ -116,7 +116,7 @@ namespace NewMath.Algebra {
                 return false;
             }
 
-            intersectedVertex = line.StartVertex + d * vector3D;
+            intersectedVertex = line.StartVertex + d * direction;
             return true;
         }
     }
