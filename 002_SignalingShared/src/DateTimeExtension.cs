@@ -9,8 +9,7 @@ public static class DateTimeExtension
     public static long ToJsMilliseconds(this DateTime dt)
     {
         var ticks = dt.ToUniversalTime().Ticks;
-        var totalms = (ticks - DatetimeMinTimeTicks) / 10000;
-        return (totalms);
+        return (ticks - DatetimeMinTimeTicks) / TimeSpan.TicksPerMillisecond;
     }
         
     public static DateTime ParseHttpDate(string text)
