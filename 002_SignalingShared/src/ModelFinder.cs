@@ -34,7 +34,7 @@ namespace Signaling.Shared
             _modelPaths = new List<LocalModelData>();
         }
 
-        public async Task<ModelFinderResult> FindModelsAsync(CancellationTokenSource cancellationToken)
+        public async Task<ModelFinderResult> FindModelsAsync(CancellationTokenSource cancellationTokenSource)
         {
             var scanTask = Task.Run(
                 async () =>
@@ -44,19 +44,19 @@ namespace Signaling.Shared
                         var modelPath = processedModelPath;
 
                         // take the path, verify if we have url for network path:
-                        if (Uri.TryCreate(modelPath, UriKind.Absolute, out var result))
+                        if (Uri.TryCreate(modelPath, UriKind.Absolute, out var uri))
                         {
-                            if (result.Scheme == Uri.UriSchemeFile)
+                            if (uri.Scheme == Uri.UriSchemeFile)
                             {
-                                modelPath = result.LocalPath;
+                                modelPath = uri.LocalPath;
                             }
-                            else if (result.Scheme == Uri.UriSchemeHttp || result.Scheme == Uri.UriSchemeHttps)
+                            else if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
                             {
                                 if (Uri.IsWellFormedUriString(processedModelPath, UriKind.Absolute))
                                 {
                                     LocalModelData data = new LocalModelData(
-                                        result.AbsoluteUri,
-                                        BuildModelNameFromPath(result.Segments),
+                                        uri.AbsoluteUri,
+                                        BuildModelNameFromPath(uri.Segments),
                                         -1,
                                         null,
                                         processedModelPath
@@ -73,7 +73,7 @@ namespace Signaling.Shared
                             }
                             else
                             {
-                                AddWarningToList($"Unsupported uri scheme: {result.Scheme}, for model path {result}.");
+                                AddWarningToList($"Unsupported uri scheme: {uri.Scheme}, for model path {uri}.");
                                 continue;
                             }
                         }
@@ -97,7 +97,7 @@ namespace Signaling.Shared
                         await TreeScan(baseDir, processedModelPath);
                     }
                 },
-                cancellationToken.Token
+                cancellationTokenSource.Token
             );
 
             await Task.WhenAll(scanTask);
@@ -164,11 +164,11 @@ namespace Signaling.Shared
                         // The base directory is where the UPV exists, the subDir is typically the Content or standard Windows directory which we don't want to target
                         string path = baseDir.FullName;
 
-                        if (Uri.TryCreate(path, UriKind.Absolute, out var result))
+                        if (Uri.TryCreate(path, UriKind.Absolute, out var uri))
                         {
                             long size = await GetDirectorySizeAsync(baseDir);
                             DateTime lastModificationTime = projectInfo.LastWriteTimeUtc;
-                            LocalModelData data = new LocalModelData(path, BuildModelNameFromPath(result.Segments),
+                            LocalModelData data = new LocalModelData(path, BuildModelNameFromPath(uri.Segments),
                                 size, lastModificationTime, modelPath);
                             AddModelDataToList(data);
                         }
