@@ -10,17 +10,14 @@ public class Converter
 	public static string ByteArrayToHex(byte[] value)
 	{
 		char[] hexDigits = new char[checked((uint)(value.Length * 2))];
-		checked
+		for (int i = 0; i <= value.Length - 1; i++)
 		{
-			for (int i = 0; i <= value.Length - 1; i++)
-			{
-				byte b = Convert.ToByte(value[i] >> 4);
-				hexDigits[i * 2] = Convert.ToChar((ushort)((b > 9) ? (b + 55) : (b + 48)));
-				b = Convert.ToByte(value[i] & 0xF);
-				hexDigits[i * 2 + 1] = Convert.ToChar((ushort)((b > 9) ? (b + 55) : (b + 48)));
-			}
-			return new string(hexDigits);
+			byte b = Convert.ToByte(value[i] >> 4);
+			hexDigits[i * 2] = Convert.ToChar((ushort)((b > 9) ? (b + 55) : (b + 48)));
+			b = Convert.ToByte(value[i] & 0xF);
+			hexDigits[i * 2 + 1] = Convert.ToChar((ushort)((b > 9) ? (b + 55) : (b + 48)));
 		}
+		return new string(hexDigits);
 	}
 
 	/// <summary>
