@@ -53,8 +53,7 @@ namespace NewMath.Algebra {
                 // Points within 0.001 of the first point are skipped, because they give no usable
                 // direction.
                 if (p2.DistanceTo(p1) > 0.001) {
-                    Vector3D p3d = p2;
-                    Vector3D d_p1 = new Vector3D(p1.X - p3d.X, p1.Y - p3d.Y, p1.Z - p3d.Z).Normalized;
+                    Vector3D d_p1 = new Vector3D(p1.X - p2.X, p1.Y - p2.Y, p1.Z - p2.Z).Normalized;
                     if (points.Count <= (i + 1)) {
                         break;
                     }
@@ -63,7 +62,7 @@ namespace NewMath.Algebra {
                         Vector3D d2 = new Vector3D(p1.X - p3.X, p1.Y - p3.Y, p1.Z - p3.Z).Normalized;
                         // Only a third point that is not collinear with the first two can define a
                         // normal.
-                        Triangle3D t = new Triangle3D(new Vertex(p1), new Vertex(p3d), new Vertex(p3));
+                        Triangle3D t = new Triangle3D(new Vertex(p1), new Vertex(p2), new Vertex(p3));
                         if (!t.Collinear()) {
                             normal = d_p1 * d2;
 
@@ -72,8 +71,8 @@ namespace NewMath.Algebra {
                             }
                             for (int k = (j + 1); k < points.Count; k++) {
                                 Vector3D p4 = points[k];
-                                // Later points collinear with p1 and p3d are not checked.
-                                Triangle3D tt = new Triangle3D(new Vertex(p1), new Vertex(p3d), new Vertex(p4));
+                                // Later points collinear with p1 and p2 are not checked.
+                                Triangle3D tt = new Triangle3D(new Vertex(p1), new Vertex(p2), new Vertex(p4));
                                 if (!tt.Collinear()) {
                                     Vector3D d3 = new Vector3D(p1.X - p4.X, p1.Y - p4.Y, p1.Z - p4.Z).Normalized;
                                     Vector3D normalTemp = d_p1 * d3;

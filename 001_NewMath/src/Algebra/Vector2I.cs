@@ -22,8 +22,8 @@ namespace NewMath.Algebra
 
         public Vector2I(int x, int y)
         {
-            this.X = x;
-            this.Y = y;
+            X = x;
+            Y = y;
         }
     }
 }
