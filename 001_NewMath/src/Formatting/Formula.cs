@@ -29,7 +29,6 @@ namespace NewMath.Formatting
 					StringBuilder sb = new StringBuilder(); 
 
 					char c;
-					bool currentIsTextPart;
 					bool spaceBefore;
 					bool spaceAfter;
                     for (int i = 1; i <= _formula.Length; i++)
