@@ -16,7 +16,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public sealed override Vector3D Rotation { get; set; }
         public sealed override Vector3D Translation { get; set; }
         private readonly int TerminationClass;
-        private readonly double par0;
+        private readonly double axialOffset;
         private readonly double FlangeOrHubThickness;
         private readonly double PipingInsideDiameter;
         private readonly double FlangeProjectionOrSocketOffset;
@@ -28,12 +28,12 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         private readonly double FlangeOrMechanicalGrooveWidth;
         private readonly double Length;
         /// <summary>
-        /// Reads the dimensional parameters from the body; par0 is always zero here.
+        /// Reads the dimensional parameters from the body; axialOffset is always zero here.
         /// </summary>
         public PipingConnectorShapeDefinition(Solids.Body body)
         {
             TerminationClass = Helper.ToInt(body.TerminationClass.NumericValue);
-            par0 = 0;
+            axialOffset = 0;
             FlangeOrHubThickness = Helper.ToDouble(body.FlangeOrHubThickness.NumericValue);
             PipingInsideDiameter = Helper.ToDouble(body.PipingInsideDiameter.NumericValue);
             FlangeProjectionOrSocketOffset = Helper.ToDouble(body.FlangeProjectionOrSocketOffset.NumericValue);
@@ -156,9 +156,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                     {
                         0,
                         PipingOutsideDiameter/2,
-                        par0+Length, // Length
+                        axialOffset+Length, // Length
                         PipingOutsideDiameter/2,
-                        par0+Length,
+                        axialOffset+Length,
                         PipingInsideDiameter/2,
                         0,
                         PipingInsideDiameter/2
@@ -168,19 +168,19 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                         Translation.X, Translation.Y, Translation.Z, par, quality, Color);
 
                 case 100: // break seal
-                    // par0 is zero, so the seal runs axially from 0 to the groove width; with
+                    // axialOffset is zero, so the seal runs axially from 0 to the groove width; with
                     // width 10 it is 10 thick.
                     par = new[]
                     {
                         0,
                         PipingOutsideDiameter/2,
-                        par0,
+                        axialOffset,
                         PipingOutsideDiameter/2,
-                        par0,
+                        axialOffset,
                         WallThicknessOrGrooveSetback/2,
-                        par0 + FlangeOrMechanicalGrooveWidth,
+                        axialOffset + FlangeOrMechanicalGrooveWidth,
                         FlangeOrHubOutsideDiameter/2,
-                        par0 + FlangeOrMechanicalGrooveWidth,
+                        axialOffset + FlangeOrMechanicalGrooveWidth,
                         PipingInsideDiameter/2,
                         0,
                         PipingInsideDiameter/2
