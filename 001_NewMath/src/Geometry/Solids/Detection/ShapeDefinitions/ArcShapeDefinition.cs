@@ -126,14 +126,14 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             // inside the transform.
             yield return new Vector3D(matrix.Transform(new Vector3D(Math.Sin(Angle) * Radius, Radius - Math.Cos(Angle) * Radius, 0)));
             double halfAngle = this.Angle / 2;
-            double cornerPointZ = 0;
+            double cornerPointX = 0;
             // Near Angle = π the tangent blows up, so once |tan| reaches 100 the third point stays
             // at the start. With Radius = 1 and Angle = π/2 it is (1, 0, 0).
             if (Math.Abs(Math.Tan(halfAngle)) < 100)
             {
-                cornerPointZ = Math.Tan(halfAngle) * this.Radius;
+                cornerPointX = Math.Tan(halfAngle) * this.Radius;
             }
-            yield return new Vector3D(matrix.Transform(new Vector3D(cornerPointZ, 0, 0)));
+            yield return new Vector3D(matrix.Transform(new Vector3D(cornerPointX, 0, 0)));
         }
 
         public override IEnumerable<Vector3D> GetMidPoints()

@@ -82,9 +82,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             // The centre line is yielded first and tagged separately, so GetMidPoints also returns
             // its midpoint ahead of the hexagon edges.
             var matrix = new Matrix4D(Rotation, Translation);
-            var centerLine = matrix.Transform(new Vector3D(0, 0, 0));
-            var endA = matrix.Transform(new Vector3D(Length1, 0, 0));
-            yield return new Polygon3D(new[] {centerLine, endA}, DetectionEdgeType.CenterLine);
+            var axisStart = matrix.Transform(new Vector3D(0, 0, 0));
+            var axisEnd = matrix.Transform(new Vector3D(Length1, 0, 0));
+            yield return new Polygon3D(new[] {axisStart, axisEnd}, DetectionEdgeType.CenterLine);
             // Each face ring follows a-b-f-d-c-e, which walks the hexagon in perimeter order given
             // the coordinates set in the private GetCornerPoints.
             yield return new Polygon3D(new[] {a, b});
