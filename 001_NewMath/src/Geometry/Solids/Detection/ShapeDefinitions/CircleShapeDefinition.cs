@@ -97,7 +97,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 		public override PseudoMesh GetMesh(int quality)
 		{
 			return EccentricCircularConeShapeDefinition.PlaceEccentricCircularCone(
-				la: 0, lb: 0,
+				angleA: 0, angleB: 0,
 				da: Diameter,
 				db: Diameter,
 				stepA: 1,

@@ -113,7 +113,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         /// with cap normals. stepA and stepB scale the sine terms of their ring (1 gives a circle).
         /// db = 0 gives a tip and l = 0 with yDev = zDev = 0 a flat disc.
         /// </summary>
-        public static PseudoMesh PlaceEccentricCircularCone(double la, double lb, double da, double db, double stepA, double stepB, double l,
+        public static PseudoMesh PlaceEccentricCircularCone(double angleA, double angleB, double da, double db, double stepA, double stepB, double l,
             double yDev, double zDev, double rx, double ry, double rz, double tx, double ty, double tz, int edges, bool showCaps, Color32? color)
         {
             var m = new Matrix4D(new Vector3D(rx, ry, rz), new Vector3D(tx, ty, tz));
@@ -132,13 +132,13 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                 var cos = Math.Cos(t);
                 // Cos goes to Y and the sine is split between X and Z by the tilt, as in
                 // Solids/EccentricCircularCone.
-                var a = new Vector3D(sin * ra * stepA * Math.Sin(la), cos * ra, sin * ra * stepA * Math.Cos(la));
-                var b = new Vector3D(sin * rb * stepB * Math.Sin(lb), cos * rb, sin * rb * stepB * Math.Cos(lb)) + centreB;
+                var a = new Vector3D(sin * ra * stepA * Math.Sin(angleA), cos * ra, sin * ra * stepA * Math.Cos(angleA));
+                var b = new Vector3D(sin * rb * stepB * Math.Sin(angleB), cos * rb, sin * rb * stepB * Math.Cos(angleB)) + centreB;
                 ringA.Add(a);
                 ringB.Add(b);
                 // The side normal is the ring tangent crossed with the generator from A to B.
-                var tangent = new Vector3D(cos * ra * stepA * Math.Sin(la), -sin * ra, cos * ra * stepA * Math.Cos(la)) +
-                              new Vector3D(cos * rb * stepB * Math.Sin(lb), -sin * rb, cos * rb * stepB * Math.Cos(lb));
+                var tangent = new Vector3D(cos * ra * stepA * Math.Sin(angleA), -sin * ra, cos * ra * stepA * Math.Cos(angleA)) +
+                              new Vector3D(cos * rb * stepB * Math.Sin(angleB), -sin * rb, cos * rb * stepB * Math.Cos(angleB));
                 sideNormals.Add((tangent * (b - a)).Normalized);
             }
 
@@ -163,8 +163,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             if (showCaps)
             {
                 // The cap normals are the ring planes' normals, pointing out of each end.
-                var normalA = new Vector3D(-Math.Cos(la), 0, Math.Sin(la));
-                var normalB = new Vector3D(Math.Cos(lb), 0, -Math.Sin(lb));
+                var normalA = new Vector3D(-Math.Cos(angleA), 0, Math.Sin(angleA));
+                var normalB = new Vector3D(Math.Cos(angleB), 0, -Math.Sin(angleB));
                 var n = 2 * edges;
                 mesh.VerticesAdd(new Vector3D(0, 0, 0), normalA, m);
                 for (var j = 0; j < edges; j++)
