@@ -105,12 +105,12 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         {
             Matrix4D transformation0 = new Matrix4D(rotation, new Vector3D(0, 0, 0));
             IList<Vector3D> v = TriangleMesh.GetVertices();
-            List<Vector3D> v2 = new List<Vector3D>();
+            List<Vector3D> transformed = new List<Vector3D>();
             foreach (Vector3D vertex in v)
             {
-                v2.Add(transformation0.Transform(vertex) + translation);
+                transformed.Add(transformation0.Transform(vertex) + translation);
             }
-            TriangleMesh = new PseudoMesh(v2, TriangleMesh.Triangles
+            TriangleMesh = new PseudoMesh(transformed, TriangleMesh.Triangles
                 , TriangleMesh.GetNormals().Select(n => transformation0.Rotate(n)).ToList(), TriangleMesh.GetUvs(), TriangleMesh.GetColors());
         }
 
@@ -136,55 +136,55 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
             {
                 // Splitting on single spaces means repeated spaces yield empty fields and change
                 // the count, so rows must use exactly one space between values.
-                string[] pair = s.Split(' ');
-                if (pair.Length > 1)
+                string[] fields = s.Split(' ');
+                if (fields.Length > 1)
                 {
                     if (end_header)
                     {
-                        switch (pair.Length)
+                        switch (fields.Length)
                         {
                             // Twelve fields are position, normal, a 2D texture coordinate and RGBA,
                             // as PlyFileSaver writes a mesh with uvs and colours.
                             case 12:
-                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(pair[0]), Helper.ToDouble(pair[1]), Helper.ToDouble(pair[2])),
-                                                 new Vector3D(Helper.ToDouble(pair[3]), Helper.ToDouble(pair[4]), Helper.ToDouble(pair[5])),
-                                                 (UnityEngine.Color32)new UnityEngine.Color(Helper.ToFloat(pair[8]) / 255f, Helper.ToFloat(pair[9]) / 255f, Helper.ToFloat(pair[10]) / 255f, Helper.ToFloat(pair[11]) / 255f), IdentityTransform);
-                                mesh.AddUv(new Vector2D(Helper.ToDouble(pair[6]), Helper.ToDouble(pair[7])));
+                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(fields[0]), Helper.ToDouble(fields[1]), Helper.ToDouble(fields[2])),
+                                                 new Vector3D(Helper.ToDouble(fields[3]), Helper.ToDouble(fields[4]), Helper.ToDouble(fields[5])),
+                                                 (UnityEngine.Color32)new UnityEngine.Color(Helper.ToFloat(fields[8]) / 255f, Helper.ToFloat(fields[9]) / 255f, Helper.ToFloat(fields[10]) / 255f, Helper.ToFloat(fields[11]) / 255f), IdentityTransform);
+                                mesh.AddUv(new Vector2D(Helper.ToDouble(fields[6]), Helper.ToDouble(fields[7])));
                                 break;
                             // Ten fields are read as position, normal and RGBA; colour components
                             // on a 0–255 scale are divided by 255 to build a Color before
                             // conversion to Color32.
                             case 10:
-                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(pair[0]), Helper.ToDouble(pair[1]), Helper.ToDouble(pair[2])),
-                                                 new Vector3D(Helper.ToDouble(pair[3]), Helper.ToDouble(pair[4]), Helper.ToDouble(pair[5])),
-                                                 (UnityEngine.Color32)new UnityEngine.Color(Helper.ToFloat(pair[6]) / 255f, Helper.ToFloat(pair[7]) / 255f, Helper.ToFloat(pair[8]) / 255f, Helper.ToFloat(pair[9]) / 255f), IdentityTransform);
+                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(fields[0]), Helper.ToDouble(fields[1]), Helper.ToDouble(fields[2])),
+                                                 new Vector3D(Helper.ToDouble(fields[3]), Helper.ToDouble(fields[4]), Helper.ToDouble(fields[5])),
+                                                 (UnityEngine.Color32)new UnityEngine.Color(Helper.ToFloat(fields[6]) / 255f, Helper.ToFloat(fields[7]) / 255f, Helper.ToFloat(fields[8]) / 255f, Helper.ToFloat(fields[9]) / 255f), IdentityTransform);
                                 break;
                             case 9:
-                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(pair[0]), Helper.ToDouble(pair[1]), Helper.ToDouble(pair[2])),
-                                                 new Vector3D(Helper.ToDouble(pair[3]), Helper.ToDouble(pair[4]), Helper.ToDouble(pair[5])),
-                                                 (UnityEngine.Color32)new UnityEngine.Color(Helper.ToFloat(pair[6]) / 255f, Helper.ToFloat(pair[7]) / 255f, Helper.ToFloat(pair[8]) / 255f), IdentityTransform);
+                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(fields[0]), Helper.ToDouble(fields[1]), Helper.ToDouble(fields[2])),
+                                                 new Vector3D(Helper.ToDouble(fields[3]), Helper.ToDouble(fields[4]), Helper.ToDouble(fields[5])),
+                                                 (UnityEngine.Color32)new UnityEngine.Color(Helper.ToFloat(fields[6]) / 255f, Helper.ToFloat(fields[7]) / 255f, Helper.ToFloat(fields[8]) / 255f), IdentityTransform);
                                 break;
                             // Eight fields are read as position, normal and a 2D texture
                             // coordinate.
                             case 8:
-                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(pair[0]), Helper.ToDouble(pair[1]), Helper.ToDouble(pair[2])),
-                                                 new Vector3D(Helper.ToDouble(pair[3]), Helper.ToDouble(pair[4]), Helper.ToDouble(pair[5])),
-                                                 new Vector2D(Helper.ToDouble(pair[6]), Helper.ToDouble(pair[7])), IdentityTransform);
+                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(fields[0]), Helper.ToDouble(fields[1]), Helper.ToDouble(fields[2])),
+                                                 new Vector3D(Helper.ToDouble(fields[3]), Helper.ToDouble(fields[4]), Helper.ToDouble(fields[5])),
+                                                 new Vector2D(Helper.ToDouble(fields[6]), Helper.ToDouble(fields[7])), IdentityTransform);
                                 break;
                             case 6:
-                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(pair[0]), Helper.ToDouble(pair[1]), Helper.ToDouble(pair[2])),
-                                                 new Vector3D(Helper.ToDouble(pair[3]), Helper.ToDouble(pair[4]), Helper.ToDouble(pair[5])), IdentityTransform);
+                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(fields[0]), Helper.ToDouble(fields[1]), Helper.ToDouble(fields[2])),
+                                                 new Vector3D(Helper.ToDouble(fields[3]), Helper.ToDouble(fields[4]), Helper.ToDouble(fields[5])), IdentityTransform);
                                 break;
                             // Three fields are a bare position and get a zero normal.
                             case 3:
-                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(pair[0]), Helper.ToDouble(pair[1]), Helper.ToDouble(pair[2])),
+                                mesh.VerticesAdd(new Vector3D(Helper.ToDouble(fields[0]), Helper.ToDouble(fields[1]), Helper.ToDouble(fields[2])),
                                                  new Vector3D(), IdentityTransform);
                                 break;
                             // Four fields are a face row: the first is the vertex count and is
                             // skipped, so only triangles are read and indices refer to vertices
                             // already added in file order.
                             case 4:
-                                mesh.TrianglesAdd(Helper.ToInt(pair[1]), Helper.ToInt(pair[2]), Helper.ToInt(pair[3]));
+                                mesh.TrianglesAdd(Helper.ToInt(fields[1]), Helper.ToInt(fields[2]), Helper.ToInt(fields[3]));
                                 break;
                         }
                     }
