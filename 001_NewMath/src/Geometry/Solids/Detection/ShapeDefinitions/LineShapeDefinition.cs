@@ -85,7 +85,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
                 var p1T = matrix.Transform(new Vector3D(p1.X, p1.Y, p1.Z));
                 var p2T = matrix.Transform(new Vector3D(p2.X, p2.Y, p2.Z));
                 
-                yield return new Polygon3D((IList<Vector3D>) new[] { p1T, p2T });
+                yield return new Polygon3D(new[] { p1T, p2T });
             }
         }
 
@@ -136,13 +136,13 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
         public static PseudoMesh PlaceLine(double rx, double ry, double rz, double tx, double ty, double tz, double[] vertices, Color32? color) {
             var q = new Matrix4D(new Vector3D(rx, ry, rz), new Vector3D(tx, ty, tz));
             var c = new PseudoMesh();
-            for (var i1 = 0; i1 < vertices.Length / 3 - 1; i1++) {
+            for (var segment = 0; segment < vertices.Length / 3 - 1; segment++) {
                 var lineWidth = 0.01;
                 var quadPnts = 3;
-                var p1 = new Vector3D(vertices[3 * i1], vertices[3 * i1 + 1], vertices[3 * i1 + 2]);
+                var p1 = new Vector3D(vertices[3 * segment], vertices[3 * segment + 1], vertices[3 * segment + 2]);
                 // p2 becomes the direction from p1. Its length gives the tube's extent along local
                 // X before it is normalised.
-                var p2 = new Vector3D(vertices[3 * i1 + 3], vertices[3 * i1 + 4], vertices[3 * i1 + 5]) - p1;
+                var p2 = new Vector3D(vertices[3 * segment + 3], vertices[3 * segment + 4], vertices[3 * segment + 5]) - p1;
                 var mag = p2.Magnitude;
                 p2.Normalize();
                 // The local frame is rotated so its X axis follows the segment: pitch from the Z
@@ -153,8 +153,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions {
                 var o = new Matrix4D(axisR, axisT);
                 
                 // The segment frame is applied first, then the shape's placement q.
-                var newM = q * o;
-                var matrix = newM;
+                var matrix = q * o;
                 
                 // The cap vertices come first: a start centre, 3 rim points, an end centre and 3
                 // rim points. That makes 8 vertices, quadPnts*2+2.
