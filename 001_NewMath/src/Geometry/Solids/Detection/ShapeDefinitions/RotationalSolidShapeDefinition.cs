@@ -204,7 +204,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                                                              double ty, double tz, double[] vertices, int edges, Color32? color)
         {
             var polyline = new List<Vector2D>();
-            var rotation = new Matrix4D(new Vector3D(rx, ry, rz), new Vector3D(tx, ty, tz));
+            var matrix = new Matrix4D(new Vector3D(rx, ry, rz), new Vector3D(tx, ty, tz));
             var mesh = new PseudoMesh();
 
             // Points are read as (X, Y) pairs; an odd final value is ignored.
@@ -257,10 +257,10 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
                     // Four vertices are added for every quad and none are shared, so vertex
                     // indices increase in steps of four.
-                    mesh.VerticesAdd(bl1, c1, rotation);
-                    mesh.VerticesAdd(bl2, c1, rotation);
-                    mesh.VerticesAdd(bl3, c2, rotation);
-                    mesh.VerticesAdd(bl4, c2, rotation);
+                    mesh.VerticesAdd(bl1, c1, matrix);
+                    mesh.VerticesAdd(bl2, c1, matrix);
+                    mesh.VerticesAdd(bl3, c2, matrix);
+                    mesh.VerticesAdd(bl4, c2, matrix);
 
                     // This index matches the vertices added above only while every segment adds
                     // exactly edges × 4 vertices, e.g. seg 1, i 2, edges 8 gives 40.
