@@ -200,25 +200,24 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         {
             // Flattened to X,Y pairs because PlaceExtrudedSolid takes a flat array. An empty
             // outline gives an empty array.
-            var tmpVtx = new double[Vertices.Count * 2];
+            var coordinates = new double[Vertices.Count * 2];
             if (Vertices.Count > 0)
                 for (var i = 0; i <= Vertices.Count - 1; i++)
                 {
-                    tmpVtx[i * 2] = Vertices[i].X;
-                    tmpVtx[i * 2 + 1] = Vertices[i].Y;
+                    coordinates[i * 2] = Vertices[i].X;
+                    coordinates[i * 2 + 1] = Vertices[i].Y;
                 }
 
-            var mesh = PlaceExtrudedSolid(
+            return PlaceExtrudedSolid(
                 BSplineDegree,
                 Length,
                 Rotation.X, Rotation.Y, Rotation.Z,
                 Translation.X, Translation.Y, Translation.Z,
-                tmpVtx,
+                coordinates,
                 quality,
                 CircularHoles,
                 true,
                 Color);
-            return mesh;
         }
 
         public override IEnumerable<Vector2D> GetPath(int quality)

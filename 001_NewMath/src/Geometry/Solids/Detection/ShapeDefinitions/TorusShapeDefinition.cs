@@ -155,9 +155,8 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
                 throw new NotSupportedException();
             }
 
-            BoundsD result = PlaceTorus(Angle, Diameter, AspectRatio1, Radius, Rotation.X, Rotation.Y, Rotation.Z, Translation.X,
+            return PlaceTorus(Angle, Diameter, AspectRatio1, Radius, Rotation.X, Rotation.Y, Rotation.Z, Translation.X,
                     Translation.Y, Translation.Z, quality, Color, true).GetBounds(swapYWithZ);
-            return result;
         }
 
         /// <summary>
