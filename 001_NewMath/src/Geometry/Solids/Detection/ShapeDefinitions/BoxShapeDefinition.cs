@@ -251,7 +251,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
         public override IEnumerable<string> CommandString()
         {
             yield return CommandString(Aspect, "PlaceBox", Length1, Length2, Length3, Helper.ToDeg(Rotation.X), Helper.ToDeg(Rotation.Y), Helper.ToDeg(Rotation.Z),
-                this.Translation.X, this.Translation.Y, this.Translation.Z);
+                Translation.X, Translation.Y, Translation.Z);
         }
 
         public override int TriangleCount(int quality)

@@ -46,9 +46,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions
 
         public OctagonalSolidShapeDefinition(int aspect, double length1, double length4, Vector3D rotation, Vector3D translation)
         {
-            this.Aspect = aspect;
-            this.Length1 = length1;
-            this.Length4 = length4;
+            Aspect = aspect;
+            Length1 = length1;
+            Length4 = length4;
             Rotation = rotation;
             Translation = translation;
         }
