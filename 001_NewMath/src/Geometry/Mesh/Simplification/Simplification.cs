@@ -79,7 +79,7 @@ public class Simplification
 		cost.Cost = 0.0;
 		cost.MinPos = Vector3D.Zero;
 		cost.Quad = default(Quality);
-	}, (Func<EdgeCost>)(() => new EdgeCost())));
+	}, () => new EdgeCost()));
 
 	private List<Edge> _edges => _meshDatabase.Edges;
 
@@ -125,33 +125,33 @@ public class Simplification
 		// The threshold grows geometrically from 1e-9 to targetQuality over iterationCount passes.
 		// With targetQuality 1e-3 and 6 iterations, speed is 10 and the thresholds run 1e-8, 1e-7
 		// … 1e-3.
-		double num = targetQuality / 1E-09;
-		double num2 = 1.0 / iterationCount;
-		_speed = Math.Pow(num, num2);
+		double ratio = targetQuality / _startQualityTreshold;
+		double exponent = 1.0 / iterationCount;
+		_speed = Math.Pow(ratio, exponent);
 		// A ratio this close to 1 would leave the threshold almost unchanged between passes.
 		if (Math.Abs(_speed - 1.0) < 1E-05)
 		{
 			throw new Exception("target quality should be larger");
 		}
-		double num3 = 1E-09 * _speed;
+		double treshold = _startQualityTreshold * _speed;
 		do
 		{
-			CollapseAllEdgesUnderTreshold(num3);
+			CollapseAllEdgesUnderTreshold(treshold);
 			_iterCounter++;
-			num3 *= _speed;
-			bool flag = targetQuality >= num3;
+			treshold *= _speed;
+			bool continues = targetQuality >= treshold;
 			if (targetFaceCount > -1 && _meshDatabase.ValidFaceCount <= targetFaceCount)
 			{
-				flag = false;
+				continues = false;
 			}
 			// Every 100 passes, the stale costs of locked edges are recomputed eagerly instead of
 			// lazily.
-			if (flag && _iterCounter % 100 == 0)
+			if (continues && _iterCounter % _refreshAllCostsAfterIterations == 0)
 			{
 				UpdateAllCosts();
 			}
 		}
-		while (targetQuality >= num3 && (targetFaceCount <= -1 || _meshDatabase.ValidFaceCount > targetFaceCount));
+		while (targetQuality >= treshold && (targetFaceCount <= -1 || _meshDatabase.ValidFaceCount > targetFaceCount));
 	}
 
 	private void UpdateAllCosts()
@@ -213,9 +213,9 @@ public class Simplification
 	/// </summary>
 	private static bool HandleUV(ref MeshDatabase.VertexInfo vertexInfoEnd, MeshDatabase.VertexInfo vertexInfoStart, bool registerPos, double relation)
 	{
-		double num = Math.Abs(vertexInfoEnd.Uv.X - vertexInfoStart.Uv.X);
-		double num2 = Math.Abs(vertexInfoEnd.Uv.Y - vertexInfoStart.Uv.Y);
-		if (num > 0.8 || num2 > 0.8)
+		double du = Math.Abs(vertexInfoEnd.Uv.X - vertexInfoStart.Uv.X);
+		double dv = Math.Abs(vertexInfoEnd.Uv.Y - vertexInfoStart.Uv.Y);
+		if (du > 0.8 || dv > 0.8)
 		{
 			registerPos = false;
 		}
@@ -233,12 +233,12 @@ public class Simplification
 	/// </summary>
 	private static double GetCollapseRelation(MeshDatabase.VertexInfo vertexInfoStart, MeshDatabase.VertexInfo vertexInfoEnd, Vector3D edgeCostMinPos)
 	{
-		double num = 1E-08;
-		if (vertexInfoEnd.Vector.DistanceTo(edgeCostMinPos) < num)
+		double epsilon = 1E-08;
+		if (vertexInfoEnd.Vector.DistanceTo(edgeCostMinPos) < epsilon)
 		{
 			return 0.0;
 		}
-		if (vertexInfoStart.Vector.DistanceTo(edgeCostMinPos) < num)
+		if (vertexInfoStart.Vector.DistanceTo(edgeCostMinPos) < epsilon)
 		{
 			return 1.0;
 		}
@@ -254,25 +254,25 @@ public class Simplification
 		edgeCosts[index].MinPos = Vector3D.Left;
 		_meshDatabase.SetVertexDeleted(edges[index].Start);
 		// Neighbourhoods are captured before HandleFaces and HandleEdgesAtStart rewrite them.
-		HashSet<int> validEdges = _meshDatabase.GetVertexInfo(edges[index].Start).GetValidEdges(edges);
-		HashSet<int> validEdges2 = _meshDatabase.GetVertexInfo(edges[index].End).GetValidEdges(edges);
-		HashSet<int> adjacentFaceIndicesOfVertex = _meshDatabase.GetAdjacentFaceIndicesOfVertex(edges[index].End);
-		HashSet<int> adjacentFaceIndicesOfVertex2 = _meshDatabase.GetAdjacentFaceIndicesOfVertex(edges[index].Start);
-		HandleFaces(edges, index, adjacentFaceIndicesOfVertex2, adjacentFaceIndicesOfVertex);
+		HashSet<int> edgesAtStart = _meshDatabase.GetVertexInfo(edges[index].Start).GetValidEdges(edges);
+		HashSet<int> edgesAtEnd = _meshDatabase.GetVertexInfo(edges[index].End).GetValidEdges(edges);
+		HashSet<int> facesAtEnd = _meshDatabase.GetAdjacentFaceIndicesOfVertex(edges[index].End);
+		HashSet<int> facesAtStart = _meshDatabase.GetAdjacentFaceIndicesOfVertex(edges[index].Start);
+		HandleFaces(edges, index, facesAtStart, facesAtEnd);
 		MeshDatabase.VertexInfo vertexInfoEnd = _meshDatabase.GetVertexInfo(edges[index].End);
 		MeshDatabase.VertexInfo vertexInfoStart = _meshDatabase.GetVertexInfo(edges[index].Start);
 		bool registerPos = true;
-		double num = 0.0;
+		double relation = 0.0;
 		if (_useUvs || _useColors)
 		{
-			num = GetCollapseRelation(vertexInfoStart, vertexInfoEnd, minPos);
+			relation = GetCollapseRelation(vertexInfoStart, vertexInfoEnd, minPos);
 			if (_useUvs)
 			{
-				registerPos = HandleUV(ref vertexInfoEnd, vertexInfoStart, registerPos, num);
+				registerPos = HandleUV(ref vertexInfoEnd, vertexInfoStart, registerPos, relation);
 			}
 			if (_useColors)
 			{
-				vertexInfoEnd.Color = Color32.Lerp(vertexInfoEnd.Color, vertexInfoStart.Color, (float)num);
+				vertexInfoEnd.Color = Color32.Lerp(vertexInfoEnd.Color, vertexInfoStart.Color, (float)relation);
 			}
 		}
 		if (registerPos)
@@ -283,7 +283,7 @@ public class Simplification
 		// vertices.
 		vertexInfoEnd.Quad = quad;
 		_meshDatabase.SetVertex(edges[index].End, vertexInfoEnd);
-		HandleEdgesAtStart(validEdges, validEdges2, edges[index].Start, edges[index].End);
+		HandleEdgesAtStart(edgesAtStart, edgesAtEnd, edges[index].Start, edges[index].End);
 		RemoveUnvalidFaceIndicesFromVertexNeighborhood(edges[index].End);
 		// Locking defers cost recomputation of every affected edge until that edge is next
 		// examined.
@@ -322,9 +322,9 @@ public class Simplification
 		foreach (int item in edgesAtStart)
 		{
 			_meshDatabase.Edges[item].TryReplaceAny(startIndex, endIndex);
-			foreach (int item2 in edgesAtTheEnd)
+			foreach (int endEdge in edgesAtTheEnd)
 			{
-				Edge other = _meshDatabase.Edges[item2];
+				Edge other = _meshDatabase.Edges[endEdge];
 				if (_meshDatabase.Edges[item].Equals(other))
 				{
 					_meshDatabase.Edges[item].SetDeleted();
@@ -353,15 +353,15 @@ public class Simplification
 		_useUvs = uvs.Count > 0;
 		_useColors = colors.Count > 0;
 		// Centring on the mean keeps quadric values small; ToMesh adds the offset back.
-		Vector3D vector3D = vertices.Aggregate(default(Vector3D), (Vector3D current, Vector3D vertice) => current + vertice);
-		_vertexOffset = vector3D / (double)vertices.Count;
-		MeshDatabase.VertexInfo[] array = new MeshDatabase.VertexInfo[vertices.Count];
+		Vector3D sum = vertices.Aggregate(default(Vector3D), (Vector3D current, Vector3D vertice) => current + vertice);
+		_vertexOffset = sum / vertices.Count;
+		MeshDatabase.VertexInfo[] vertexInfos = new MeshDatabase.VertexInfo[vertices.Count];
 		for (int i = 0; i < vertices.Count; i++)
 		{
 			Vector3D p = vertices[i];
-			array[i] = new MeshDatabase.VertexInfo(p - _vertexOffset, _useUvs ? uvs[i] : Vector2D.Zero, _useColors ? colors[i] : default(Color32));
+			vertexInfos[i] = new MeshDatabase.VertexInfo(p - _vertexOffset, _useUvs ? uvs[i] : Vector2D.Zero, _useColors ? colors[i] : default(Color32));
 		}
-		_meshDatabase = new MeshDatabase(array, faces);
+		_meshDatabase = new MeshDatabase(vertexInfos, faces);
 		for (int j = 0; j < faces.Count - 1; j += 3)
 		{
 			_meshDatabase.AddFaceIndexToVertices(faces[j], faces[j + 1], faces[j + 2], j);
@@ -381,8 +381,7 @@ public class Simplification
 		Quality quality = default(Quality);
 		foreach (int item in _meshDatabase.GetAdjacentFaceIndicesOfVertex(index))
 		{
-			Quality quality2 = CalculateQuad(item, _meshDatabase);
-			quality += quality2;
+			quality += CalculateQuad(item, _meshDatabase);
 		}
 		return quality;
 	}
@@ -416,39 +415,39 @@ public class Simplification
 
 	private static void MinError(Edge edge, out Vector3D minPos, out double minError, out Quality q, MeshDatabase faceDatabase)
 	{
-		MeshDatabase.VertexInfo vertexInfo = faceDatabase.GetVertexInfo(edge.Start);
-		MeshDatabase.VertexInfo vertexInfo2 = faceDatabase.GetVertexInfo(edge.End);
-		q = vertexInfo.Quad + vertexInfo2.Quad;
+		MeshDatabase.VertexInfo startInfo = faceDatabase.GetVertexInfo(edge.Start);
+		MeshDatabase.VertexInfo endInfo = faceDatabase.GetVertexInfo(edge.End);
+		q = startInfo.Quad + endInfo.Quad;
 		// A zero vector means no closed-form optimum is used, and the best of both endpoints and
 		// the midpoint is taken instead. A genuine optimum at the origin also takes this path.
-		Vector3D vector3D = q.MinError();
-		if (vector3D.Equals(Vector3D.Zero))
+		Vector3D optimum = q.MinError();
+		if (optimum.Equals(Vector3D.Zero))
 		{
-			MinErrorOnEdge(vertexInfo.Vector, vertexInfo2.Vector, q, out minPos, out minError);
+			MinErrorOnEdge(startInfo.Vector, endInfo.Vector, q, out minPos, out minError);
 		}
 		else
 		{
-			minError = q * vector3D;
-			minPos = vector3D;
+			minError = q * optimum;
+			minPos = optimum;
 		}
 	}
 
 	private static void MinErrorOnEdge(Vector3D vi0, Vector3D vi1, Quality q, out Vector3D bestPos, out double minError)
 	{
-		Vector3D vector3D = (vi0 + vi1) * 0.5;
-		double num = q * vi0;
-		double num2 = q * vi1;
-		double num3 = q * vector3D;
+		Vector3D midpoint = (vi0 + vi1) * 0.5;
+		double error0 = q * vi0;
+		double error1 = q * vi1;
+		double errorMid = q * midpoint;
 		// Ties go to the midpoint or to vi1.
-		if (num < num2)
+		if (error0 < error1)
 		{
-			bestPos = ((num < num3) ? vi0 : vector3D);
-			minError = ((num < num3) ? num : num3);
+			bestPos = ((error0 < errorMid) ? vi0 : midpoint);
+			minError = ((error0 < errorMid) ? error0 : errorMid);
 		}
 		else
 		{
-			bestPos = ((num2 < num3) ? vi1 : vector3D);
-			minError = ((num2 < num3) ? num2 : num3);
+			bestPos = ((error1 < errorMid) ? vi1 : midpoint);
+			minError = ((error1 < errorMid) ? error1 : errorMid);
 		}
 	}
 
@@ -464,20 +463,20 @@ public class Simplification
 
 	private static Vector4D PerpendicularPlane(int faceIndex, int a, int b, MeshDatabase faceDatabase)
 	{
-		Vector3D vector3D = faceDatabase.GetVertexInfo(a).Vector;
-		Vector3D vector3D2 = faceDatabase.GetVertexInfo(b).Vector;
+		Vector3D pointA = faceDatabase.GetVertexInfo(a).Vector;
+		Vector3D pointB = faceDatabase.GetVertexInfo(b).Vector;
 		// Plane through a and b that contains the face normal direction. The offset length is the
 		// edge length, but never below 1e-6.
-		return Plane.FromTriangle(vector3D, vector3D2, Math.Max(1E-06, vector3D.DistanceTo(vector3D2)) * GetNormal(faceIndex, faceDatabase).Normalized + vector3D);
+		return Plane.FromTriangle(pointA, pointB, Math.Max(_minimumDistance, pointA.DistanceTo(pointB)) * GetNormal(faceIndex, faceDatabase).Normalized + pointA);
 	}
 
 	private static bool IsAnyFlipped(Edge edge, Vector3D minPos, MeshDatabase meshDatabase)
 	{
-		foreach (int adjacentFaceIndicesOfVertex in meshDatabase.GetAdjacentFaceIndicesOfVertex(edge.Start))
+		foreach (int faceIndex in meshDatabase.GetAdjacentFaceIndicesOfVertex(edge.Start))
 		{
 			// Faces that also contain the other endpoint vanish with the collapse and are not
 			// checked.
-			if (meshDatabase.GetFaces[adjacentFaceIndicesOfVertex] != edge.End && meshDatabase.GetFaces[adjacentFaceIndicesOfVertex + 1] != edge.End && meshDatabase.GetFaces[adjacentFaceIndicesOfVertex + 2] != edge.End && IsNormalFlipped(edge, minPos, adjacentFaceIndicesOfVertex, meshDatabase))
+			if (meshDatabase.GetFaces[faceIndex] != edge.End && meshDatabase.GetFaces[faceIndex + 1] != edge.End && meshDatabase.GetFaces[faceIndex + 2] != edge.End && IsNormalFlipped(edge, minPos, faceIndex, meshDatabase))
 			{
 				return true;
 			}
@@ -513,30 +512,30 @@ public class Simplification
 
 	private static Quality CalculateQuad(int faceIndex, MeshDatabase faceDatabase)
 	{
-		int v = faceDatabase.GetFaces[faceIndex];
-		int num = faceDatabase.GetFaces[faceIndex + 1];
-		int num2 = faceDatabase.GetFaces[faceIndex + 2];
-		Quality quality = new Quality(Plane.FromTriangle(faceDatabase.GetVertexInfo(v).Vector, faceDatabase.GetVertexInfo(num).Vector, faceDatabase.GetVertexInfo(num2).Vector));
+		int a = faceDatabase.GetFaces[faceIndex];
+		int b = faceDatabase.GetFaces[faceIndex + 1];
+		int c = faceDatabase.GetFaces[faceIndex + 2];
+		Quality quality = new Quality(Plane.FromTriangle(faceDatabase.GetVertexInfo(a).Vector, faceDatabase.GetVertexInfo(b).Vector, faceDatabase.GetVertexInfo(c).Vector));
 		// An edge with a single face is a boundary edge. An extra plane through that edge,
 		// perpendicular to the face, penalises moving boundary vertices off the boundary.
-		if (faceDatabase.CountFacesAlongEdge(v, num) == 1)
+		if (faceDatabase.CountFacesAlongEdge(a, b) == 1)
 		{
-			quality += new Quality(PerpendicularPlane(faceIndex, v, num, faceDatabase)) * 1.0;
+			quality += new Quality(PerpendicularPlane(faceIndex, a, b, faceDatabase)) * _boundaryPenalty;
 		}
-		if (faceDatabase.CountFacesAlongEdge(num, num2) == 1)
+		if (faceDatabase.CountFacesAlongEdge(b, c) == 1)
 		{
-			quality += new Quality(PerpendicularPlane(faceIndex, num, num2, faceDatabase)) * 1.0;
+			quality += new Quality(PerpendicularPlane(faceIndex, b, c, faceDatabase)) * _boundaryPenalty;
 		}
-		if (faceDatabase.CountFacesAlongEdge(num2, v) == 1)
+		if (faceDatabase.CountFacesAlongEdge(c, a) == 1)
 		{
-			quality += new Quality(PerpendicularPlane(faceIndex, num2, v, faceDatabase)) * 1.0;
+			quality += new Quality(PerpendicularPlane(faceIndex, c, a, faceDatabase)) * _boundaryPenalty;
 		}
 		return quality;
 	}
 
 	public void ToMesh(Action<Vector3D> generatedVertexCallback, Action<Vector2D> generatedUvCallback, Action<Color32> generatedColorCallback, Action<int, int, int> generatedTriangleCallback)
 	{
-		Dictionary<int, int> dictionary = new Dictionary<int, int>();
+		Dictionary<int, int> newIndices = new Dictionary<int, int>();
 		// Only vertices used by a valid face are emitted, renumbered in first-use order. The uv
 		// and colour callbacks fire only when the input had them.
 		for (int i = 0; i < _meshDatabase.GetFaces.Count - 1; i += 3)
@@ -545,16 +544,16 @@ public class Simplification
 			{
 				continue;
 			}
-			int num = _meshDatabase.GetFaces[i];
-			int num2 = _meshDatabase.GetFaces[i + 1];
-			int num3 = _meshDatabase.GetFaces[i + 2];
-			int[] array = new int[3] { num, num2, num3 };
-			foreach (int num4 in array)
+			int a = _meshDatabase.GetFaces[i];
+			int b = _meshDatabase.GetFaces[i + 1];
+			int c = _meshDatabase.GetFaces[i + 2];
+			int[] corners = new int[3] { a, b, c };
+			foreach (int corner in corners)
 			{
-				MeshDatabase.VertexInfo vertexInfo = _meshDatabase.GetVertexInfo(num4);
-				if (!dictionary.ContainsKey(num4))
+				MeshDatabase.VertexInfo vertexInfo = _meshDatabase.GetVertexInfo(corner);
+				if (!newIndices.ContainsKey(corner))
 				{
-					dictionary.Add(num4, dictionary.Count);
+					newIndices.Add(corner, newIndices.Count);
 					generatedVertexCallback(vertexInfo.Vector + _vertexOffset);
 					if (_useUvs)
 					{
@@ -566,7 +565,7 @@ public class Simplification
 					}
 				}
 			}
-			generatedTriangleCallback(dictionary[num], dictionary[num2], dictionary[num3]);
+			generatedTriangleCallback(newIndices[a], newIndices[b], newIndices[c]);
 		}
 	}
 }
