@@ -47,29 +47,29 @@ namespace NewMath.Geometry.Triangles
 		/// </summary>
 		private bool IsConcave(List<Vector2D> polygon)
 		{
-			Vector3D[] array = new Vector3D[polygon.Count];
-			int num = 0;
+			Vector3D[] corners = new Vector3D[polygon.Count];
+			int referenceCount = 0;
 			Vector3D vectorBefore = default(Vector3D);
 			Vector3D left;
 			Vector3D right;
 			for (int i = 0; i <= polygon.Count - 1; i++)
 			{
-				array[i] = new Vector3D(polygon[i].X, polygon[i].Y, 0.0);
+				corners[i] = new Vector3D(polygon[i].X, polygon[i].Y, 0.0);
 			}
 			// Starts from the edge into vertex 0 from the second-to-last point, which assumes the
 			// last point repeats the first.
-			right = array[0] - array[array.Length - 2];
-			for (int i = 0; i <= array.Length - 2; i++)
+			right = corners[0] - corners[corners.Length - 2];
+			for (int i = 0; i <= corners.Length - 2; i++)
 			{
 				left = right;
-				right = array[i + 1] - array[i];
-				if (left.AngleTo(right) > 0.005 & num < 2)
+				right = corners[i + 1] - corners[i];
+				if (left.AngleTo(right) > 0.005 & referenceCount < 2)
 				{
 					Vector3D cross = left * right;
-					if (num == 0)
+					if (referenceCount == 0)
 					{
 						vectorBefore = cross;
-						num = 1;
+						referenceCount = 1;
 					}
 					else if (cross.AngleTo(vectorBefore) > Math.PI - 0.31415926535897931)
 					{
@@ -89,44 +89,44 @@ namespace NewMath.Geometry.Triangles
 		{
 			while (polygon.Count > 3)
 			{
-				int num = 0;
+				int leftmost = 0;
 				int i = 0;
 				do
 				{
-					if (polygon[num].X > polygon[i].X)
+					if (polygon[leftmost].X > polygon[i].X)
 					{
-						num = i;
+						leftmost = i;
 					}
 					i++;
 				}
 				while (i <= polygon.Count - 1);
-				int num2 = num;
-				int num3 = num2 - 1;
-				int num4 = num2 + 1;
-				if (num3 == -1)
+				int mid = leftmost;
+				int previous = mid - 1;
+				int next = mid + 1;
+				if (previous == -1)
 				{
-					num3 = polygon.Count - 1;
+					previous = polygon.Count - 1;
 				}
-				if (num4 == polygon.Count)
+				if (next == polygon.Count)
 				{
-					num4 = 0;
+					next = 0;
 				}
-				int leftmostPointInTriangle = GetLeftmostPointInTriangle(num2, num3, num4, polygon);
-				if (leftmostPointInTriangle == num2)
+				int leftmostPointInTriangle = GetLeftmostPointInTriangle(mid, previous, next, polygon);
+				if (leftmostPointInTriangle == mid)
 				{
-					_triangleList.Add(new Triangle2D(polygon[num2].X, polygon[num2].Y, true, polygon[num3].X, polygon[num3].Y, true, polygon[num4].X, polygon[num4].Y, true));
-					polygon.Remove(polygon[num2]);
+					_triangleList.Add(new Triangle2D(polygon[mid].X, polygon[mid].Y, true, polygon[previous].X, polygon[previous].Y, true, polygon[next].X, polygon[next].Y, true));
+					polygon.Remove(polygon[mid]);
 					continue;
 				}
 				List<Vector2D> list = new List<Vector2D>();
-				int num5 = num2;
-				int num6 = leftmostPointInTriangle + 1;
-				if (num6 == polygon.Count)
+				int start = mid;
+				int boundary = leftmostPointInTriangle + 1;
+				if (boundary == polygon.Count)
 				{
-					num6 = 0;
+					boundary = 0;
 				}
-				i = num5;
-				while (i != num6)
+				i = start;
+				while (i != boundary)
 				{
 					// Points are copied here but shared in the second half, and the recursion
 					// removes points from the list it is given.
@@ -139,14 +139,14 @@ namespace NewMath.Geometry.Triangles
 				}
 				Triangulate(list);
 				list = new List<Vector2D>();
-				num6 = leftmostPointInTriangle;
-				int num7 = num2 + 1;
-				if (num7 == polygon.Count)
+				boundary = leftmostPointInTriangle;
+				int stop = mid + 1;
+				if (stop == polygon.Count)
 				{
-					num7 = 0;
+					stop = 0;
 				}
-				i = num6;
-				while (i != num7)
+				i = boundary;
+				while (i != stop)
 				{
 					list.Add(polygon[i]);
 					i++;
@@ -173,69 +173,69 @@ namespace NewMath.Geometry.Triangles
 		/// </summary>
 		private static int GetLeftmostPointInTriangle(int mid, int previous, int nextOne, List<Vector2D> points)
 		{
-			double[] array = new double[2];
-			double num = 0.0;
+			double[] point = new double[2];
+			double nextAngle = 0.0;
 			if (points[previous].Y >= points[nextOne].Y)
 			{
-				int num2 = previous;
+				int swap = previous;
 				previous = nextOne;
-				nextOne = num2;
+				nextOne = swap;
 			}
-			double num3 = (points[previous].X - points[mid].X) * (points[previous].X - points[mid].X);
-			num3 += (points[previous].Y - points[mid].Y) * (points[previous].Y - points[mid].Y);
-			num3 = Math.Sqrt(num3);
-			double value = num3.Equals(0.0) ? Helper.ToRad(90.0) : Math.Asin((points[mid].Y - points[previous].Y) / num3);
-			num3 = (points[nextOne].X - points[mid].X) * (points[nextOne].X - points[mid].X);
-			num3 += (points[nextOne].Y - points[mid].Y) * (points[nextOne].Y - points[mid].Y);
-			num3 = Math.Sqrt(num3);
-			if (num3.Equals(0.0))
+			double distance = (points[previous].X - points[mid].X) * (points[previous].X - points[mid].X);
+			distance += (points[previous].Y - points[mid].Y) * (points[previous].Y - points[mid].Y);
+			distance = Math.Sqrt(distance);
+			double previousAngle = distance.Equals(0.0) ? Helper.ToRad(90.0) : Math.Asin((points[mid].Y - points[previous].Y) / distance);
+			distance = (points[nextOne].X - points[mid].X) * (points[nextOne].X - points[mid].X);
+			distance += (points[nextOne].Y - points[mid].Y) * (points[nextOne].Y - points[mid].Y);
+			distance = Math.Sqrt(distance);
+			if (distance.Equals(0.0))
 			{
-				num = Helper.ToRad(90.0);
+				nextAngle = Helper.ToRad(90.0);
 			}
 			else
 			{
-				num = Math.Asin((points[mid].Y - points[nextOne].Y) / num3);
+				nextAngle = Math.Asin((points[mid].Y - points[nextOne].Y) / distance);
 			}
-			int num4 = mid;
-			for (int num5 = 0; num5 <= points.Count - 1; num5++)
+			int result = mid;
+			for (int candidate = 0; candidate <= points.Count - 1; candidate++)
 			{
-				if (num5 != mid && num5 != previous && num5 != nextOne)
+				if (candidate != mid && candidate != previous && candidate != nextOne)
 				{
-					array[0] = points[num5].X;
-					array[1] = points[num5].Y;
-					num3 = (array[0] - points[mid].X) * (array[0] - points[mid].X);
-					num3 += (array[1] - points[mid].Y) * (array[1] - points[mid].Y);
-					num3 = Math.Sqrt(num3);
-					double num6 = num3.Equals(0.0) ? Helper.ToRad(90.0) : Math.Asin((points[mid].Y - array[1]) / num3);
-					if (num6 <= value && num6 >= num)
+					point[0] = points[candidate].X;
+					point[1] = points[candidate].Y;
+					distance = (point[0] - points[mid].X) * (point[0] - points[mid].X);
+					distance += (point[1] - points[mid].Y) * (point[1] - points[mid].Y);
+					distance = Math.Sqrt(distance);
+					double angle = distance.Equals(0.0) ? Helper.ToRad(90.0) : Math.Asin((points[mid].Y - point[1]) / distance);
+					if (angle <= previousAngle && angle >= nextAngle)
 					{
 						// A point inside the wedge counts only when it is left of the line between
 						// the two neighbours. If that line is horizontal, the test is on X lying
 						// between them.
 						if (!points[previous].Y.Equals(points[nextOne].Y))
 						{
-							double num7 = array[1] - points[nextOne].Y;
-							double num8 = points[nextOne].X + num7 * (points[previous].X - points[nextOne].X) / (points[previous].Y - points[nextOne].Y);
-							if (num8 >= array[0])
+							double dy = point[1] - points[nextOne].Y;
+							double lineX = points[nextOne].X + dy * (points[previous].X - points[nextOne].X) / (points[previous].Y - points[nextOne].Y);
+							if (lineX >= point[0])
 							{
-								num4 = num5;
+								result = candidate;
 							}
 						}
 						else
 						{
-							if (array[0] > points[nextOne].X && array[0] < points[previous].X)
+							if (point[0] > points[nextOne].X && point[0] < points[previous].X)
 							{
-								num4 = num5;
+								result = candidate;
 							}
-							if (array[0] < points[nextOne].X && array[0] > points[previous].X)
+							if (point[0] < points[nextOne].X && point[0] > points[previous].X)
 							{
-								num4 = num5;
+								result = candidate;
 							}
 						}
 					}
 				}
 			}
-			return num4;
+			return result;
 		}
 	}
 }
