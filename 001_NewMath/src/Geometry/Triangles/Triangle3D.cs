@@ -48,11 +48,11 @@ namespace NewMath.Geometry.Triangles
 		/// </summary>
 		public void ComputeNormal()
 		{
-			Vector3D vector = Vertex[0].Position;
-			Vector3D vector2 = Vertex[1].Position;
-			Vector3D vector3 = Vertex[2].Position;
-            Vector3D left = vector2 - vector;
-            Vector3D right = vector3 - vector2;
+			Vector3D v0 = Vertex[0].Position;
+			Vector3D v1 = Vertex[1].Position;
+			Vector3D v2 = Vertex[2].Position;
+            Vector3D left = v1 - v0;
+            Vector3D right = v2 - v1;
             Normal = left * right;
 			if (!Normal.Magnitude.Equals(0.0))
 			{
@@ -65,11 +65,11 @@ namespace NewMath.Geometry.Triangles
 		/// </summary>
 		public void ReplaceVertex(Vertex oldVertex, Vertex newVertex)
 		{
-			if ((object)oldVertex == (object)Vertex[0])
+			if (oldVertex == Vertex[0])
 			{
 				Vertex[0] = newVertex;
 			}
-			else if ((object)oldVertex == (object)Vertex[1])
+			else if (oldVertex == Vertex[1])
 			{
 				Vertex[1] = newVertex;
 			}
@@ -104,7 +104,7 @@ namespace NewMath.Geometry.Triangles
 
 		public bool HasVertex(Vertex vertex)
 		{
-			return (object)vertex == (object)Vertex[0] || (object)vertex == (object)Vertex[1] || (object)vertex == (object)Vertex[2];
+			return vertex == Vertex[0] || vertex == Vertex[1] || vertex == Vertex[2];
 		}
 
 		/// <summary>
@@ -114,14 +114,14 @@ namespace NewMath.Geometry.Triangles
 		/// </summary>
 		public bool Collinear()
 		{
-			Vector3D vector = new Vector3D(Vertex[0].Position.X - Vertex[1].Position.X, Vertex[0].Position.Y - Vertex[1].Position.Y, Vertex[0].Position.Z - Vertex[1].Position.Z);
-			Vector3D vector2 = new Vector3D(Vertex[0].Position.X - Vertex[2].Position.X, Vertex[0].Position.Y - Vertex[2].Position.Y, Vertex[0].Position.Z - Vertex[2].Position.Z);
-			Vector3D vector3 = new Vector3D(Vertex[1].Position.X - Vertex[2].Position.X, Vertex[1].Position.Y - Vertex[2].Position.Y, Vertex[1].Position.Z - Vertex[2].Position.Z);
+			Vector3D edge01 = new Vector3D(Vertex[0].Position.X - Vertex[1].Position.X, Vertex[0].Position.Y - Vertex[1].Position.Y, Vertex[0].Position.Z - Vertex[1].Position.Z);
+			Vector3D edge02 = new Vector3D(Vertex[0].Position.X - Vertex[2].Position.X, Vertex[0].Position.Y - Vertex[2].Position.Y, Vertex[0].Position.Z - Vertex[2].Position.Z);
+			Vector3D edge12 = new Vector3D(Vertex[1].Position.X - Vertex[2].Position.X, Vertex[1].Position.Y - Vertex[2].Position.Y, Vertex[1].Position.Z - Vertex[2].Position.Z);
 			List<double> list = new List<double>
 			{
-				vector.Magnitude,
-				vector2.Magnitude,
-				vector3.Magnitude
+				edge01.Magnitude,
+				edge02.Magnitude,
+				edge12.Magnitude
 			};
 			list.Sort();
 			return Math.Abs(Math.Round(list[2] - list[1] - list[0], 2)) < 0.0001;
@@ -148,11 +148,11 @@ namespace NewMath.Geometry.Triangles
 					i = 0;
 					do
 					{
-						int num = (i + 1) % 3;
-						if (Vertex[i] != null && Vertex[num] != null)
+						int next = (i + 1) % 3;
+						if (Vertex[i] != null && Vertex[next] != null)
 						{
-							Vertex[i].RemoveIfNonNeighbor(Vertex[num]);
-							Vertex[num].RemoveIfNonNeighbor(Vertex[i]);
+							Vertex[i].RemoveIfNonNeighbor(Vertex[next]);
+							Vertex[next].RemoveIfNonNeighbor(Vertex[i]);
 						}
 						i++;
 					}

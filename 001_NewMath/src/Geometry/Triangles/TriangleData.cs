@@ -67,21 +67,21 @@ namespace NewMath.Geometry.Triangles
 			NewMath.Algebra.Vector3D position = mesh.Vertices[vertex].Position;
 			if (vertex == A)
 			{
-				NewMath.Algebra.Vector3D position2 = mesh.Vertices[B].Position;
-				NewMath.Algebra.Vector3D position3 = mesh.Vertices[C].Position;
-				return (position2 - position).AngleTo(position3 - position);
+				NewMath.Algebra.Vector3D positionB = mesh.Vertices[B].Position;
+				NewMath.Algebra.Vector3D positionC = mesh.Vertices[C].Position;
+				return (positionB - position).AngleTo(positionC - position);
 			}
 			if (vertex == B)
 			{
-				NewMath.Algebra.Vector3D position4 = mesh.Vertices[A].Position;
-				NewMath.Algebra.Vector3D position5 = mesh.Vertices[C].Position;
-				return (position4 - position).AngleTo(position5 - position);
+				NewMath.Algebra.Vector3D positionA = mesh.Vertices[A].Position;
+				NewMath.Algebra.Vector3D positionC = mesh.Vertices[C].Position;
+				return (positionA - position).AngleTo(positionC - position);
 			}
             if (vertex == C)
             {
-                NewMath.Algebra.Vector3D position6 = mesh.Vertices[A].Position;
-                NewMath.Algebra.Vector3D position7 = mesh.Vertices[B].Position;
-                return (position6 - position).AngleTo(position7 - position);
+                NewMath.Algebra.Vector3D positionA = mesh.Vertices[A].Position;
+                NewMath.Algebra.Vector3D positionB = mesh.Vertices[B].Position;
+                return (positionA - position).AngleTo(positionB - position);
             }
             return 0.0;
         }
