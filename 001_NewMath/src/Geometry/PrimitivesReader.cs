@@ -383,7 +383,7 @@ namespace NewMath.Geometry
                                         // into one total of data lines to read after the header.
                                         // For example, "element vertex 8" and "element face 6"
                                         // give 14.
-                                        int verticesNumber = 0;
+                                        int elementCount = 0;
                                         bool headerEnded = false;
                                         int dataLineCount = 0;
 
@@ -392,34 +392,34 @@ namespace NewMath.Geometry
                                         // is yielded for this block.
                                         while (enumerator.MoveNext())
                                         {
-                                            var line2 = enumerator.Current;
+                                            var plyLine = enumerator.Current;
                                             // Every following line is buffered, header lines
                                             // included. The PlacePly line itself is not.
-                                            lines.Add(line2);
+                                            lines.Add(plyLine);
                                             if (!headerEnded)
                                             {
-                                                var tokens2 = line2.Split(' ');
-                                                if (line2.StartsWith("element vertex "))
+                                                var plyTokens = plyLine.Split(' ');
+                                                if (plyLine.StartsWith("element vertex "))
                                                 {
-                                                    verticesNumber += Helper.ToInt(tokens2[2]);
+                                                    elementCount += Helper.ToInt(plyTokens[2]);
                                                 }
 
-                                                if (line2.StartsWith("element face "))
+                                                if (plyLine.StartsWith("element face "))
                                                 {
-                                                    verticesNumber += Helper.ToInt(tokens2[2]);
+                                                    elementCount += Helper.ToInt(plyTokens[2]);
                                                 }
 
-                                                if (line2.StartsWith("element edge "))
+                                                if (plyLine.StartsWith("element edge "))
                                                 {
-                                                    verticesNumber += Helper.ToInt(tokens2[2]);
+                                                    elementCount += Helper.ToInt(plyTokens[2]);
                                                 }
 
                                                 // The end_header check runs before the counting
                                                 // branch below. The end_header line is therefore
                                                 // counted as the first line, which is why the block
-                                                // closes at verticesNumber + 1; in the example
+                                                // closes at elementCount + 1; in the example
                                                 // above, that is the 15th counted line.
-                                                if (line2.StartsWith("end_header"))
+                                                if (plyLine.StartsWith("end_header"))
                                                 {
                                                     headerEnded = true;
                                                 }
@@ -428,7 +428,7 @@ namespace NewMath.Geometry
                                             if (headerEnded)
                                             {
                                                 dataLineCount++;
-                                                if (dataLineCount == verticesNumber + 1)
+                                                if (dataLineCount == elementCount + 1)
                                                 {
                                                     objectToMega = new PlyShapeDefinition(Helper.ToInt(tokens[0]), PlyShapeDefinition.PlacePly(lines));
                                                     lines.Clear();
@@ -447,27 +447,27 @@ namespace NewMath.Geometry
                                         // union's lines are kept whole. That line is consumed but
                                         // not kept. Without such a line, all remaining input goes
                                         // into the union.
-                                        List<string> lines2 = new List<string>();
+                                        List<string> unionLines = new List<string>();
                                         int nestedUnions = 0;
                                         while (enumerator.MoveNext())
                                         {
-                                            var line2 = enumerator.Current;
-                                            if (line2.Contains("EndUnion") && nestedUnions-- == 0)
+                                            var unionLine = enumerator.Current;
+                                            if (unionLine.Contains("EndUnion") && nestedUnions-- == 0)
                                             {
                                                 break;
                                             }
-                                            if (line2.Contains("PlaceUnion"))
+                                            if (unionLine.Contains("PlaceUnion"))
                                             {
                                                 nestedUnions++;
                                             }
 
-                                            lines2.Add(line2);
+                                            unionLines.Add(unionLine);
                                         }
 
                                         // The recursive call has its own PLY buffer. Its result is
                                         // deferred, so the collected lines are re-parsed each time
                                         // the union enumerates it.
-                                        IEnumerable<ShapeDefinition> defs = ReadDefinitions(lines2);
+                                        IEnumerable<ShapeDefinition> defs = ReadDefinitions(unionLines);
                                         objectToMega = new UnionShapeDefinition(Helper.ToInt(tokens[0]), defs, new Vector3D(Helper.ToRad(Helper.ToDouble(tokens[2])), Helper.ToRad(Helper.ToDouble(tokens[3])), Helper.ToRad(Helper.ToDouble(tokens[4]))), new Vector3D(Helper.ToDouble(tokens[5]), Helper.ToDouble(tokens[6]), Helper.ToDouble(tokens[7])));
                                         break;
                                     }
