@@ -132,16 +132,16 @@ namespace NewMath.Geometry.Mesh
     }
 
     /// <summary>
-    /// Returns the existing index for key0, or gives it the next free index (the current count).
+    /// Returns the existing index for key, or gives it the next free index (the current count).
     /// </summary>
-    private static int TryToGetValue(IDictionary<(Vector3D, Vector2D), int> vectors, (Vector3D, Vector2D) key0)
+    private static int TryToGetValue(IDictionary<(Vector3D, Vector2D), int> vectors, (Vector3D, Vector2D) key)
     {
-      if (vectors.TryGetValue(key0, out int value))
+      if (vectors.TryGetValue(key, out int value))
         return value;
 
-      int status = vectors.Count;
-      vectors[key0] = status;
-      return status;
+      int newIndex = vectors.Count;
+      vectors[key] = newIndex;
+      return newIndex;
     }
   }
 }

@@ -330,16 +330,16 @@ namespace NewMath.Geometry.Polygons
                     // In boundary mode each element is a pair: the start index into Vertices and
                     // the number of vertices in that contour.
                     int id = e * 2;
-                    int start2 = celements[id];
-                    int count2 = celements[id + 1];
+                    int contourStart = celements[id];
+                    int contourCount = celements[id + 1];
 
                     // Contours with fewer than three points enclose no area and are dropped.
-                    if (count2 < 3) continue;
+                    if (contourCount < 3) continue;
 
                     var poly = new Polygon();
-                    for (int i = 0; i < count2; i++)
+                    for (int i = 0; i < contourCount; i++)
                     {
-                        var cv = cvertices[i + start2];
+                        var cv = cvertices[i + contourStart];
                         poly.Vertices.Add(new Vector2D(cv.Position.X, cv.Position.Y));
                     }
 
