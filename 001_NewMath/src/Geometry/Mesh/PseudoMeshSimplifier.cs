@@ -27,7 +27,7 @@ namespace NewMath.Geometry.Mesh
         }
 
         //boundaries generate artifacts if not preserved.
-        public PseudoMesh Simplify(double targetQuality, bool fixBoundaryUvs = false, int iterationCount = 65)
+        public PseudoMesh Simplify(double targetQuality, bool fixBoundaryUvs = false, int iterationCount = Simplification.Simplification.DefaultIterationCount)
         {
             // Must run before ToMesh, which emits the simplified vertices, uvs, colors and
             // triangles through the callbacks below.
