@@ -64,15 +64,15 @@ namespace NewMath.Geometry.Mesh
         return mesh;
       BitmapData depthMapData = depthMapImage.LockBits(new Rectangle(new Point(), depthMapImage.Size), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format64bppArgb);
 
-      byte* ptr4 = (byte*)(void*)depthMapData.Scan0;
+      byte* depthBytes = (byte*)(void*)depthMapData.Scan0;
 
       for (int h = 0; h < depthMapImage.Width * depthMapImage.Height; h++)
         { int k = h / depthMapImage.Width; int n = h - k * depthMapImage.Width;
           // Depth is read from bytes 2 and 5 of each 8-byte pixel; a zero in byte 2 is taken as
           // 255.
-          byte b = ptr4[h * 8 + 2], c = (b == 0) ? (byte)255 : b;
+          byte b = depthBytes[h * 8 + 2], c = (b == 0) ? (byte)255 : b;
           // Byte 5 adds a fraction: a value of 16 adds 0.5 to the depth.
-          float l = c + ptr4[h * 8 + 5] / 32f; // replace the 2nd and 3rd byte by real depth
+          float l = c + depthBytes[h * 8 + 5] / 32f; // replace the 2nd and 3rd byte by real depth
          
           // Both angles divide by the width, so one row or column step is 2π/width; with width
           // 4096 that is about 0.0015 rad.

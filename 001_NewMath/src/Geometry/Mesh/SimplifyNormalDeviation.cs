@@ -304,7 +304,7 @@ namespace NewMath.Geometry.Mesh
         /// </summary>
         private static bool BestVertexExist(int oldVertexIndex, List<int> candidates, List<int> oldTriangleIndices, LaserScanMesh mesh, List<TriangleData> possibleTriangleSet, out int bestNeighborIndex, bool[] isVertexAbleToSimplify)
         {
-            var newCost = double.PositiveInfinity;
+            var bestCost = double.PositiveInfinity;
             bestNeighborIndex = -1;
             possibleTriangleSet.Clear();
 
@@ -314,12 +314,12 @@ namespace NewMath.Geometry.Mesh
                 // winner is chosen.
                 SwapOldIndicesWithNew(oldTriangleIndices, oldVertexIndex, candidateIndex, mesh, possibleTriangleSet);
 
-                var tmpCost = GetTriangleSetsQuality(possibleTriangleSet, candidates, mesh, oldVertexIndex, candidateIndex, oldTriangleIndices, isVertexAbleToSimplify);
+                var cost = GetTriangleSetsQuality(possibleTriangleSet, candidates, mesh, oldVertexIndex, candidateIndex, oldTriangleIndices, isVertexAbleToSimplify);
 
-                if (!tmpCost.Equals(double.PositiveInfinity) && tmpCost < newCost)
+                if (!cost.Equals(double.PositiveInfinity) && cost < bestCost)
                 {
                     bestNeighborIndex = candidateIndex;
-                    newCost = tmpCost;
+                    bestCost = cost;
                 }
             }
 

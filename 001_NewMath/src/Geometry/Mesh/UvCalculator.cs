@@ -226,13 +226,13 @@ namespace NewMath.Geometry.Mesh
 
         private static bool HasAtLeastOneLongEdge(double edgeC, double edgeB, double edgeA, double diff)
         {
-            var bc = edgeC > diff;
+            var isCLong = edgeC > diff;
 
-            var cd = edgeB > diff;
+            var isBLong = edgeB > diff;
 
-            var db = edgeA > diff;
+            var isALong = edgeA > diff;
 
-            return bc || cd || db;
+            return isCLong || isBLong || isALong;
         }
 
         /// <summary>

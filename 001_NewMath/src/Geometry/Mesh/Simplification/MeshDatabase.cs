@@ -98,14 +98,14 @@ namespace NewMath.Geometry.Mesh.Simplification
             AddFaceIndexToVertexInfo(faceIndex, b);
             AddFaceIndexToVertexInfo(faceIndex, c);
 
-            var edge = GetNewOrExistingEdge(a, b, out var tmpIndex);
-            AddEdgeIndexToVertexInfo(edge, tmpIndex);
+            var edge = GetNewOrExistingEdge(a, b, out var edgeIndex);
+            AddEdgeIndexToVertexInfo(edge, edgeIndex);
             
-            edge = GetNewOrExistingEdge(a, c, out tmpIndex);
-            AddEdgeIndexToVertexInfo(edge, tmpIndex);
+            edge = GetNewOrExistingEdge(a, c, out edgeIndex);
+            AddEdgeIndexToVertexInfo(edge, edgeIndex);
 
-            edge = GetNewOrExistingEdge(b, c, out tmpIndex);
-            AddEdgeIndexToVertexInfo(edge, tmpIndex);
+            edge = GetNewOrExistingEdge(b, c, out edgeIndex);
+            AddEdgeIndexToVertexInfo(edge, edgeIndex);
         }
 
         private Edge GetNewOrExistingEdge(int a, int b, out int index)
