@@ -16,7 +16,7 @@ namespace NewMath.Geometry.Mesh.Simplification
         private const double _epsilon = 1.0e-7;
         private const int _n = 4;
         private double[] _a;
-        private double[] _linearEquationSystem;
+        private double[] _lu;
         private int[] _pivot;
 
         public void Init(double[] a)
@@ -24,10 +24,10 @@ namespace NewMath.Geometry.Mesh.Simplification
             // Only a reference to a is kept; the caller must keep it unchanged until Solve is
             // done.
             _a = a;
-            _linearEquationSystem = LinearEquationSystemPool.Value.New();
+            _lu = LuPool.Value.New();
 
             // Pooled arrays come back dirty, so they are cleared here.
-            for (var i = 0; i < _n * _n; i++) _linearEquationSystem[i] = 0;
+            for (var i = 0; i < _n * _n; i++) _lu[i] = 0;
 
             _pivot = PivotPool.Value.New();
             for (var i = 0; i < _n; i++) _pivot[i] = i;
@@ -47,11 +47,11 @@ namespace NewMath.Geometry.Mesh.Simplification
 
                     for (var i = 0; i < row; i++)
                     {
-                        s -= _linearEquationSystem[GetIndex(row, i)] *
-                             _linearEquationSystem[GetIndex(i, column)];
+                        s -= _lu[GetIndex(row, i)] *
+                             _lu[GetIndex(i, column)];
                     }
 
-                    _linearEquationSystem[GetIndex(row, column)] = s;
+                    _lu[GetIndex(row, column)] = s;
                 }
 
                 var maxValue = 0.0;
@@ -63,8 +63,8 @@ namespace NewMath.Geometry.Mesh.Simplification
 
                     for (var i = 0; i < column; i++)
                     {
-                        s -= _linearEquationSystem[GetIndex(row, i)] *
-                             _linearEquationSystem[GetIndex(i, column)];
+                        s -= _lu[GetIndex(row, i)] *
+                             _lu[GetIndex(i, column)];
                     }
 
                     s = Math.Abs(s);
@@ -89,19 +89,19 @@ namespace NewMath.Geometry.Mesh.Simplification
 
                 // The factor rows are swapped together with the permutation so that L stays
                 // consistent with _pivot.
-                SwapRow(_linearEquationSystem, column, pivot, _n);
+                SwapRow(_lu, column, pivot, _n);
 
                 var row2 = column;
                 var s2 = _a[GetIndex(_pivot[row2], column)];
 
                 for (var i = 0; i < row2; i++)
                 {
-                    s2 -= _linearEquationSystem[GetIndex(row2, i)] *
-                          _linearEquationSystem[GetIndex(i, column)];
+                    s2 -= _lu[GetIndex(row2, i)] *
+                          _lu[GetIndex(i, column)];
                 }
 
                 // Apply the linear-equation.
-                _linearEquationSystem[GetIndex(row2, column)] = s2;
+                _lu[GetIndex(row2, column)] = s2;
 
                 for (var row = column + 1; row < _n; row++)
                 {
@@ -109,14 +109,14 @@ namespace NewMath.Geometry.Mesh.Simplification
 
                     for (var i = 0; i < column; i++)
                     {
-                        s -= _linearEquationSystem[GetIndex(row, i)] *
-                             _linearEquationSystem[GetIndex(i, column)];
+                        s -= _lu[GetIndex(row, i)] *
+                             _lu[GetIndex(i, column)];
                     }
 
                     // L entries below the diagonal are divided by the pivot; L has an implicit
                     // unit diagonal.
-                    _linearEquationSystem[GetIndex(row, column)] =
-                        s / _linearEquationSystem[GetIndex(column, column)];
+                    _lu[GetIndex(row, column)] =
+                        s / _lu[GetIndex(column, column)];
                 }
             }
 
@@ -134,7 +134,7 @@ namespace NewMath.Geometry.Mesh.Simplification
 
                 for (var i = 0; i < row; i++)
                 {
-                    s -= _linearEquationSystem[GetIndex(row, i)] * x[i];
+                    s -= _lu[GetIndex(row, i)] * x[i];
                 }
 
                 x[row] = s;
@@ -146,11 +146,11 @@ namespace NewMath.Geometry.Mesh.Simplification
 
                 // Decompose succeeded, so every diagonal value is at least epsilon in magnitude
                 // and this division is finite.
-                var alpha = 1.0 / _linearEquationSystem[GetIndex(row, row)];
+                var alpha = 1.0 / _lu[GetIndex(row, row)];
 
                 for (var i = row + 1; i < _n; i++)
                 {
-                    s -= _linearEquationSystem[GetIndex(row, i)] * x[i];
+                    s -= _lu[GetIndex(row, i)] * x[i];
                 }
 
                 x[row] = s * alpha;
@@ -175,12 +175,12 @@ namespace NewMath.Geometry.Mesh.Simplification
             }
         }
 
-        #region LinearEquationSystem Pool
+        #region LU Pool
 
         /// <summary>
         /// Per-thread pools, so arrays are never shared across threads and no locking is needed.
         /// </summary>
-        static readonly ThreadLocal<ObjectPool<double[]>> LinearEquationSystemPool = new ThreadLocal<ObjectPool<double[]>>(
+        static readonly ThreadLocal<ObjectPool<double[]>> LuPool = new ThreadLocal<ObjectPool<double[]>>(
             valueFactory: () => new ObjectPool<double[]>(initialCapacity: 8, _ => { },
                 allocator: () => new double[_n * _n]));
 
@@ -201,7 +201,7 @@ namespace NewMath.Geometry.Mesh.Simplification
             // StoreInPool nulls the fields, so a second Dispose does not store the same array
             // twice.
             StoreInPool(PivotPool.Value, ref _pivot);
-            StoreInPool(LinearEquationSystemPool.Value, ref _linearEquationSystem);
+            StoreInPool(LuPool.Value, ref _lu);
         }
 
         private static void StoreInPool<T>(ObjectPool<T[]> pool, ref T[] instance)
