@@ -39,14 +39,14 @@ namespace NewMath.Geometry.Mesh
       BoundsD bounds = new BoundsD();
       // True here means the bounds still wait for their first item; an empty collection leaves
       // default bounds.
-      bool boundsInitialized = true;
+      bool awaitingFirstItem = true;
 
       foreach (OctreeBoundingBox<T> item in items)
       {
-        if (boundsInitialized)
+        if (awaitingFirstItem)
         {
           bounds = item.Bounds;
-          boundsInitialized = false;
+          awaitingFirstItem = false;
           continue;
         }
 
