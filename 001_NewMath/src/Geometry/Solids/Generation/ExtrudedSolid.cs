@@ -21,16 +21,16 @@ namespace NewMath.Geometry.Solids.Generation
 
         public void GenerateMeshData(ShapeDefinition shapeDefinition, ref IList<Vector3D> outVertices, ref IList<int> outTriangleIndices)
         {
-            ExtrudedSolidShapeDefinition shapeDefinition1 = (ExtrudedSolidShapeDefinition)shapeDefinition;
+            ExtrudedSolidShapeDefinition extrudedSolid = (ExtrudedSolidShapeDefinition)shapeDefinition;
             outVertices = new List<Vector3D>();
             outTriangleIndices = new List<int>();
             // Profile X maps to world Y and profile Y to world Z. Each profile point yields two
             // vertices, 2k at x = 0 and 2k + 1 at x = Length.
-            foreach (Vector2D vertex1 in shapeDefinition1.Vertices)
+            foreach (Vector2D profilePoint in extrudedSolid.Vertices)
             {
-                Vector3D vertex2 = (Vector3D)vertex1;
-                outVertices.Add(new Vector3D(0.0, vertex2.X, vertex2.Y));
-                outVertices.Add(new Vector3D(shapeDefinition1.Length, vertex2.X, vertex2.Y));
+                Vector3D point = (Vector3D)profilePoint;
+                outVertices.Add(new Vector3D(0.0, point.X, point.Y));
+                outVertices.Add(new Vector3D(extrudedSolid.Length, point.X, point.Y));
             }
             // One quad per profile edge: outVertices.Count / 2 is the profile point count, and the
             // closing quad below joins the last pair, outVertices.Count - 2 and - 1.
@@ -51,11 +51,11 @@ namespace NewMath.Geometry.Solids.Generation
             outTriangleIndices.Add(0);
             outTriangleIndices.Add(outVertices.Count - 1);
             outTriangleIndices.Add(1);
-            Matrix4D m = new Matrix4D(shapeDefinition1.Rotation, new Vector3D());
+            Matrix4D m = new Matrix4D(extrudedSolid.Rotation, new Vector3D());
             for (int index = 0; index <= outVertices.Count - 1; ++index)
                 outVertices[index] = m.Transform(outVertices[index]);
             for (int index = 0; index <= outVertices.Count - 1; ++index)
-                outVertices[index] = outVertices[index] + shapeDefinition1.Translation;
+                outVertices[index] = outVertices[index] + extrudedSolid.Translation;
         }
     }
 }
