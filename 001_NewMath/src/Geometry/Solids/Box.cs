@@ -12,9 +12,9 @@ namespace NewMath.Geometry.Solids
 		public override string ToString()
 		{
 			List<string> list = new List<string>();
-			double num = Helper.ToDouble(L1.NumericValue);
-			double num2 = Helper.ToDouble(L2.NumericValue);
-			double num3 = Helper.ToDouble(L3.NumericValue);
+			double l1 = Helper.ToDouble(L1.NumericValue);
+			double l2 = Helper.ToDouble(L2.NumericValue);
+			double l3 = Helper.ToDouble(L3.NumericValue);
 			list.Add("glPushMatrix()");
 			// The matrix is written row by row from column-major storage (indices 0, 4, 8, 12
 			// first), in the form glMultMatrixd expects, rounded to 4 places.
@@ -23,25 +23,25 @@ namespace NewMath.Geometry.Solids
 			// Mode 5 is GL_TRIANGLE_STRIP. This strip covers the bottom, the +X end and the top
 			// faces in turn.
 			list.Add("glBegin(5)");
-			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (-num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (-num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + num.ToString(CultureInfo.InvariantCulture) + "," + (-num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + num.ToString(CultureInfo.InvariantCulture) + "," + (-num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + num.ToString(CultureInfo.InvariantCulture) + "," + (num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + num.ToString(CultureInfo.InvariantCulture) + "," + (num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (-l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (-l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + l1.ToString(CultureInfo.InvariantCulture) + "," + (-l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + l1.ToString(CultureInfo.InvariantCulture) + "," + (-l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + l1.ToString(CultureInfo.InvariantCulture) + "," + (l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + l1.ToString(CultureInfo.InvariantCulture) + "," + (l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
 			list.Add("glEnd()");
 			// A second strip covers the +Z side, then the back of the X = 0 end, then the -Z side.
 			list.Add("glBegin(5)");
-			list.Add("glVertex3f(" + num.ToString(CultureInfo.InvariantCulture) + "," + (-num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + num.ToString(CultureInfo.InvariantCulture) + "," + (num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (-num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (-num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + num.ToString(CultureInfo.InvariantCulture) + "," + (-num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
-			list.Add("glVertex3f(" + num.ToString(CultureInfo.InvariantCulture) + "," + (num3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-num2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + l1.ToString(CultureInfo.InvariantCulture) + "," + (-l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + l1.ToString(CultureInfo.InvariantCulture) + "," + (l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (-l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (-l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + 0.ToString(CultureInfo.InvariantCulture) + "," + (l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + l1.ToString(CultureInfo.InvariantCulture) + "," + (-l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
+			list.Add("glVertex3f(" + l1.ToString(CultureInfo.InvariantCulture) + "," + (l3 / 2.0).ToString(CultureInfo.InvariantCulture) + "," + (-l2 / 2.0).ToString(CultureInfo.InvariantCulture) + ")");
 			list.Add("glEnd()");
 			list.Add("glPopMatrix()");
 			return string.Join("\n", list.ToArray());
