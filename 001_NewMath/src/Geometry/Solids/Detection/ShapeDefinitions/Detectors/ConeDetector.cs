@@ -79,23 +79,23 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
 
         public static bool DetectCone(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
         {
-            Vector3D cone = default, tip = default, plane = default;
+            Vector3D apex = default, baseCenter = default, plane = default;
             var diameter = 0.0;
             IList<Vector3D> vertices = mesh.GetVertices();
             // A fully planar mesh is rejected before the cone test.
             if (Plane.AreOnPlane(vertices, 0.005f, ref plane)) return false;
-            if (!IsOnCone(vertices, 0.005f, ref cone, ref tip, ref diameter)) return false;
-            var tipToCone = cone - tip;
+            if (!IsOnCone(vertices, 0.005f, ref apex, ref baseCenter, ref diameter)) return false;
+            var axis = apex - baseCenter;
             // Pitch comes from the Z component of the axis and yaw from its XY direction; roll
             // stays 0.
             var rotation = new Vector3D(0,
-                Math.Round(-Math.Asin(tipToCone.Normalized.Z), 4),
-                Helper.SaveAtan2(tipToCone.Y, tipToCone.X));
+                Math.Round(-Math.Asin(axis.Normalized.Z), 4),
+                Helper.SaveAtan2(axis.Y, axis.X));
             // Diameters of 0.5 or more are rejected.
             if (!(diameter < 0.5)) return false;
 
             if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
-            export.Add(new ConeShapeDefinition(1, diameter, 0.001f, cone.DistanceTo(tip), rotation, tip));
+            export.Add(new ConeShapeDefinition(1, diameter, 0.001f, apex.DistanceTo(baseCenter), rotation, baseCenter));
             return true;
         }
     }

@@ -58,14 +58,14 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
       var rightV = right.Select(index => vertices[index]).ToList();
 
       var center1 = Helper.GetCoG(leftV);
-      double diameter = 0;
+      double radius = 0;
       // Takes the distance of the first vertex more than 0.005 from the centre; this value is then
       // doubled into the diameter.
-      foreach (var vector3D in leftV)
+      foreach (var vertex in leftV)
       {
-        if (Math.Abs(vector3D.DistanceTo(center1)) > 0.005)
+        if (Math.Abs(vertex.DistanceTo(center1)) > 0.005)
         {
-          diameter = Math.Abs(vector3D.DistanceTo(center1));
+          radius = Math.Abs(vertex.DistanceTo(center1));
           break;
         }
       }
@@ -86,11 +86,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
 
       if (HasCaps(mesh, mainDirection))
       {
-        export.Add(new CylinderShapeDefinition(1, 2 * diameter, mainDirection.Magnitude, rot, center1));
+        export.Add(new CylinderShapeDefinition(1, 2 * radius, mainDirection.Magnitude, rot, center1));
       }
       else
       {
-        export.Add(CylinderShapeDefinition.CreateNoCapCylinder(1, 2 * diameter, mainDirection.Magnitude, rot, center1));
+        export.Add(CylinderShapeDefinition.CreateNoCapCylinder(1, 2 * radius, mainDirection.Magnitude, rot, center1));
       }
 
       return true;
