@@ -367,19 +367,19 @@ namespace NewMath.Geometry.Solids
         /// </summary>
         public static string CommandString(string text, ref double[] parameters)
 		{
-			string str = text;
-			int num = parameters.Length - 1;
-			for (int i = 0; i <= num; i++)
+			string command = text;
+			int lastIndex = parameters.Length - 1;
+			for (int i = 0; i <= lastIndex; i++)
 			{
 				if (double.IsNaN(parameters[i]))
 				{
 					parameters[i] = 0.001;
 				}
 				parameters[i] = Math.Round(parameters[i], 3);
-				str = string.Format(CultureInfo.InvariantCulture, "{0} {1}", str, parameters[i]);
+				command = string.Format(CultureInfo.InvariantCulture, "{0} {1}", command, parameters[i]);
 			}
-			str = str.Replace(",", ".");
-			return str;
+			command = command.Replace(",", ".");
+			return command;
 		}
 
 		public virtual void Code()
