@@ -186,9 +186,9 @@ namespace NewMath.Geometry.Solids
                 arguments[1] = R1;
                 arguments[2] = L1;
                 arguments[3] = new Vector3D(circleCenter, circleCenter2).Magnitude;
-                arguments[4] = Helper.ToDeg(System.Convert.ToDouble(rotationEuler[0]));
-                arguments[5] = Helper.ToDeg(System.Convert.ToDouble(rotationEuler[1]));
-                arguments[6] = Helper.ToDeg(System.Convert.ToDouble(rotationEuler[2]));
+                arguments[4] = Helper.ToDeg(rotationEuler[0]);
+                arguments[5] = Helper.ToDeg(rotationEuler[1]);
+                arguments[6] = Helper.ToDeg(rotationEuler[2]);
                 arguments[7] = circleCenter2.X;
                 arguments[8] = circleCenter2.Y;
                 arguments[9] = circleCenter2.Z;
