@@ -92,7 +92,7 @@ namespace NewMath.Geometry.Solids
             // Holds 3 values per point for both lists and is sized from points1 alone: 4 points
             // give 24 doubles. points2 may not hold more points than points1, and with fewer
             // points the tail stays zero.
-            double[] Arr = new double[points1.Length * 6 - 1 + 1];
+            double[] Arr = new double[points1.Length * 6];
             int i = 0;
             foreach (Vector3D point in points1)
             {
