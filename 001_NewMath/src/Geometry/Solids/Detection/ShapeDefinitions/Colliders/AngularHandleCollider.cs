@@ -25,7 +25,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// Throws NotImplementedException for every point and offset, so callers must not send
         /// angular handles through containment tests.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             throw new NotImplementedException();
         }

@@ -24,12 +24,12 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// <summary>
         /// The offset widens the band on each side of its fixed wall width.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             // The band's full thickness is 0.01 plus the offset on each side, so with no offset
             // points must lie within ±0.005 of the local Z = 0 plane.
             double wall = 0.01 + 2 * offset;
-            var newPoint = this._inverse.Transform(vector3D);
+            var newPoint = this._inverse.Transform(point);
             if (newPoint.Z < -wall / 2 || newPoint.Z > wall/2)
             {
                 return false;

@@ -25,9 +25,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// The rectangle spans 0..Length1 in X and -Length2/2..Length2/2 in Y, with offset added
         /// on every side. A negative offset shrinks it.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
-            var newPoint = this._inverse.Transform(vector3D);
+            var newPoint = this._inverse.Transform(point);
             if (newPoint.X < -offset || newPoint.X > this._box2DShapeDefinition.Length1+offset)
             {
                 return false;

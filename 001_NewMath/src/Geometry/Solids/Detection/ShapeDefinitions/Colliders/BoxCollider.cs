@@ -24,9 +24,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// Length3 sets the Y extent and Length2 sets the Z extent, each centred. For example,
         /// Length3 = 2 gives Y in -1..1 before the offset is added.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
-            var newPoint = this._inverse.Transform(vector3D);
+            var newPoint = this._inverse.Transform(point);
             if (newPoint.X < -offset || newPoint.X > this._boxShapeDefinition.Length1+offset)
             {
                 return false;

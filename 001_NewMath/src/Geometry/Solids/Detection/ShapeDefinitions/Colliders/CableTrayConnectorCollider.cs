@@ -18,7 +18,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         #endregion
 
 
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             throw new NotImplementedException();
         }

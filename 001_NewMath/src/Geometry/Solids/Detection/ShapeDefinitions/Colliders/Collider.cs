@@ -15,6 +15,6 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// <summary>
         /// The offset is a tolerance that widens the shape when positive.
         /// </summary>
-        public abstract bool Contains(Vector3D vector3D, double offset);
+        public abstract bool Contains(Vector3D point, double offset);
     }
 }

@@ -22,9 +22,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// <summary>
         /// Length must be nonzero, because the radius is interpolated by X / Length.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
-            var newPoint = this._inverse.Transform(vector3D);
+            var newPoint = this._inverse.Transform(point);
             if (newPoint.X < -offset || newPoint.X > this._coneShapeDefinition.Length+offset)
             {
                 return false;

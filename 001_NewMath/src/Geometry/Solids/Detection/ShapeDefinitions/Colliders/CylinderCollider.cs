@@ -23,9 +23,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// The offset extends both the axial range and the radius. For example, Diameter = 2 and
         /// offset = 0.1 accept radial distances up to 1.1.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
-            var newPoint = this._inverse.Transform(vector3D);
+            var newPoint = this._inverse.Transform(point);
             if (newPoint.X < -offset || newPoint.X > this._cylinderShapeDefinition.Length+offset)
             {
                 return false;

@@ -20,7 +20,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// <summary>
         /// Throws NotImplementedException on every call, whatever the point or offset.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             throw new NotImplementedException();
         }

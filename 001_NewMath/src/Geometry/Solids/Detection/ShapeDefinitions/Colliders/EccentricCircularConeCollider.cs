@@ -24,11 +24,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// The bounds are rebuilt on every call with 10 divisions and no rotation. The offset pads
         /// the box before the point check.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             var bounds = this._eccentricCircularConeShapeDefinition.GetBounds(divisions:10, rotate:false);
             bounds.Expand(offset);
-            return bounds.Contains(vector3D);
+            return bounds.Contains(point);
         }
     }
 }

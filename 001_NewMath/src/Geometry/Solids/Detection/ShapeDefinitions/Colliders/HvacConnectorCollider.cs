@@ -25,7 +25,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// Throws NotImplementedException for every input, so HVAC connectors must stay out of
         /// containment tests.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             throw new NotImplementedException();
         }

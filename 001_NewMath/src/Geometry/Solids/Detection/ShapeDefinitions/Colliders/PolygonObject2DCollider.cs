@@ -25,7 +25,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// <summary>
         /// Every point counts as contained, whatever its position or offset.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             return true;
         }

@@ -24,9 +24,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// <summary>
         /// The offset widens the Z range and both radius limits.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
-            var newPoint = this._inverse.Transform(vector3D);
+            var newPoint = this._inverse.Transform(point);
             if (newPoint.Z < -this._rectangularTorusShapeDefinition.Length2 / 2-offset || newPoint.Z > this._rectangularTorusShapeDefinition.Length2 / 2+offset)
             {
                 return false;

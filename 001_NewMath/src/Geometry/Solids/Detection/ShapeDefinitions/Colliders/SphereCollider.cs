@@ -19,11 +19,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
                 .Inverse;
         }
 
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             // Subtracting the offset from the distance grows the radius by the offset. For
             // example, Diameter 2 and offset 0.5 accept distances up to 1.5.
-            return (this._inverse.Transform(vector3D).Magnitude-offset) <= this._sphereShapeDefinition.Diameter / 2;
+            return (this._inverse.Transform(point).Magnitude-offset) <= this._sphereShapeDefinition.Diameter / 2;
         }
     }
 }

@@ -24,9 +24,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// <summary>
         /// Radius must be nonzero, because it divides the X scale factor.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
-            var newPoint = this._inverse.Transform(vector3D);
+            var newPoint = this._inverse.Transform(point);
             if (newPoint.X < this._sphericalSegmentShapeDefinition.Radius * Math.Sin(this._sphericalSegmentShapeDefinition.Angle1) - offset || newPoint.X > this._sphericalSegmentShapeDefinition.Radius * Math.Sin(this._sphericalSegmentShapeDefinition.Angle2) + offset)
             {
                 return false;

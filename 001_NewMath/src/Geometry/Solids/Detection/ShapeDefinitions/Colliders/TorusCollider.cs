@@ -24,9 +24,9 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// <summary>
         /// The offset widens the tube radius.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
-            var newPoint = this._inverse.Transform(vector3D);
+            var newPoint = this._inverse.Transform(point);
             // The mesh scales the tube's Z by AspectRatio1, so Z is scaled back to a round section.
             newPoint.Z = newPoint.Z / this._torusShapeDefinition.AspectRatio1;
             if (newPoint.Z < -(this._torusShapeDefinition.Diameter / 2 + offset) || newPoint.Z > this._torusShapeDefinition.Diameter / 2 + offset)

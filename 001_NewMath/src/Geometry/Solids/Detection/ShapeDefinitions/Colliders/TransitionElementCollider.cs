@@ -22,11 +22,11 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Colliders
         /// The bounds are recomputed on every call with 10 divisions and no rotation. The offset
         /// expands them before testing.
         /// </summary>
-        public override bool Contains( Vector3D vector3D, double offset)
+        public override bool Contains( Vector3D point, double offset)
         {
             var bounds = this._transitionElementShapeDefinition.GetBounds(divisions:10, rotate:false);
             bounds.Expand(offset);
-            return bounds.Contains(vector3D);
+            return bounds.Contains(point);
         }
     }
 }
