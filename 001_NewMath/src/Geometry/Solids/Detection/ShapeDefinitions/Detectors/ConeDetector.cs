@@ -17,41 +17,41 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
         {
             // At least 15 points are required.
             if (points.Count < 15) return false;
-            var eP = new List<Vector3D>();
+            var basePoints = new List<Vector3D>();
             topPoint = points[0];
-            for (var i = 1; i < points.Count; i++) eP.Add(points[i]);
+            for (var i = 1; i < points.Count; i++) basePoints.Add(points[i]);
 
             Vector3D plane = default;
-            if (!Plane.AreOnPlane(eP, 0.001, ref plane)) return false;
-            centerPoint = Helper.GetCoG(eP);
+            if (!Plane.AreOnPlane(basePoints, 0.001, ref plane)) return false;
+            centerPoint = Helper.GetCoG(basePoints);
             // An apex closer than 0.005 to the base centre cannot form a cone.
             if (centerPoint.DistanceTo(topPoint) < 5 * 0.001) return false;
-            var dL = new List<double>();
+            var sectors = new List<double>();
             var start = true;
             var v1 = new Vector3D();
-            var pL = new List<Vector3D>();
+            var ringPoints = new List<Vector3D>();
             // Drops points at the centre and near-duplicates within deviation, so each ring point
             // is counted once.
-            foreach (var v in eP)
+            foreach (var v in basePoints)
             {
                 var contains = Math.Abs(centerPoint.DistanceTo(v)) < deviation;
                 if (!contains)
-                    if (pL.Any(vn => Math.Abs(vn.DistanceTo(v)) < deviation))
+                    if (ringPoints.Any(vn => Math.Abs(vn.DistanceTo(v)) < deviation))
                         contains = true;
-                if (!contains) pL.Add(v);
+                if (!contains) ringPoints.Add(v);
             }
 
-            var bH = new Vector3D();
+            var referenceNormal = new Vector3D();
             var reset = false;
-            // Scales angles so a full turn maps onto about pL.Count sectors, e.g. 20 points give
-            // about 3.18 sectors per radian.
-            var sum = pL.Count / (2 * Math.PI);
-            foreach (var v in pL)
+            // Scales angles so a full turn maps onto about ringPoints.Count sectors, e.g. 20 points
+            // give about 3.18 sectors per radian.
+            var sectorsPerRadian = ringPoints.Count / (2 * Math.PI);
+            foreach (var v in ringPoints)
             {
                 if (reset)
                 {
                     var tv = v - centerPoint;
-                    bH = v1 * tv;
+                    referenceNormal = v1 * tv;
                     reset = false;
                 }
 
@@ -65,16 +65,16 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
 
                 var v2 = v - centerPoint;
                 var angle = v1.AngleTo(v2);
-                var tmp = v1 * v2;
+                var normal = v1 * v2;
                 // Angles past half a turn are mirrored to 2π minus the angle by comparing the
-                // cross product with the reference normal bH, so sectors cover the whole circle.
-                var ssg = bH.AngleTo(tmp) < 1 ? Math.Round(angle * sum) : Math.Round((2 * Math.PI - angle) * sum);
-                if (!dL.Contains(ssg)) dL.Add(ssg);
+                // cross product with the reference normal, so sectors cover the whole circle.
+                var sector = referenceNormal.AngleTo(normal) < 1 ? Math.Round(angle * sectorsPerRadian) : Math.Round((2 * Math.PI - angle) * sectorsPerRadian);
+                if (!sectors.Contains(sector)) sectors.Add(sector);
             }
 
             // Requires nearly every ring point to fall in its own sector, which holds for points
             // spread evenly round the circle.
-            return dL.Count > pL.Count - 2;
+            return sectors.Count > ringPoints.Count - 2;
         }
 
         public static bool DetectCone(PseudoMesh mesh, ref List<ShapeDefinition> export, bool makeGreen)
