@@ -87,8 +87,8 @@ namespace NewMath.Geometry.Solids.Detection
                 if (firstMesh)
                 {
                     Color32? color = mesh.Color;
-                    Color32 color1 = color.HasValue ? color.GetValueOrDefault() : (Color32)Color.black;
-                    shapeDefinitionList.Add(new ColorShapeDefinition(1, (Color)color1));
+                    Color32 meshColor = color.HasValue ? color.GetValueOrDefault() : (Color32)Color.black;
+                    shapeDefinitionList.Add(new ColorShapeDefinition(1, (Color)meshColor));
                     firstMesh = false;
                 }
                 bool detected = false;
