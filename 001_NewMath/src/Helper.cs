@@ -56,7 +56,7 @@ namespace NewMath
         /// <summary>
         /// Math.Atan2, but 0 when both values are 0 or either is NaN.
         /// </summary>
-        public static double SaveAtan2(double y, double x)
+        public static double SafeAtan2(double y, double x)
         {
             if (double.IsNaN(y) || double.IsNaN(x) || (y == 0 && x == 0))
                 return 0;

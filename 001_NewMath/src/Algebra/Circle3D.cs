@@ -201,7 +201,7 @@ namespace NewMath.Algebra
             var normalized = zeroNormal.Normalized;
             // Same rotation scheme as the constructor that takes a normal. zeroNormal stays
             // default when fewer than two points were kept.
-            var rot = new Vector3D(0, System.Math.Round(-System.Math.Asin(normalized.Normalized.Z), 4), Helper.SaveAtan2(normalized.Y, normalized.X));
+            var rot = new Vector3D(0, System.Math.Round(-System.Math.Asin(normalized.Normalized.Z), 4), Helper.SafeAtan2(normalized.Y, normalized.X));
 
             // The radius is the midpoint of the smallest and largest distances.
             return new Circle3D((min + max) / 2, rot, translation);

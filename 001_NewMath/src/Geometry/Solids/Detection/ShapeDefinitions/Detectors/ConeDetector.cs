@@ -90,7 +90,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
             // stays 0.
             var rotation = new Vector3D(0,
                 Math.Round(-Math.Asin(axis.Normalized.Z), 4),
-                Helper.SaveAtan2(axis.Y, axis.X));
+                Helper.SafeAtan2(axis.Y, axis.X));
             // Diameters of 0.5 or more are rejected.
             if (!(diameter < 0.5)) return false;
 

@@ -80,7 +80,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
       if (Math.Abs(mainDirection.Magnitude ) < 0.001)
         return false;
       // Rotation is derived from the axis the same way as for cones.
-      var rot = new Vector3D(0, Math.Round(-Math.Asin(mainDirection.Normalized.Z), 4), Helper.SaveAtan2(mainDirection.Y, mainDirection.X));
+      var rot = new Vector3D(0, Math.Round(-Math.Asin(mainDirection.Normalized.Z), 4), Helper.SafeAtan2(mainDirection.Y, mainDirection.X));
 
       if (makeGreen) export.Add(new ColorShapeDefinition(1, Green));
 
@@ -136,7 +136,7 @@ namespace NewMath.Geometry.Solids.Detection.ShapeDefinitions.Detectors
       if (Math.Abs(direction.Magnitude) < 0.001)
         return null;
 
-      var rot = new Vector3D(0, Math.Round(-Math.Asin(direction.Normalized.Z), 4), Helper.SaveAtan2(direction.Y, direction.X));
+      var rot = new Vector3D(0, Math.Round(-Math.Asin(direction.Normalized.Z), 4), Helper.SafeAtan2(direction.Y, direction.X));
       if (withCap)
         return new CylinderShapeDefinition(1, 2 * circle1.Radius, direction.Magnitude, rot, circle1.Translation);
       else
