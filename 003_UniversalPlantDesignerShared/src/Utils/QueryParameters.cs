@@ -34,11 +34,11 @@ namespace UniversalPlantDesignerShared.Utils
         {
             get
             {
-                return "?" + string.Join("&", EsacpedParams());
+                return "?" + string.Join("&", EscapedParams());
             }
         }
 
-        public IEnumerable<string> EsacpedParams()
+        public IEnumerable<string> EscapedParams()
         {
             foreach (var pair in this._pairs)
             {
