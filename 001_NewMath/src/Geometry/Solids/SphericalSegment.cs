@@ -17,7 +17,7 @@ namespace NewMath.Geometry.Solids
             double startAngle2 = -Helper.ToRad(90);
             int i;
             double j, k;
-            double x, y, x1, y1;
+            double x, y;
             int DETAIL_ANGLE2;
             int DETAIL_ANGLE;
             // z is minus half of D1 and scales the two ring coordinates. R1 scales the axial
